@@ -1,0 +1,34 @@
+using Behaviours.Projectiles;
+using Behaviours.States;
+using Behaviours.Weapons;
+using Common.Managers;
+using Common.Managers.Timer;
+using Constants;
+using FSM.BelveTro;
+using GameGUI.Pathfinding;
+using MapLogic;
+using NextGen.Attributes;
+using NextGen.Behaviours.StateMachine;
+using NextGen.Events;
+using NextGen.Game.Maps;
+using Shared;
+using Shared.Constants;
+using Shared.Definitions;
+using Shared.Utils;
+using SyneVex.Timers;
+using UnityEngine;
+using Utils;
+using Utils.Unity;
+using Action = System.Action;
+using Random = UnityEngine.Random;
+
+namespace Behaviours
+{
+    /// <summary>
+    /// Melee unit that uses BattleUnitBehaviour without changes; its combat comes from the unit and
+    /// weapon defs.
+    /// </summary>
+    public class MeleeUnitBehaviour : BattleUnitBehaviour
+    {
+    }
+}

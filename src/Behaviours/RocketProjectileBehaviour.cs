@@ -1,0 +1,24 @@
+using Behaviours.Projectiles.States;
+using FSM.BelveTro;
+using Scenes.BattleScene;
+using Utils;
+using ClientConst;
+using Scenes;
+
+namespace Behaviours
+{
+	/// <summary>
+	/// A rocket flies in a straight line to a fixed point and then applies a zone hit.
+	/// </summary>
+	public class RocketProjectileBehaviour : BaseProjectileBehaviour
+	{
+		protected override void InitStateMachine()
+		{
+            base.InitStateMachine();
+			
+			fsm.RegisterState(FSMStateID.ProjectileFly, typeof(ProjectileStateFlyBullet), true);
+			fsm.RegisterState(FSMStateID.ProjectileInfluence, typeof(ProjectileStateInfluenceZone), true);
+			fsm.SetStartState(FSMStateID.ProjectileFly);
+		}
+	}
+}

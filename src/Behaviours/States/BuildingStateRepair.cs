@@ -1,0 +1,16 @@
+using FSM;
+using FSM.BelveTro;
+
+namespace Behaviours.States
+{
+  /// <summary>
+  /// Finishes on its first update without setting a next state.
+  /// </summary>
+  public class BuildingStateRepair : BelveTroBaseState<MapBuildingBehaviour>
+  {
+    public override StateExecuteResult Execute()
+    {
+      return StateExecuteResult.Finished;
+    }
+  }
+}

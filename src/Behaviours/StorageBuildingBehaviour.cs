@@ -1,0 +1,50 @@
+using System.Collections.Generic;
+using System.Linq;
+
+using ClientConst;
+
+using Common;
+
+using GUI.UpgradeQueueView;
+
+using Shared;
+using Shared.DataModels;
+using Shared.Utils;
+
+using UnityEngine;
+
+namespace Behaviours
+{
+  /// <summary>
+  /// Storage building: defines which rows its upgrade and info windows show.
+  /// </summary>
+  public class StorageBuildingBehaviour : MapBuildingBehaviour
+  {
+    public override ClientConst.UpgradeProperty[] GetUpgradeWindowProperties()
+    {
+      // The list order sets the row order shown in the upgrade window.
+      var properties = new List<UpgradeProperty>();
+      properties.Add(UpgradeProperty.Health);
+      properties.Add(UpgradeProperty.StorageCapacity);
+      properties.Add(UpgradeProperty.Exp);
+
+      return properties.ToArray();
+    }
+    /// <summary>
+    /// The info window leaves out Exp, which appears only in the upgrade view.
+    /// </summary>
+    public override ClientConst.InfoProperty[] GetInfoWindowProperties()
+    {
+      var properties = new List<InfoProperty>();
+      properties.Add(InfoProperty.Health);
+      properties.Add(InfoProperty.StorageCapacity);
+
+      return properties.ToArray();
+    }
+
+    private void OnCollect(object sender, System.EventArgs args)
+    {
+      Logger.Warning(new object[] { " Collect pressed " });
+    }
+  }
+}

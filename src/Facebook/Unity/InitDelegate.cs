@@ -1,0 +1,7 @@
+namespace Facebook.Unity
+{
+	/// <summary>
+	/// Handles notification of Init completion.
+	/// </summary>
+	public delegate void InitDelegate();
+}
