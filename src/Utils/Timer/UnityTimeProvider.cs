@@ -6,7 +6,7 @@ namespace Utils.Timer
     {
         public UnityTimeProvider() { }
 
-        public global::FFP time
+        public FFP time
         {
             get
             {
@@ -14,7 +14,7 @@ namespace Utils.Timer
             }
         }
 
-        public global::FFP deltaTime
+        public FFP deltaTime
         {
             get
             {

@@ -1,0 +1,8 @@
+namespace Utils.Timer
+{
+	public interface ITimeProvider
+	{
+		FFP time { get; }
+		FFP deltaTime { get; }
+	}
+}

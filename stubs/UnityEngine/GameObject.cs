@@ -1,0 +1,138 @@
+// Stand-in for the Unity engine's object model: Object, GameObject, Component, Behaviour,
+// MonoBehaviour and Transform. A destroyed object compares equal to null, as in Unity.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Object
+    {
+        internal bool destroyed;
+
+        public string name { get; set; }
+
+        public static void Destroy(Object obj)
+        {
+            if (obj == null)
+                return;
+            GameObject go = obj as GameObject;
+            if (go != null)
+            {
+                foreach (Transform child in new List<Transform>(go.transform.children))
+                    Destroy(child.gameObject);
+                foreach (Component c in new List<Component>(go.components))
+                    c.destroyed = true;
+                go.transform.SetParent(null);
+            }
+            obj.destroyed = true;
+        }
+
+        public static bool operator ==(Object a, Object b)
+        {
+            bool aNull = ReferenceEquals(a, null) || a.destroyed;
+            bool bNull = ReferenceEquals(b, null) || b.destroyed;
+            if (aNull || bNull)
+                return aNull && bNull;
+            return ReferenceEquals(a, b);
+        }
+
+        public static bool operator !=(Object a, Object b) { return !(a == b); }
+        public static implicit operator bool(Object o) { return o != null; }
+        public override bool Equals(object other) { return ReferenceEquals(this, other); }
+        public override int GetHashCode() { return base.GetHashCode(); }
+        public override string ToString() { return name; }
+    }
+
+    public class GameObject : Object
+    {
+        internal readonly List<Component> components = new List<Component>();
+        bool activeSelf = true;
+
+        public GameObject() : this("New Game Object") { }
+
+        public GameObject(string name)
+        {
+            this.name = name;
+            AddComponent<Transform>();
+        }
+
+        public Transform transform { get { return (Transform)components[0]; } }
+        public GameObject gameObject { get { return this; } }
+        public int layer { get; set; }
+        public string tag { get; set; }
+        public bool activeInHierarchy
+        {
+            get { return activeSelf && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
+        }
+
+        public void SetActive(bool value) { activeSelf = value; }
+
+        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+
+        public Component AddComponent(Type type)
+        {
+            Component c = (Component)Activator.CreateInstance(type, true);
+            c.gameObject = this;
+            components.Add(c);
+            return c;
+        }
+
+        public T GetComponent<T>() where T : class { return GetComponent(typeof(T)) as T; }
+
+        public Component GetComponent(Type type)
+        {
+            foreach (Component c in components)
+                if (!c.destroyed && type.IsInstanceOfType(c))
+                    return c;
+            return null;
+        }
+    }
+
+    public class Component : Object
+    {
+        public GameObject gameObject { get; internal set; }
+        public Transform transform { get { return gameObject.transform; } }
+        public new string name { get { return gameObject.name; } set { gameObject.name = value; } }
+        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
+
+        public T GetComponent<T>() where T : class { return gameObject.GetComponent<T>(); }
+        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
+    }
+
+    public class Behaviour : Component
+    {
+        public bool enabled = true;
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+    }
+
+    public class Transform : Component
+    {
+        internal readonly List<Transform> children = new List<Transform>();
+        Transform parentTransform;
+
+        public Vector3 localPosition;
+        public Vector3 localScale = Vector3.one;
+
+        public Transform parent { get { return parentTransform; } set { SetParent(value); } }
+        public int childCount { get { return children.Count; } }
+        public Transform GetChild(int index) { return children[index]; }
+
+        public Vector3 position
+        {
+            get { return parentTransform == null ? localPosition : parentTransform.position + localPosition; }
+            set { localPosition = parentTransform == null ? value : value - parentTransform.position; }
+        }
+
+        public void SetParent(Transform newParent)
+        {
+            if (parentTransform != null)
+                parentTransform.children.Remove(this);
+            parentTransform = newParent;
+            if (newParent != null)
+                newParent.children.Add(this);
+        }
+    }
+}
