@@ -23,17 +23,26 @@ namespace Shared.Definitions
 	public class InAppPurchaseDef : SimpleCSVDef
 	{
 		public string ProductId = String.Empty;
+		public int Hard;			// hard currency the pack credits
 	}
 
 	public class IslandGoldIncomeDef : SimpleCSVDef
 	{
 		public int IslandsNum;
+		public int SoftPerHour;		// per resource base held
+		public int ResourcePerHour;	// of a base's boosted resource
 	}
 
 	public class PlayerLevelDef : SimpleCSVDef
 	{
 		public int Level;
 		public int Exp;
+		public LockableDictionary<string, int> AttackCost = new LockableDictionary<string, int>();
+
+		public override void Lock()
+		{
+			AttackCost.Lock();
+		}
 	}
 
 	public class TradeIslandDef : SimpleCSVDef

@@ -31,6 +31,7 @@ namespace Shared.Definitions
 		public int Damage;
 		public int TrainingCost;
 		public int XpGain;
+		public int ResearchTimeS;
 		public LockableDictionary<string, int> ResearchCost = new LockableDictionary<string, int>();
 
 		public override void Lock()

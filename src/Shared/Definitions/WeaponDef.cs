@@ -26,6 +26,7 @@ namespace Shared.Definitions
 		public int TimeBetweenHitsMS;
 		public int NumberOfHits;
 		public int XpGain;
+		public int ResearchTimeS;
 		public LockableDictionary<string, int> ResearchCost = new LockableDictionary<string, int>();
 
 		public override void Lock()
