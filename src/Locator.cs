@@ -1,6 +1,9 @@
 global using ClientLogic;
 
+using Common;
 using NetApi;
+using NetApi.Batches;
+using NetApi.Http;
 using Shared.DataModels;
 using Shared.Definitions;
 
@@ -18,5 +21,10 @@ namespace ClientLogic
 		public static Timer Timer;
 		public static PlayerStateModel Player;
 		public static NotificationsManager Notifications;
+		public static CommandsExecutor SharedManager;
+		public static SharedEventsManager SharedEvents;
+		public static BatchesManager Batches;
+		public static NetManager Http;
+		public static AccountsManager Accounts;
 	}
 }

@@ -48,7 +48,7 @@ namespace Common
 		{
 			if (!commands.ContainsKey(commandId))
 			{
-				return new CommandExecutionResult(Constants.ExecutionResult.CommandNotFound);
+				return new CommandExecutionResult(Shared.Constants.ExecutionResult.CommandNotFound);
 			}
 			return commands[commandId].CanExecute(state, args, Locator.Timer.ServerTime);
 		}
@@ -70,11 +70,11 @@ namespace Common
 
 			if (!commands.ContainsKey(commandId))
 			{
-				return new CommandExecutionResult(Constants.ExecutionResult.CommandNotFound);
+				return new CommandExecutionResult(Shared.Constants.ExecutionResult.CommandNotFound);
 			}
 
 			var result = commands[commandId].Execute(state, args, Locator.Timer.ServerTime);
-			if (result.GetResult() != Constants.ExecutionResult.Ok)
+			if (result.GetResult() != Shared.Constants.ExecutionResult.Ok)
 			{	// FATAL ERROR when sharedState.Execute returns not Ok! We must not run any commands at all!
 				Logger.Error(result);
 				ErrorHandler.Process(new BlockingGameException(ErrorCodes.SL_ExecFailed, String.Empty));

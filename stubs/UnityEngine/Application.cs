@@ -22,6 +22,7 @@ namespace UnityEngine
     {
         public static float time;
         public static float deltaTime;
+        public static float realtimeSinceStartup { get { return Engine.realtime; } }
     }
 
     public static class Debug

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's object model: Object, GameObject, Component, Behaviour,
 // MonoBehaviour and Transform. A destroyed object compares equal to null, as in Unity.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -11,7 +12,16 @@ namespace UnityEngine
 
         public string name { get; set; }
 
+        /// <summary>
+        /// The object goes at the end of the frame, as in Unity.
+        /// </summary>
         public static void Destroy(Object obj)
+        {
+            if (obj != null)
+                Engine.pendingDestroy.Add(obj);
+        }
+
+        public static void DestroyImmediate(Object obj)
         {
             if (obj == null)
                 return;
@@ -19,12 +29,23 @@ namespace UnityEngine
             if (go != null)
             {
                 foreach (Transform child in new List<Transform>(go.transform.children))
-                    Destroy(child.gameObject);
+                    DestroyImmediate(child.gameObject);
                 foreach (Component c in new List<Component>(go.components))
-                    c.destroyed = true;
+                    DestroyImmediate(c);
                 go.transform.SetParent(null);
+                Engine.roots.Remove(go);
             }
+            MonoBehaviour mb = obj as MonoBehaviour;
+            if (mb != null)
+                Engine.Remove(mb);
             obj.destroyed = true;
+        }
+
+        public static void DontDestroyOnLoad(Object target)
+        {
+            GameObject go = target is Component ? ((Component)target).gameObject : target as GameObject;
+            if (go != null)
+                Engine.keptOnLoad.Add(go);
         }
 
         public static bool operator ==(Object a, Object b)
@@ -54,6 +75,7 @@ namespace UnityEngine
         {
             this.name = name;
             AddComponent<Transform>();
+            Engine.roots.Add(this);
         }
 
         public Transform transform { get { return (Transform)components[0]; } }
@@ -65,7 +87,16 @@ namespace UnityEngine
             get { return activeSelf && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
 
-        public void SetActive(bool value) { activeSelf = value; }
+        public bool activeSelfValue { get { return activeSelf; } }
+
+        public void SetActive(bool value)
+        {
+            if (activeSelf == value)
+                return;
+            activeSelf = value;
+            foreach (Component c in GetComponentsInChildren(typeof(MonoBehaviour), true))
+                Engine.ActiveChanged((MonoBehaviour)c);
+        }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
@@ -74,10 +105,25 @@ namespace UnityEngine
             Component c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
             components.Add(c);
+            if (c is MonoBehaviour)
+                Engine.Add((MonoBehaviour)c);
             return c;
         }
 
         public T GetComponent<T>() where T : class { return GetComponent(typeof(T)) as T; }
+
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
+        {
+            List<Component> result = new List<Component>();
+            if (!includeInactive && !activeInHierarchy)
+                return result.ToArray();
+            foreach (Component c in components)
+                if (!c.destroyed && type.IsInstanceOfType(c))
+                    result.Add(c);
+            foreach (Transform child in transform.children)
+                result.AddRange(child.gameObject.GetComponentsInChildren(type, includeInactive));
+            return result.ToArray();
+        }
 
         public Component GetComponent(Type type)
         {
@@ -101,11 +147,53 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        public bool enabled = true;
+        bool enabledValue = true;
+
+        public bool enabled
+        {
+            get { return enabledValue; }
+            set
+            {
+                if (enabledValue == value)
+                    return;
+                enabledValue = value;
+                if (this is MonoBehaviour)
+                    Engine.ActiveChanged((MonoBehaviour)this);
+            }
+        }
+
+        public bool isActiveAndEnabled { get { return enabledValue && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
     {
+        internal bool awoken;
+        internal bool started;
+        internal readonly List<Coroutine> coroutines = new List<Coroutine>();
+
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            Coroutine coroutine = new Coroutine(routine);
+            coroutines.Add(coroutine);
+            coroutine.Step();
+            return coroutine;
+        }
+
+        public void StopCoroutine(Coroutine coroutine)
+        {
+            if (coroutine != null)
+            {
+                coroutine.done = true;
+                coroutines.Remove(coroutine);
+            }
+        }
+
+        public void StopAllCoroutines()
+        {
+            foreach (Coroutine c in coroutines)
+                c.done = true;
+            coroutines.Clear();
+        }
     }
 
     public class Transform : Component
@@ -130,9 +218,13 @@ namespace UnityEngine
         {
             if (parentTransform != null)
                 parentTransform.children.Remove(this);
+            else
+                Engine.roots.Remove(gameObject);
             parentTransform = newParent;
             if (newParent != null)
                 newParent.children.Add(this);
+            else if (!gameObject.destroyed)
+                Engine.roots.Add(gameObject);
         }
     }
 }

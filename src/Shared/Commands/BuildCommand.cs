@@ -3,7 +3,7 @@ using Common;
 using Shared.DataModels;
 using Shared.Definitions;
 using Shared.StateHelpers;
-using Constants;
+using Shared.Constants;
 using Shared.Processes;
 
 namespace Shared.Commands {

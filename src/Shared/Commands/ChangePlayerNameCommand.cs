@@ -3,7 +3,7 @@ using Shared.Args;
 using Shared.DataModels;
 using System.Text.RegularExpressions;
 using Shared.StateProvider;
-using Constants;
+using Shared.Constants;
 
 namespace Shared.Commands 
 {

@@ -32,10 +32,12 @@ namespace Shared.DataModels
 		public string PlacementId;
 		public BattleRewardsModel Rewards;
 		public ProcessStateModel TimedStatus;
+		public Dictionary<string, long> CollectTime;	// resource -> last collection by cargo ship, ms
 
 		public GlobalMapIslandDataModel()
 		{
 			TimedStatus = new ProcessStateModel();
+			CollectTime = new Dictionary<string, long>();
 		}
 	}
 
@@ -103,5 +105,11 @@ namespace Shared.DataModels
 	public class GlobalMapTradeContractModel
 	{
 		public long TimeMS;
+		public Dictionary<string, int> Reward;
+
+		public GlobalMapTradeContractModel()
+		{
+			Reward = new Dictionary<string, int>();
+		}
 	}
 }

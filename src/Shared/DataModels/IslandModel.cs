@@ -40,12 +40,14 @@ namespace Shared.DataModels
 	}
 
 	/// <summary>
-	/// The timed process a building runs, in server milliseconds.
+	/// The timed process a building runs, in server milliseconds; Target names what a laboratory
+	/// researches.
 	/// </summary>
 	public class ProcessStateModel
 	{
 		public string Id;
 		public long StartTime;
 		public long EndTime;
+		public string Target;
 	}
 }

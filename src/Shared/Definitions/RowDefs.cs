@@ -55,6 +55,13 @@ namespace Shared.Definitions
 		public string Id = String.Empty;
 		public int ShipLevel;
 		public int Weight;
+		public int TimeS;
+		public LockableDictionary<string, int> Reward = new LockableDictionary<string, int>();
+
+		public override void Lock()
+		{
+			Reward.Lock();
+		}
 	}
 
 	public class NPCRewards : SimpleCSVDef
