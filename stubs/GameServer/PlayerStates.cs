@@ -42,7 +42,7 @@ namespace GameServer
                     Id = island.Id,
                     Level = 1,
                     OwnerId = owner == "player" ? string.Empty : island.Id,
-                    OwnerName = owner == "player" ? name : island.Id,
+                    OwnerName = owner == "player" ? name : (owner == "pvp" ? "Rival " + island.Id : island.Id),
                     OwnerType = owner,
                     PlacementId = island.FirstPlacementId == string.Empty ? island.Id : island.FirstPlacementId,
                     TimedStatus = new ProcessStateModel { StartTime = serverTime },

@@ -40,18 +40,36 @@ namespace Security.Tests
                 defs = LoadDefs();
                 Locator.AppSettings = Settings.Settings.Load();
                 Locator.Batches = BatchesManager.Create();
+                Locator.Batches.Init();
                 Locator.Accounts = new AccountsManager();
                 Locator.Http = NetApi.Http.NetManager.Create();
                 Locator.Http.DefaultUri = Locator.AppSettings.Servers[Locator.AppSettings.PreferredServer];
+                Locator.Http.Timeout = 10;
             }
             Time.time = 0;
             Locator.Defs = defs;
             Locator.Timer = new NetApi.Timer(START);
             Locator.SharedEvents = new SharedEventsManager();
-            Locator.Batches.Init();
+            Locator.Batches.Reset();
             Locator.SharedManager = new CommandsExecutor();
             Locator.SharedManager.Init();
             Locator.Player = GameServer.PlayerStates.CreateNew(defs, "Tester", START);
+        }
+
+        /// <summary>
+        /// Runs frames, as the host does, until the condition holds; false after ten seconds.
+        /// </summary>
+        public static bool RunUntil(Func<bool> condition)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (!condition())
+            {
+                if (clock.Elapsed.TotalSeconds > 10)
+                    return false;
+                Engine.RunFrame(0.05f);
+                System.Threading.Thread.Sleep(2);
+            }
+            return true;
         }
 
         public static void Wait(float seconds)

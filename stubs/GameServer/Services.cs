@@ -1,0 +1,137 @@
+// Stand-in for the game server's services: what it answers for the batch commands that run one.
+// Opponents come from the other players it keeps, else from rivals it makes from the tables.
+using System.Collections.Generic;
+using Common;
+using JsonUtilsNameSpace;
+using Newtonsoft.Json.Linq;
+using Shared.Args;
+using Shared.DataModels;
+using Shared.Definitions;
+
+namespace GameServer
+{
+    public class Services
+    {
+        public const int VICTORY_POINTS = 10;
+
+        readonly DefinitionsHolder defs;
+        readonly Dictionary<string, PlayerStateModel> players;
+        int rivals;
+
+        public Services(DefinitionsHolder defs, Dictionary<string, PlayerStateModel> players)
+        {
+            this.defs = defs;
+            this.players = players;
+        }
+
+        public List<ServiceExecuteResultData> Run(PlayerStateModel state, List<ChangeData> changes, long now)
+        {
+            var results = new List<ServiceExecuteResultData>();
+            foreach (var change in changes)
+            {
+                JObject args = string.IsNullOrEmpty(change.ParamsData) ? new JObject() : JObject.Parse(change.ParamsData);
+                JObject baseArgs = args["baseArgs"] as JObject ?? new JObject();
+                switch (change.Action)
+                {
+                    case "GetOpponentInfoCommand":
+                        Add(results, change, "GetOpponentInfoService", OpponentInfo(state, (string)baseArgs["IslandId"], now));
+                        break;
+                    case "ChangeIslandOpponentCommand":
+                        var islands = new IslandsResponseArgs { Time = now, IgnoreHistory = true };
+                        string islandId = (string)baseArgs["IslandId"];
+                        islands.LoadedIslands[islandId] = NewRival(state, islandId);
+                        Add(results, change, "GetOpponentsService", islands);
+                        break;
+                    case "OpenGlobalMapZoneCommand":
+                    case "UpdateGlobalMapCommand":
+                        Add(results, change, "GetOpponentsService", new IslandsResponseArgs
+                        {
+                            Time = now,
+                            ZoneId = (string)baseArgs["ZoneId"],
+                            FromUpdate = change.Action == "UpdateGlobalMapCommand",
+                            LoadedIslands = state.GlobalMap.IslandsData
+                        });
+                        break;
+                    case "EndBattleCommand":
+                        EndBattle(results, change, state, args, now);
+                        break;
+                    case "InAppPurchasesCommand":
+                        // The billing stand-in: no purchase is ever paid.
+                        var purchase = args.ToObject<InAppPurchaseRequestArgs>();
+                        purchase.Set("Paid", false);
+                        Add(results, change, "InAppPurchaseService", purchase);
+                        break;
+                }
+            }
+            return results;
+        }
+
+        static void Add(List<ServiceExecuteResultData> results, ChangeData change, string serviceId, BaseCommandArgs result)
+        {
+            results.Add(new ServiceExecuteResultData
+            {
+                Id = results.Count + 1,
+                CommandId = change.CmdId,
+                ServiceId = serviceId,
+                ResultData = JsonUtils.GetJsonString(result)
+            });
+        }
+
+        GlobalMapIslandDataModel NewRival(PlayerStateModel state, string islandId)
+        {
+            rivals++;
+            var island = state.GlobalMap.IslandsData[islandId];
+            island.OwnerId = "rival" + rivals;
+            island.OwnerName = "Rival " + rivals;
+            island.OwnerType = "pvp";
+            return island;
+        }
+
+        /// <summary>
+        /// The island's owner with the buildings a player starts with: another player the server
+        /// keeps, or a rival made from the tables.
+        /// </summary>
+        TargetInfoArgs OpponentInfo(PlayerStateModel state, string islandId, long now)
+        {
+            var island = state.GlobalMap.IslandsData[islandId];
+            PlayerStateModel owner;
+            if (!players.TryGetValue(island.OwnerId ?? string.Empty, out owner))
+                owner = PlayerStates.CreateNew(defs, island.OwnerName, now);
+            return new TargetInfoArgs
+            {
+                OpponentId = island.OwnerId,
+                OpponentType = island.OwnerType,
+                OpponentName = island.OwnerName,
+                GlobalMapIslandDefId = islandId,
+                TargetInfo = new BaseStateModel { Name = owner.Name, Level = island.Level, Resources = owner.Resources, Island = owner.Island }
+            };
+        }
+
+        void EndBattle(List<ServiceExecuteResultData> results, ChangeData change, PlayerStateModel state, JObject args, long now)
+        {
+            string islandId = (string)args["TargetId"];
+            bool victory = (bool)args["IsVictory"];
+            if (victory && !string.IsNullOrEmpty(islandId))
+            {
+                var taken = state.GlobalMap.IslandsData[islandId];
+                taken.OwnerType = "player";
+                taken.OwnerName = state.Name;
+                taken.Rewards = null;
+                taken.TimedStatus.StartTime = now;
+            }
+            if (string.IsNullOrEmpty(islandId) || (string)args["OpponentType"] == "pvp")
+            {
+                var points = new BaseCommandArgs();
+                points.Set("VictoryPoints", victory ? VICTORY_POINTS : -VICTORY_POINTS / 2);
+                Add(results, change, "UseBattleResultService", points);
+            }
+            if (!string.IsNullOrEmpty(islandId) && defs.GlobalMap.Islands[islandId].IslandType == "resources")
+            {
+                var island = state.GlobalMap.IslandsData[islandId];
+                var update = new IslandsResponseArgs { Time = now };
+                update.LoadedIslands[islandId] = island;
+                Add(results, change, "ResourceBaseUpdateService", update);
+            }
+        }
+    }
+}
