@@ -18,6 +18,14 @@ public class CachedBehaviour : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// True once the engine has destroyed the object.
+	/// </summary>
+	protected bool gameObjectIsDestroyed
+	{
+		get { return this == null; }
+	}
+
 	public virtual void Init()
 	{
 		initialized = true;

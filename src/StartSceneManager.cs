@@ -1,5 +1,5 @@
 using UnityEngine;
-using Quests;
+
 
 
 public class StartSceneManager: CachedBehaviour

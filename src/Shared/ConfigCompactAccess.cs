@@ -24,5 +24,13 @@ namespace Shared
 			WeaponDef def;
 			return defId != null && Locator.Defs.Weapons.TryGetValue(defId, out def) ? def : null;
 		}
+
+		/// <summary>
+		/// The steady damage plus the hits' damage spread over the time between them.
+		/// </summary>
+		public static float GetDamagePerSecond(WeaponLevelDef level)
+		{
+			return level.DamagePerSecond + (level.TimeBetweenHitsMS > 0 ? level.DamageInstant * 1000f / level.TimeBetweenHitsMS : 0f);
+		}
 	}
 }

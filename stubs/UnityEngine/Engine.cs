@@ -14,6 +14,7 @@ namespace UnityEngine
         internal static readonly List<GameObject> roots = new List<GameObject>();
         internal static readonly HashSet<GameObject> keptOnLoad = new HashSet<GameObject>();
         internal static readonly List<Object> pendingDestroy = new List<Object>();
+        internal static readonly List<Action> nextFrame = new List<Action>();
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
 
@@ -73,6 +74,10 @@ namespace UnityEngine
             frameCount++;
             Time.deltaTime = deltaTime;
             Time.time += deltaTime;
+            Action[] actions = nextFrame.ToArray();
+            nextFrame.Clear();
+            foreach (Action action in actions)
+                action();
 
             foreach (MonoBehaviour mb in behaviours.ToArray())
             {
@@ -108,6 +113,7 @@ namespace UnityEngine
                 pendingDestroy.RemoveAt(0);
                 Object.DestroyImmediate(obj);
             }
+            Input.EndFrame();
         }
 
         /// <summary>
@@ -133,7 +139,16 @@ namespace UnityEngine
             }
             if (method == null)
                 return;
-            object result = method.Invoke(mb, null);
+            object result;
+            try
+            {
+                result = method.Invoke(mb, null);
+            }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogError(e.InnerException);
+                return;
+            }
             if (result is IEnumerator)
                 mb.StartCoroutine((IEnumerator)result);
         }
@@ -170,11 +185,27 @@ namespace UnityEngine
 
         internal Coroutine(IEnumerator routine) { stack.Push(routine); }
 
+        /// <summary>
+        /// An exception ends the coroutine and is logged, as the engine does.
+        /// </summary>
         internal void Step()
         {
             if (done || !Ready())
                 return;
             stepFrame = Engine.frameCount;
+            try
+            {
+                Advance();
+            }
+            catch (Exception e)
+            {
+                done = true;
+                Debug.LogError(e);
+            }
+        }
+
+        void Advance()
+        {
             waitingFor = null;
             while (stack.Count > 0)
             {

@@ -41,11 +41,35 @@ namespace UnityEngine
             obj.destroyed = true;
         }
 
+        public static T Instantiate<T>(T original) where T : Object
+        {
+            return (T)Instantiate((Object)original, null);
+        }
+
+        public static Object Instantiate(Object original, Transform parent)
+        {
+            GameObject go = original as GameObject;
+            if (go == null || go.spec == null)
+                throw new ArgumentException("Only prefab templates can be instantiated here");
+            return Prefabs.Build(go.spec, parent);
+        }
+
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        {
+            GameObject copy = (GameObject)Instantiate((Object)original, null);
+            copy.transform.position = position;
+            copy.transform.rotation = rotation;
+            return (T)(Object)copy;
+        }
+
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target is Component ? ((Component)target).gameObject : target as GameObject;
-            if (go != null)
-                Engine.keptOnLoad.Add(go);
+            if (go == null)
+                return;
+            while (go.transform.parent != null)
+                go = go.transform.parent.gameObject;
+            Engine.keptOnLoad.Add(go);
         }
 
         public static bool operator ==(Object a, Object b)
@@ -67,6 +91,7 @@ namespace UnityEngine
     public class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
+        internal Prefabs.Spec spec;
         bool activeSelf = true;
 
         public GameObject() : this("New Game Object") { }
@@ -143,6 +168,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() where T : class { return gameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return gameObject.GetComponentsInChildren(type, includeInactive); }
     }
 
     public class Behaviour : Component
@@ -203,6 +229,7 @@ namespace UnityEngine
 
         public Vector3 localPosition;
         public Vector3 localScale = Vector3.one;
+        public Quaternion rotation = Quaternion.identity;
 
         public Transform parent { get { return parentTransform; } set { SetParent(value); } }
         public int childCount { get { return children.Count; } }

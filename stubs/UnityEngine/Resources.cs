@@ -19,6 +19,11 @@ namespace UnityEngine
 
         public static string RootPath = Path.Combine(AppContext.BaseDirectory, "Resources");
 
+        static readonly System.Collections.Generic.Dictionary<string, GameObject> templates = new System.Collections.Generic.Dictionary<string, GameObject>();
+
+        /// <summary>
+        /// A text file as a TextAsset, a .prefab as a GameObject template; null when neither exists.
+        /// </summary>
         public static Object Load(string path)
         {
             foreach (string ext in TEXT_EXTENSIONS)
@@ -27,7 +32,28 @@ namespace UnityEngine
                 if (File.Exists(file))
                     return new TextAsset(File.ReadAllBytes(file));
             }
-            return null;
+            GameObject template;
+            if (!templates.TryGetValue(path, out template))
+            {
+                string prefab = Path.Combine(RootPath, path + ".prefab");
+                template = File.Exists(prefab) ? Prefabs.LoadTemplate(prefab, Path.GetFileName(path)) : null;
+                templates[path] = template;
+            }
+            return template;
+        }
+
+        /// <summary>
+        /// Missing art (textures, materials, sounds, sprites) is a blank object, never null.
+        /// </summary>
+        public static T Load<T>(string path) where T : Object
+        {
+            Object loaded = Load(path);
+            if (loaded == null && !typeof(GameObject).IsAssignableFrom(typeof(T)) && !typeof(TextAsset).IsAssignableFrom(typeof(T)))
+            {
+                loaded = (Object)Activator.CreateInstance(typeof(T), true);
+                loaded.name = path;
+            }
+            return loaded as T;
         }
     }
 }

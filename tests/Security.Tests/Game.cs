@@ -1,12 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using ClientLogic;
 using Common;
-using NetApi.Batches;
 using Shared.Args;
+using Shared.DataModels;
 using Shared.Definitions;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -14,13 +17,18 @@ using Xunit;
 namespace Security.Tests
 {
     /// <summary>
-    /// Joins the game's services as the program does, on a new player's state from src/Defs.
+    /// Boots the program once, as the Player example does, against the server stand-in on a free
+    /// loopback port; each test then starts from a new player's state from src/Defs.
     /// </summary>
     public static class Game
     {
         public const long START = 1700000000000;
 
         static DefinitionsHolder defs;
+        public static GameServer.Server Server { get; private set; }
+        public static bool Booted { get; private set; }
+        public static PlayerStateModel BootedPlayer { get; private set; }
+        public static DefinitionsHolder BootedDefs { get; private set; }
 
         public static DefinitionsHolder LoadDefs()
         {
@@ -31,22 +39,37 @@ namespace Security.Tests
             return holder;
         }
 
+        public static int FreePort()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
+
+        static void Boot()
+        {
+            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "security-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Application.persistentDataPath);
+            Server = new GameServer.Server("127.0.0.1", FreePort(), AppContext.BaseDirectory);
+            Server.Start();
+            SceneManager.RegisterScene("LoadingScene", "LoadingSceneManager");
+            SceneManager.RegisterScene("BuildScene", "BuildSceneManager");
+            new GameObject("StartScene").AddComponent<StartSceneManager>();
+            Locator.Http.DefaultUri = Server.Url;
+            Booted = RunUntil(() => Locator.ScenesSwitcher.CurrentScene is BuildSceneManager && Locator.GUI.Preloader == null);
+            BootedPlayer = Locator.Player;
+            BootedDefs = Locator.Defs;
+            defs = LoadDefs();
+        }
+
         public static void Reset()
         {
             if (defs == null)
-            {
-                Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "security-tests-" + Guid.NewGuid().ToString("N"));
-                Directory.CreateDirectory(Application.persistentDataPath);
-                defs = LoadDefs();
-                Locator.AppSettings = Settings.Settings.Load();
-                Locator.Batches = BatchesManager.Create();
-                Locator.Batches.Init();
-                Locator.Accounts = new AccountsManager();
-                Locator.Http = NetApi.Http.NetManager.Create();
-                Locator.Http.DefaultUri = Locator.AppSettings.Servers[Locator.AppSettings.PreferredServer];
-                Locator.Http.Timeout = 10;
-            }
-            Time.time = 0;
+                Boot();
+            Locator.Http.Reset();
+            Locator.Http.DefaultUri = Server.Url;
             Locator.Defs = defs;
             Locator.Timer = new NetApi.Timer(START);
             Locator.SharedEvents = new SharedEventsManager();

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using ClientLogic;
 using NetApi.Http;
 using NetApi.Responses;
@@ -29,15 +27,6 @@ namespace Security.Tests
         public void Dispose()
         {
             server.Dispose();
-        }
-
-        static int FreePort()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            return port;
         }
 
         static ResponseEventArgs Request(bool signed, string handler, Dictionary<string, object> data)

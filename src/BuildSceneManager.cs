@@ -1,0 +1,6 @@
+/// <summary>
+/// The home island's scene.
+/// </summary>
+public class BuildSceneManager : BaseSceneManager
+{
+}
