@@ -8,6 +8,7 @@ using Shared.DataModels;
 public class SceneInitArgs
 {
 	public BaseStateModel PreviousState;
+	public TargetIsland Target;
 }
 
 /// <summary>

@@ -18,6 +18,12 @@ public class CachedBehaviour : MonoBehaviour
 		}
 	}
 
+	public Vector3 Position
+	{
+		get { return CachedTransform.position; }
+		set { CachedTransform.position = value; }
+	}
+
 	/// <summary>
 	/// True once the engine has destroyed the object.
 	/// </summary>

@@ -1,4 +1,5 @@
 global using ClientLogic;
+global using FSM;
 
 using Common;
 using GameGUI;
@@ -8,6 +9,7 @@ using NetApi.Http;
 using Shared.DataModels;
 using Shared.Definitions;
 using Services.Resources;
+using Sounds;
 using UnityEngine;
 
 namespace ClientLogic

@@ -4,16 +4,12 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using Behaviours;
-using CustomData;
 using FSM.BelveTro;
-using GameGUI.ScoutScene;
 using NetApi.Responses;
 using Scenes.BuildScene;
 using Scenes.ScoutScene;
 using Shared;
 using Shared.DataModels;
-using Message = GameGUI.Message;
-using Utils = Assets.Scripts.Utils.Utils;
 
 using Scenes.BaseGameScene;
 

@@ -3,6 +3,7 @@
 // tap <name>, drag <name> <dx> <dy>, wait <seconds>, show, quit.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using UnityEngine;
@@ -71,6 +72,9 @@ public static class Program
             case "tap":
                 Tap(Find(words[1]));
                 break;
+            case "drag":
+                Drag(Find(words[1]), float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture), float.Parse(words[3], System.Globalization.CultureInfo.InvariantCulture));
+                break;
             default:
                 Console.WriteLine("? " + line);
                 break;
@@ -88,26 +92,44 @@ public static class Program
     }
 
     /// <summary>
-    /// The active objects as the screen shows them: name, the game's components, label texts.
+    /// The active objects as the screen shows them: the game's components (a building with its
+    /// level, process and hit points), label texts. Objects that show nothing are left out.
     /// </summary>
     static void Show(GameObject go, int depth)
     {
+        foreach (string line in Lines(go, depth))
+            Console.WriteLine(line);
+    }
+
+    static List<string> Lines(GameObject go, int depth)
+    {
+        var lines = new List<string>();
         if (!go.activeInHierarchy)
-            return;
-        string text = new string(' ', depth * 2) + go.name;
+            return lines;
+        string text = string.Empty;
         foreach (Component c in go.GetComponentsInChildren(typeof(MonoBehaviour), false))
         {
             if (c.gameObject != go)
                 continue;
             UILabel label = c as UILabel;
-            if (label != null)
+            if (label != null && label.text != string.Empty)
                 text += " \"" + label.text + "\"";
-            else if (c.GetType().Assembly != typeof(UILabel).Assembly)
-                text += " [" + c.GetType().Name + "]";
+            else if (c.GetType().Assembly == typeof(StartSceneManager).Assembly)
+                text += " [" + c.GetType().Name + Describe(c) + "]";
         }
-        Console.WriteLine(text);
         for (int i = 0; i < go.transform.childCount; i++)
-            Show(go.transform.GetChild(i).gameObject, depth + 1);
+            lines.AddRange(Lines(go.transform.GetChild(i).gameObject, depth + 1));
+        if (text != string.Empty || lines.Count > 0)
+            lines.Insert(0, new string(' ', depth * 2) + go.name + text);
+        return lines;
+    }
+
+    static string Describe(Component c)
+    {
+        var map = c as Behaviours.MapBuildingBehaviour;
+        if (map == null || map.Model == null)
+            return string.Empty;
+        return " L" + map.Model.Level + " " + map.Model.State.Id + " HP " + (int)(float)map.CurrentHP + "/" + (int)(float)map.MaxHP;
     }
 
     /// <summary>
@@ -127,12 +149,47 @@ public static class Program
         return t.parent == null ? "/" + t.name : PathOf(t.parent) + "/" + t.name;
     }
 
+    /// <summary>
+    /// An NGUI button fires its onClick; any other object gets a touch where the camera shows it.
+    /// </summary>
     static void Tap(GameObject go)
     {
         UIButton button = go == null ? null : go.GetComponent<UIButton>();
         if (button != null)
             EventDelegate.Execute(button.onClick);
-        else
+        else if (go == null || Camera.main == null)
             Console.WriteLine("Nothing to tap there");
+        else
+        {
+            Vector3 screen = Camera.main.WorldToScreenPoint(go.transform.position);
+            Input.Press(screen);
+            Wait(STEP);
+            Input.Release(screen);
+            Wait(STEP);
+        }
     }
+
+    /// <summary>
+    /// A touch pressed on the object, moved by dx, dy cells over the ground, and released.
+    /// </summary>
+    static void Drag(GameObject go, float dx, float dy)
+    {
+        if (go == null || Camera.main == null)
+        {
+            Console.WriteLine("Nothing to drag there");
+            return;
+        }
+        Vector3 from = go.transform.position;
+        Input.Press(Camera.main.WorldToScreenPoint(from));
+        Wait(STEP);
+        for (int i = 1; i <= DRAG_STEPS; i++)
+        {
+            Input.Move(Camera.main.WorldToScreenPoint(from + new Vector3(dx, 0f, dy) * i / DRAG_STEPS));
+            Wait(STEP);
+        }
+        Input.Release(UnityEngine.Input.mousePosition);
+        Wait(STEP);
+    }
+
+    const int DRAG_STEPS = 5;
 }

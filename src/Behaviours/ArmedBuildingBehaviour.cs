@@ -3,8 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Utils;
-using Debug = Utils.Debug;
-using GalraNo.Events;
+using NextGen.Events;
 using Shared;
 using Behaviours.Weapons;
 

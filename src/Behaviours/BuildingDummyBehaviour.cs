@@ -3,6 +3,7 @@ using GameGUI.Tooltips;
 using Scenes.BaseGameScene;
 using Scenes.BuildScene;
 using UnityEngine;
+using Utils;
 
 namespace Behaviours {
 	/// <summary>

@@ -9,7 +9,6 @@ using NextGen.Events;
 using Shared;
 using Shared.DataModels;
 using Shared.StateHelpers;
-using Shared.Utils;
 
 using UnityEngine;
 

@@ -5,13 +5,13 @@ using System.Linq;
 using UnityEngine;
 
 using FSM.BelveTro;
-using GalraNo.Events;
+using NextGen.Events;
 using Behaviours.Weapons;
 using Common;
 using Apex.WorldGeometry;
 using Utils;
 
-using ClientConst;
+using static ClientConst;
 using Shared.DataModels;
 using Shared.Constants;
 using Shared.Definitions;
@@ -103,7 +103,7 @@ namespace Behaviours {
 		/// Influence must exist before the base Init runs, because CustomUpdate updates it once
 		/// initialized.
 		/// </summary>
-		public virtual void Init(DataModels.BuildingModel building, CombatContext env) {
+		public virtual void Init(BuildingModel building, CombatContext env) {
 			influence = new InfluenceManager();
 			influence.Init(this);
 

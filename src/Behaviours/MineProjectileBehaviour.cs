@@ -1,9 +1,7 @@
 using Behaviours.Projectiles.States;
 using FSM.BelveTro;
-using Scenes.BattleScene;
 using Utils;
-using ClientConst;
-using Scenes.Common;
+using static ClientConst;
 using Scenes;
 
 namespace Behaviours

@@ -1,8 +1,7 @@
 using Behaviours.Projectiles.States;
 using FSM.BelveTro;
-using Scenes.BattleScene;
 using Utils;
-using ClientConst;
+using static ClientConst;
 using Scenes;
 
 namespace Behaviours

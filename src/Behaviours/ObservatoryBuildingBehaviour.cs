@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using ClientConst;
+using static ClientConst;
 
 namespace Behaviours {
 	public class ObservatoryBuildingBehaviour : MapBuildingBehaviour {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using ClientConst;
+using static ClientConst;
 using GameGUI.Tooltips;
 using Shared.DataModels;
 using Shared.Definitions;

@@ -1,15 +1,13 @@
 using System.Collections.Generic;
 using System.Linq;
 
-using ClientConst;
+using static ClientConst;
 
 using Common;
 
-using GUI.UpgradeQueueView;
 
 using Shared;
 using Shared.DataModels;
-using Shared.Utils;
 
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using FSM.BelveTro;
 using UnityEngine;
-using UN = GameGUI.Utility;
 
 namespace Behaviours
 {

@@ -5,14 +5,12 @@ using System.Linq;
 using Behaviours.States;
 using Common;
 using Common.Managers;
-using Common.Managers.Timer;
 using FSM.BelveTro;
 using GameGUI.Dialogs;
 using GameGUI.Tooltips;
 using Shared;
 using Shared.Definitions;
 using Shared.DataModels;
-using Shared.Utils;
 using Utils.Unity;
 
 

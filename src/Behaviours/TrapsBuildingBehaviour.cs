@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using ClientConst;
+using static ClientConst;
 
 using Common;
 
@@ -13,9 +13,6 @@ using GameGUI.Tooltips;
 using Shared;
 using Shared.DataModels;
 using Shared.Definitions;
-using Shared.DevTools;
-using Shared.Modifiers;
-using Shared.Utils;
 
 using UnityEngine;
 

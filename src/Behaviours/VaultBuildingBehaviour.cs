@@ -1,11 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
 
-using ClientConst;
+using static ClientConst;
 
 using Common;
 
-using GUI.UpgradeQueueView;
 
 using Shared;
 using Shared.DataModels;

@@ -53,7 +53,7 @@ namespace Common
 		/// </summary>
 		public static void RemoveObstacle(string buildingId)
 		{
-			PlayerStateModel.BuildingModel building = Locator.Player.Island.Buildings[buildingId];
+			BuildingModel building = Locator.Player.Island.Buildings[buildingId];
 			var executer = GetResourceSpendExecutor(
 				BuildingsHelper.GetRemovalCost(building),
 				() =>
@@ -73,7 +73,7 @@ namespace Common
 		public static void InstantUpgradeBuilding(string buildingId)
 		{
 			PlayerStateModel playerModel = Locator.Player;
-			PlayerStateModel.BuildingModel upgradingBuilding = Locator.Player.Island.Buildings[buildingId];
+			BuildingModel upgradingBuilding = Locator.Player.Island.Buildings[buildingId];
 			var commandArgs = new BuildingCommandArgs(buildingId);
 			commandArgs.Set("instant", true);
 			int instantUpgradePrice = playerModel.GetInstantFinishPrice("UpgradeBuildingCommand", commandArgs);
@@ -122,7 +122,7 @@ namespace Common
 		private static void FinishUpgradeInUpgradeCenterIfNeeded()
 		{
 			PlayerStateModel state = Locator.Player;
-			PlayerStateModel.BuildingModel upgradeCenter = BuildingsHelper.GetUpgradeCenter(state);
+			BuildingModel upgradeCenter = BuildingsHelper.GetUpgradeCenter(state);
 
 			bool inProgress = upgradeCenter.State.Id != "Idle";
 			if (inProgress)
@@ -138,10 +138,10 @@ namespace Common
 		/// </summary>
 		public static void UpgradeBuilding(string buildingId)
 		{
-			PlayerStateModel.BuildingModel building = Locator.Player.Island.Buildings[buildingId];
+			BuildingModel building = Locator.Player.Island.Buildings[buildingId];
 			// This is a copy, because ResourcesHelper.Add below adds into this dictionary.
 			var price = new Dictionary<string, int>(BuildingsHelper.GetUpgradeBuildingPrice(building));
-			PlayerStateModel.BuildingModel buildingUnderConstruction = GetBuildingUnderConstruction();
+			BuildingModel buildingUnderConstruction = GetBuildingUnderConstruction();
 			if (buildingUnderConstruction != null)
 			{
 				ResourcesHelper.Add(price, GetBuildingInProgressCompletePrice());
@@ -162,7 +162,7 @@ namespace Common
 		/// Construction is checked before upgrading. Whichever is found is the one a new build or
 		/// upgrade must finish first.
 		/// </summary>
-		private static PlayerStateModel.BuildingModel GetBuildingUnderConstruction()
+		private static BuildingModel GetBuildingUnderConstruction()
 		{
 			var building = BuildingsHelper.GetBuildingUnderConstruction(Locator.Player);
 			if (building == null)
@@ -178,7 +178,7 @@ namespace Common
 		/// </summary>
 		private static Dictionary<string, int> GetBuildingInProgressCompletePrice()
 		{
-			PlayerStateModel.BuildingModel building = GetBuildingUnderConstruction();
+			BuildingModel building = GetBuildingUnderConstruction();
 
 			if (building != null)
 			{
@@ -252,7 +252,7 @@ namespace Common
 		public static void SpeedUp(string buildingId)
 		{
 			PlayerStateModel player = Locator.Player;
-			PlayerStateModel.BuildingModel building = player.Island.Buildings[buildingId];
+			BuildingModel building = player.Island.Buildings[buildingId];
 			BaseProcess process = Locator.SharedManager.GetProcess(building.State.Id);
 			Dictionary<string, int> price = process.GetResourcesToSkip(player, building, Locator.Timer.ServerTime);
 
@@ -266,11 +266,11 @@ namespace Common
 		/// Dropships with no unit type are skipped both when pricing and when executing, so the
 		/// total covers exactly the ships that get skipped.
 		/// </summary>
-		public static void SpeedUpAllTroops(List<PlayerStateModel.BuildingModel> dropships)
+		public static void SpeedUpAllTroops(List<BuildingModel> dropships)
 		{
 			Dictionary<string, int> price = new Dictionary<string, int>();
 
-			foreach (PlayerStateModel.BuildingModel dropshipInitial in dropships)
+			foreach (BuildingModel dropshipInitial in dropships)
 			{
 				if (dropshipInitial.UnitsType == string.Empty)
 				{
@@ -278,7 +278,7 @@ namespace Common
 				}
 				// The current model is read by Id, because the list passed in may hold older
 				// building objects.
-				PlayerStateModel.BuildingModel dropship = Locator.Player.Island.Buildings[dropshipInitial.Id];
+				BuildingModel dropship = Locator.Player.Island.Buildings[dropshipInitial.Id];
 				BaseProcess process = Locator.SharedManager.GetProcess(dropship.State.Id);
 				Dictionary<string, int> dropshipSkipPrice = process.GetResourcesToSkip(Locator.Player, dropship, Locator.Timer.ServerTime);
 				ResourcesHelper.Add(price, dropshipSkipPrice);
@@ -286,7 +286,7 @@ namespace Common
 
 			var executer = GetResourceSpendExecutor(price, () =>
 			{
-				foreach (PlayerStateModel.BuildingModel dropship in dropships)
+				foreach (BuildingModel dropship in dropships)
 				{
 					if (dropship.UnitsType == string.Empty)
 					{
@@ -316,7 +316,7 @@ namespace Common
 			var price = new Dictionary<string, int>(BuildingsHelper.GetBuildingCost(buildingDef));
 			var executer = GetResourceSpendExecutor(price, () =>
 			{
-				PlayerStateModel.BuildingModel buildingUnderConstruction = GetBuildingUnderConstruction();
+				BuildingModel buildingUnderConstruction = GetBuildingUnderConstruction();
 				if (buildingUnderConstruction != null)
 				{
 					Locator.Player.ExecuteCommand("SkipStateCommand", new BuildingCommandArgs(buildingUnderConstruction.Id));
@@ -339,7 +339,7 @@ namespace Common
 
 		public static void Reinforce(string buildingId, string unitType)
 		{
-			PlayerStateModel.BuildingModel drodship = Locator.Player.Island.Buildings[buildingId];
+			BuildingModel drodship = Locator.Player.Island.Buildings[buildingId];
 			Dictionary<string, int> price = UnitsHelper.GetReinforcePrice(Locator.Player, drodship, unitType.ToUnitDef());
 			var executer = GetResourceSpendExecutor(price, () =>
 			{
@@ -411,11 +411,11 @@ namespace Common
 		/// </summary>
 		public static void ReinforceAllDropships(PlayerStateModel state)
 		{
-			List<PlayerStateModel.BuildingModel> allBoats = 
+			List<BuildingModel> allBoats = 
 				BuildingsHelper.GetDropships(state, "Idle");
-			List<PlayerStateModel.BuildingModel> notEmptyBoats = 
+			List<BuildingModel> notEmptyBoats = 
 				allBoats.FindAll(x => x.UnitsType != string.Empty);
-			List<PlayerStateModel.BuildingModel> dropshisThatNeedToBeReinforced = notEmptyBoats.FindAll(
+			List<BuildingModel> dropshisThatNeedToBeReinforced = notEmptyBoats.FindAll(
 				(dropship) =>
 				{
 					UnitDef unit = dropship.UnitsType.ToUnitDef();

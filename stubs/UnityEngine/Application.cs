@@ -22,6 +22,11 @@ namespace UnityEngine
     {
         public static float time;
         public static float deltaTime;
+        /// <summary>
+        /// Scales the frame step the host passes to Engine.RunFrame into deltaTime and time.
+        /// </summary>
+        public static float timeScale = 1f;
+        public static float maximumDeltaTime = 1f / 3f;
         public static float realtimeSinceStartup { get { return Engine.realtime; } }
     }
 

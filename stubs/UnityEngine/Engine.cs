@@ -72,8 +72,8 @@ namespace UnityEngine
         public static void RunFrame(float deltaTime)
         {
             frameCount++;
-            Time.deltaTime = deltaTime;
-            Time.time += deltaTime;
+            Time.deltaTime = deltaTime * Time.timeScale;
+            Time.time += Time.deltaTime;
             Action[] actions = nextFrame.ToArray();
             nextFrame.Clear();
             foreach (Action action in actions)

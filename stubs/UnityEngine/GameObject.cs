@@ -32,7 +32,7 @@ namespace UnityEngine
                     DestroyImmediate(child.gameObject);
                 foreach (Component c in new List<Component>(go.components))
                     DestroyImmediate(c);
-                go.transform.SetParent(null);
+                go.transform.SetParent(null, false);
                 Engine.roots.Remove(go);
             }
             MonoBehaviour mb = obj as MonoBehaviour;
@@ -125,8 +125,14 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
+        /// <summary>
+        /// The components a type requires ([RequireComponent]) are added first when missing.
+        /// </summary>
         public Component AddComponent(Type type)
         {
+            foreach (RequireComponent required in type.GetCustomAttributes(typeof(RequireComponent), true))
+                if (GetComponent(required.type) == null)
+                    AddComponent(required.type);
             Component c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
             components.Add(c);
@@ -136,6 +142,15 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() where T : class { return GetComponent(typeof(T)) as T; }
+
+        /// <summary>
+        /// The first such component on this object or its active children, depth first.
+        /// </summary>
+        public T GetComponentInChildren<T>() where T : class
+        {
+            Component[] found = GetComponentsInChildren(typeof(T), false);
+            return found.Length > 0 ? found[0] as T : null;
+        }
 
         public Component[] GetComponentsInChildren(Type type, bool includeInactive)
         {
@@ -222,6 +237,9 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>
+    /// Position, rotation and scale relative to the parent; the world pose is composed up the chain.
+    /// </summary>
     public class Transform : Component
     {
         internal readonly List<Transform> children = new List<Transform>();
@@ -229,20 +247,49 @@ namespace UnityEngine
 
         public Vector3 localPosition;
         public Vector3 localScale = Vector3.one;
-        public Quaternion rotation = Quaternion.identity;
+        public Quaternion localRotation = Quaternion.identity;
 
-        public Transform parent { get { return parentTransform; } set { SetParent(value); } }
+        /// <summary>
+        /// Assigning the parent keeps the world pose, as in Unity.
+        /// </summary>
+        public Transform parent { get { return parentTransform; } set { SetParent(value, true); } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
 
         public Vector3 position
         {
-            get { return parentTransform == null ? localPosition : parentTransform.position + localPosition; }
-            set { localPosition = parentTransform == null ? value : value - parentTransform.position; }
+            get { return parentTransform == null ? localPosition : parentTransform.ToWorld(localPosition); }
+            set { localPosition = parentTransform == null ? value : parentTransform.ToLocal(value); }
         }
 
-        public void SetParent(Transform newParent)
+        public Quaternion rotation
         {
+            get { return parentTransform == null ? localRotation : parentTransform.rotation * localRotation; }
+            set { localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
+        }
+
+        /// <summary>
+        /// Setting forward turns the object to look along it with its up as near world up as it can be.
+        /// </summary>
+        public Vector3 forward
+        {
+            get { return rotation * Vector3.forward; }
+            set { rotation = Quaternion.LookRotation(value); }
+        }
+
+        public Vector3 right { get { return rotation * Vector3.right; } }
+
+        public void SetParent(Transform newParent) { SetParent(newParent, true); }
+
+        /// <summary>
+        /// With worldPositionStays the local pose is recomputed so the world pose stays; without it
+        /// the local pose is kept and the object moves with its new parent.
+        /// </summary>
+        public void SetParent(Transform newParent, bool worldPositionStays)
+        {
+            Vector3 worldPosition = position;
+            Quaternion worldRotation = rotation;
+            Vector3 worldScale = LossyScale();
             if (parentTransform != null)
                 parentTransform.children.Remove(this);
             else
@@ -252,6 +299,41 @@ namespace UnityEngine
                 newParent.children.Add(this);
             else if (!gameObject.destroyed)
                 Engine.roots.Add(gameObject);
+            if (!worldPositionStays)
+                return;
+            position = worldPosition;
+            rotation = worldRotation;
+            Vector3 parentScale = newParent == null ? Vector3.one : newParent.LossyScale();
+            localScale = new Vector3(Divide(worldScale.x, parentScale.x), Divide(worldScale.y, parentScale.y), Divide(worldScale.z, parentScale.z));
         }
+
+        /// <summary>
+        /// A point in this transform's local space to world space (scale, then rotation, then
+        /// position, up the parent chain).
+        /// </summary>
+        internal Vector3 ToWorld(Vector3 point)
+        {
+            Vector3 scaled = new Vector3(point.x * localScale.x, point.y * localScale.y, point.z * localScale.z);
+            Vector3 inParent = localPosition + localRotation * scaled;
+            return parentTransform == null ? inParent : parentTransform.ToWorld(inParent);
+        }
+
+        internal Vector3 ToLocal(Vector3 point)
+        {
+            Vector3 inParent = parentTransform == null ? point : parentTransform.ToLocal(point);
+            Vector3 unrotated = Quaternion.Inverse(localRotation) * (inParent - localPosition);
+            return new Vector3(Divide(unrotated.x, localScale.x), Divide(unrotated.y, localScale.y), Divide(unrotated.z, localScale.z));
+        }
+
+        /// <summary>
+        /// The world scale as the product of the local scales (rotations are not taken into account).
+        /// </summary>
+        internal Vector3 LossyScale()
+        {
+            Vector3 p = parentTransform == null ? Vector3.one : parentTransform.LossyScale();
+            return new Vector3(p.x * localScale.x, p.y * localScale.y, p.z * localScale.z);
+        }
+
+        static float Divide(float a, float b) { return b == 0f ? 0f : a / b; }
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for the Unity engine's prefabs. A prefab is a JSON file src/Resources/<path>.prefab:
 // {"components": ["Type.Name"], "fields": {"name": value}, "children": [{"name": "...", ...}]}.
 // Loading it gives an inactive template; Instantiate builds a live copy. A serialized reference
-// field (public, or [SerializeField]) of an engine object type that the file leaves empty gets the
-// child of that name, or else a blank child named after the field carrying that type.
+// field (public, or [SerializeField]; not [HideInInspector]) of an engine object type that the
+// file leaves empty gets the child of that name, or else a blank child named after the field
+// carrying that type.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -23,10 +24,29 @@ namespace UnityEngine
         public AddComponentMenu(string menuName) { }
     }
 
+    [AttributeUsage(AttributeTargets.Class)]
+    public class ExecuteInEditMode : Attribute { }
+
+    [AttributeUsage(AttributeTargets.Method)]
+    public class ContextMenu : Attribute
+    {
+        public ContextMenu(string itemName) { }
+    }
+
     /// <summary>
-    /// Blank art: the game gets an object, nothing is drawn or played.
+    /// AddComponent adds the required component first when the object lacks it.
     /// </summary>
-    public class Material : Object { }
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public class RequireComponent : Attribute
+    {
+        internal readonly Type type;
+
+        public RequireComponent(Type requiredComponent) { type = requiredComponent; }
+    }
+
+    /// <summary>
+    /// Blank art: the game gets an object, nothing is drawn or played (Material is in Rendering.cs).
+    /// </summary>
     public class Sprite : Object { }
     public class AudioClip : Object { }
 
@@ -111,7 +131,7 @@ namespace UnityEngine
         {
             GameObject go = new GameObject(spec.name);
             go.SetActive(false);
-            go.transform.SetParent(parent);
+            go.transform.SetParent(parent, false);
             foreach (string typeName in spec.components)
             {
                 Type type = FindType(typeName);
@@ -147,7 +167,8 @@ namespace UnityEngine
         {
             for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsInitOnly && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) && f.GetCustomAttribute<NonSerializedAttribute>() == null)
+                    if (!f.IsInitOnly && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) && f.GetCustomAttribute<NonSerializedAttribute>() == null
+                        && f.GetCustomAttribute<HideInInspector>() == null)
                         yield return f;
         }
 
@@ -162,7 +183,7 @@ namespace UnityEngine
             if (child == null)
             {
                 child = new GameObject(name);
-                child.transform.SetParent(owner.transform);
+                child.transform.SetParent(owner.transform, false);
             }
             if (type == typeof(GameObject))
                 return child;

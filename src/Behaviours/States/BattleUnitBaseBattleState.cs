@@ -1,15 +1,8 @@
 using Behaviours.Weapons;
-using Common.Managers.Timer;
 using Constants;
 using FSM.BelveTro;
-using GameGUI.Utility;
-using MapLogic;
-using NextGen.Attributes;
-using NextGen.Behaviours.StateMachine;
-using NextGen.Game.Maps;
 using Shared;
 using Shared.Definitions;
-using Shared.Utils;
 using UnityEngine;
 using Utils;
 

@@ -1,6 +1,5 @@
 using FSM;
 using FSM.BelveTro;
-using Models;
 using Shared;
 using Views;
 

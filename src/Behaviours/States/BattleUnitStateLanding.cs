@@ -1,7 +1,6 @@
 using UnityEngine;
 using Views;
 using Shared;
-using Models;
 using FSM;
 using FSM.BelveTro;
 using Shared.Definitions;

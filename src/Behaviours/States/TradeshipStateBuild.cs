@@ -1,13 +1,8 @@
 using Common.Managers;
-using Common.Managers.Timer;
 using FSM.BelveTro;
-using GameGUI.DigitalClock;
 using GameGUI.Dialogs;
 using GameGUI.Tooltips;
-using GameGUI.Utility;
 using Shared.DataModels;
-using ResourceSystem.Utils;
-using SyneVex.Timers;
 using UnityEngine;
 using UN = UnityEngine;
 using Common;

@@ -1,5 +1,4 @@
 using Common.Managers;
-using Common.Managers.Timer;
 using FSM.BelveTro;
 using Shared.DataModels;
 using UN = UnityEngine;

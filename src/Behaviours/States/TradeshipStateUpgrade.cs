@@ -1,10 +1,6 @@
 using Common.Managers;
-using Common.Managers.Timer;
 using FSM.BelveTro;
-using GameGUI.DigitalClock;
 using Shared.DataModels;
-using ResourceSystem.Utils;
-using SyneVex.Timers;
 using UnityEngine;
 
 namespace Behaviours.States

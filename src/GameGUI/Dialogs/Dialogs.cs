@@ -41,7 +41,19 @@ namespace GameGUI.Dialogs
 	public class DialogRemoveObstacle : GUIMediatorBase { }
 	public class DialogPlayerName : GUIMediatorBase { }
 	public class DialogTradeRaces : GUIMediatorBase { }
-	public class DialogTradeRaceResult : GUIMediatorBase { }
+	/// <summary>
+	/// The result of a tradeship's race.
+	/// </summary>
+	public class DialogTradeRaceResult : GUIMediatorBase
+	{
+		public Behaviours.TradeshipBehaviour Ship { get; private set; }
+
+		public void Init(Behaviours.TradeshipBehaviour ship)
+		{
+			base.Init();
+			Ship = ship;
+		}
+	}
 }
 
 namespace GameGUI.Dialogs.GlobalMap

@@ -1,7 +1,52 @@
+using System.Collections.Generic;
+using Common;
+using Shared.Constants;
+using UnityEngine;
+
 namespace GameGUI.HUD
 {
+	/// <summary>
+	/// The home island's HUD: the player's name, level, experience and resources, kept up to date
+	/// with the shared state.
+	/// </summary>
 	public class HUDBuildScene : HUDMediator
 	{
+		[SerializeField] private UILabel playerName;
+		[SerializeField] private UILabel playerLevel;
+		[SerializeField] private UILabel playerExperience;
+		[SerializeField] private UILabel playerResources;
+
+		public override void Init()
+		{
+			base.Init();
+			Locator.SharedEvents.OnEvent += OnSharedEvent;
+			Refresh();
+		}
+
+		public override void Uninit()
+		{
+			Locator.SharedEvents.OnEvent -= OnSharedEvent;
+			base.Uninit();
+		}
+
+		void OnSharedEvent(object sender, SharedEventArgs args)
+		{
+			if (args.Type == SLEvents.PlayerResources || args.Type == SLEvents.PlayerName)
+				Refresh();
+		}
+
+		void Refresh()
+		{
+			var player = Locator.Player;
+			var levels = Locator.Defs.PlayerLevels;
+			playerName.text = player.Name;
+			playerLevel.text = player.Level.ToString();
+			playerExperience.text = player.Experience + (levels.ContainsKey(player.Level) ? " / " + levels[player.Level].Exp : string.Empty);
+			var resources = new List<string>();
+			foreach (var resource in player.Resources)
+				resources.Add(Locator.I18n.GetLabel("RESOURCE_" + resource.Key) + " " + resource.Value);
+			playerResources.text = string.Join("  ", resources.ToArray());
+		}
 	}
 
 	public class HUDScoutScene : HUDMediator

@@ -1,4 +1,3 @@
-using Assets.Scripts.Utils;
 using Behaviours;
 using GameGUI.Tooltips;
 using Scenes.BaseGameScene;

@@ -1,4 +1,3 @@
-using Assets.Scripts.Utils;
 using FSM.BelveTro;
 using Scenes.BaseGameScene;
 using UnityEngine;

@@ -48,6 +48,12 @@ public class UIWidget : MonoBehaviour
         get { return _drawCall; }
         set { _drawCall = value; }
     }
+
+    public virtual Texture mainTexture
+    {
+        get { return null; }
+        set { }
+    }
 }
 
 public class UILabel : UIWidget
@@ -63,7 +69,13 @@ public class UISprite : UIWidget
 
 public class UITexture : UIWidget
 {
-    public Texture mainTexture;
+    Texture texture;
+
+    public override Texture mainTexture
+    {
+        get { return texture; }
+        set { texture = value; }
+    }
 }
 
 public class UIGrid : MonoBehaviour
@@ -123,7 +135,7 @@ public static class NGUITools
     public static GameObject AddChild(GameObject parent)
     {
         GameObject go = new GameObject("GameObject");
-        go.transform.SetParent(parent.transform);
+        go.transform.SetParent(parent.transform, false);
         go.layer = parent.layer;
         return go;
     }

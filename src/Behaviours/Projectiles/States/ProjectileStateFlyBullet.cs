@@ -1,7 +1,6 @@
 using FSM;
 using FSM.BelveTro;
 using Locator = ClientLogic.Locator;
-using Scenes.BattleScene;
 using Shared;
 using Shared.Definitions;
 using Scenes.BaseGameScene;

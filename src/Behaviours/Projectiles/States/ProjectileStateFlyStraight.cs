@@ -1,6 +1,5 @@
 using FSM;
 using FSM.BelveTro;
-using Scenes.BattleScene;
 using Behaviours;
 using Utils;
 

@@ -1,13 +1,11 @@
 using FSM;
 using FSM.BelveTro;
 using Locator = ClientLogic.Locator;
-using Scenes.BattleScene;
 using Shared;
 using Shared.Definitions;
 using Scenes.BaseGameScene;
 using Scenes;
 using Behaviours;
-using Scenes.Common;
 using Utils;
 
 namespace Behaviours.Projectiles.States

@@ -1,5 +1,4 @@
-using ClientConst;
-using Scenes.BattleScene;
+using static ClientConst;
 using Shared.Definitions;
 using UnityEngine;
 

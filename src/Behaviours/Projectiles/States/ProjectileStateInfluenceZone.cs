@@ -1,6 +1,5 @@
 using FSM.BelveTro;
 using Locator = ClientLogic.Locator;
-using Scenes.BattleScene;
 using Shared;
 using Shared.Definitions;
 using Scenes.BaseGameScene;

@@ -1,17 +1,10 @@
 using Behaviours.Weapons;
 using Common.Managers;
 using Constants;
-using Core;
 using FSM.BelveTro;
 using GameGUI.Dialogs;
-using GameGUI.Utility;
-using MapLogic;
-using NextGen.Attributes;
-using NextGen.Behaviours.StateMachine;
 using Shared.Constants;
 using Shared.Definitions;
-using Shared.Utils;
-using SyneVex.Timers;
 using UnityEngine;
 using Utils;
 using Random = UnityEngine.Random;

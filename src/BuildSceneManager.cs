@@ -1,6 +1,0 @@
-/// <summary>
-/// The home island's scene.
-/// </summary>
-public class BuildSceneManager : BaseSceneManager
-{
-}
