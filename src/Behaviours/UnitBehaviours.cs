@@ -62,11 +62,6 @@ namespace Behaviours
 			Frozen = false;
 		}
 
-		protected void Arrived()
-		{
-			if (OnDestinationReached != null)
-				OnDestinationReached(this);
-		}
 	}
 
 	/// <summary>

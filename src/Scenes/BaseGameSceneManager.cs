@@ -107,12 +107,6 @@ public class BaseGameSceneManager : BaseSceneManager
 			fsm.Update();
 	}
 
-	public void StartBattle()
-	{
-		if (OnBattleStarted != null)
-			OnBattleStarted(this, EventArgs.Empty);
-	}
-
 	public override void Uninit()
 	{
 		if (fsm != null)
