@@ -93,7 +93,7 @@ public static class Program
 
     /// <summary>
     /// The active objects as the screen shows them: the game's components (a building with its
-    /// level, process and hit points), label texts. Objects that show nothing are left out.
+    /// level, process, hit points and cell), label texts, buttons. Objects that show nothing are left out.
     /// </summary>
     static void Show(GameObject go, int depth)
     {
@@ -114,6 +114,8 @@ public static class Program
             UILabel label = c as UILabel;
             if (label != null && label.text != string.Empty)
                 text += " \"" + label.text + "\"";
+            else if (c is UIButton)
+                text += " [button]";
             else if (c.GetType().Assembly == typeof(StartSceneManager).Assembly)
                 text += " [" + c.GetType().Name + Describe(c) + "]";
         }
@@ -129,7 +131,7 @@ public static class Program
         var map = c as Behaviours.MapBuildingBehaviour;
         if (map == null || map.Model == null)
             return string.Empty;
-        return " L" + map.Model.Level + " " + map.Model.State.Id + " HP " + (int)(float)map.CurrentHP + "/" + (int)(float)map.MaxHP;
+        return " L" + map.Model.Level + " " + map.Model.State.Id + " HP " + (int)(float)map.CurrentHP + "/" + (int)(float)map.MaxHP + " at " + map.X + "," + map.Y;
     }
 
     /// <summary>
@@ -156,7 +158,10 @@ public static class Program
     {
         UIButton button = go == null ? null : go.GetComponent<UIButton>();
         if (button != null)
+        {
             EventDelegate.Execute(button.onClick);
+            Wait(STEP);
+        }
         else if (go == null || Camera.main == null)
             Console.WriteLine("Nothing to tap there");
         else

@@ -122,13 +122,22 @@ namespace Behaviours
 		public void OnInfoClicked(object sender, EventArgs args)
 		{
 			UnSelect();
-			Locator.GUI.Dialogs.ShowDialogSync<GameGUI.Dialogs.Info.DialogInfo>();
+			Locator.GUI.Dialogs.ShowDialogSync<GameGUI.Dialogs.Info.DialogInfo>().Init(this);
 		}
 
+		/// <summary>
+		/// Opens the upgrade window; its Upgrade starts the upgrade, its Instant finishes it at once.
+		/// </summary>
 		public void OnUpgradeClicked(object sender, EventArgs args)
 		{
 			UnSelect();
-			Commands.UpgradeBuilding(Model.Id);
+			Locator.GUI.Dialogs.ShowDialogSync<GameGUI.Dialogs.Upgrade.DialogUpgrade>().Init(this, result =>
+			{
+				if (result == GameGUI.Dialogs.Upgrade.UpgradeInstantDialogResult.InstantClicked)
+					Commands.InstantUpgradeBuilding(Model.Id);
+				else
+					Commands.UpgradeBuilding(Model.Id);
+			});
 		}
 
 		public void OnSpeedupClicked(object sender, EventArgs args)

@@ -8,22 +8,12 @@ namespace Security.Tests
 {
     public class BuildSceneTests
     {
-        static void Touch(Vector3 world)
-        {
-            Vector3 screen = Camera.main.WorldToScreenPoint(world);
-            Input.Press(screen);
-            Engine.RunFrame(0.05f);
-            Input.Release(screen);
-            Engine.RunFrame(0.05f);
-        }
-
         [Fact]
         public void TheIslandsBuildingsStandOnTheirCellsAndATapSelectsOneWithItsTooltip()
         {
-            Game.Reset();
-            var scene = Locator.ScenesSwitcher.GetScene<BuildSceneManager>();
+            var scene = Game.Home();
             Assert.NotNull(scene);
-            foreach (var model in Game.BootedPlayer.Island.Buildings.Values)
+            foreach (var model in Locator.Player.Island.Buildings.Values)
             {
                 var building = scene.MapItems.Buildings[model.Id];
                 Assert.Equal("Behaviours." + Locator.Defs.Buildings[model.DefId].Behaviour, building.GetType().FullName);
@@ -34,7 +24,7 @@ namespace Security.Tests
             }
 
             var hq = scene.MapItems.Buildings["Headquarter"];
-            Touch(hq.Position);
+            Game.Touch(hq.Position);
             Assert.Same(hq, scene.Camera.SelectedMapItem);
             var items = new List<string>();
             Transform tooltip = hq.transform.GetChild(0);
@@ -42,7 +32,7 @@ namespace Security.Tests
                 items.Add(tooltip.GetChild(i).name);
             Assert.Equal(new[] { "Info", "Upgrade" }, items);
 
-            Touch(new Vector3(7.5f, 0f, 2.5f));
+            Game.Touch(new Vector3(7.5f, 0f, 2.5f));
             Assert.Null(scene.Camera.SelectedMapItem);
             Assert.Equal(0, tooltip.childCount);
         }

@@ -80,6 +80,93 @@ namespace Security.Tests
         }
 
         /// <summary>
+        /// A new player's home island, loaded as the scenes switcher loads a scene.
+        /// </summary>
+        public static BuildSceneManager Home()
+        {
+            Reset();
+            Locator.ScenesSwitcher.SwitchScene(ScenesSwitcher.SCENES.BuildScene);
+            Xunit.Assert.True(RunUntil(() => Locator.GUI.Preloader == null));
+            return Locator.ScenesSwitcher.GetScene<BuildSceneManager>();
+        }
+
+        /// <summary>
+        /// A finger's tap where the camera shows the point.
+        /// </summary>
+        public static void Touch(Vector3 world)
+        {
+            Vector3 screen = Camera.main.WorldToScreenPoint(world);
+            Input.Press(screen);
+            Engine.RunFrame(0.05f);
+            Input.Release(screen);
+            Engine.RunFrame(0.05f);
+        }
+
+        /// <summary>
+        /// A finger pressed at one point, moved to the other and lifted.
+        /// </summary>
+        public static void Drag(Vector3 from, Vector3 to)
+        {
+            Input.Press(Camera.main.WorldToScreenPoint(from));
+            Engine.RunFrame(0.05f);
+            Input.Move(Camera.main.WorldToScreenPoint(to));
+            Engine.RunFrame(0.05f);
+            Input.Release(Camera.main.WorldToScreenPoint(to));
+            Engine.RunFrame(0.05f);
+        }
+
+        /// <summary>
+        /// The object at that path of names under the owner.
+        /// </summary>
+        public static Transform Child(Component owner, string path)
+        {
+            Transform t = owner.transform;
+            foreach (string name in path.Split('/'))
+                for (int i = 0; i < t.childCount; i++)
+                    if (t.GetChild(i).name == name)
+                    {
+                        t = t.GetChild(i);
+                        break;
+                    }
+            Xunit.Assert.Equal(path.Substring(path.LastIndexOf('/') + 1), t.name);
+            return t;
+        }
+
+        public static string Text(Component owner, string path)
+        {
+            return Child(owner, path).GetComponent<UILabel>().text;
+        }
+
+        /// <summary>
+        /// A tap on the button at that path under the owner.
+        /// </summary>
+        public static void Tap(Component owner, string path)
+        {
+            EventDelegate.Execute(Child(owner, path).GetComponent<UIButton>().onClick);
+            Engine.RunFrame(0.05f);
+        }
+
+        /// <summary>
+        /// A tap on an item of the building's tooltip.
+        /// </summary>
+        public static void TapTooltip(Behaviours.BuildingBehaviour building, string item)
+        {
+            Transform tooltip = building.transform.GetChild(0);
+            for (int i = 0; i < tooltip.childCount; i++)
+                if (tooltip.GetChild(i).name == item)
+                {
+                    Touch(tooltip.GetChild(i).position);
+                    return;
+                }
+            Xunit.Assert.Fail("No tooltip item " + item);
+        }
+
+        public static T Dialog<T>() where T : GameGUI.GUIMediatorBase
+        {
+            return Locator.GUI.Dialogs.Current as T;
+        }
+
+        /// <summary>
         /// Runs frames, as the host does, until the condition holds; false after ten seconds.
         /// </summary>
         public static bool RunUntil(Func<bool> condition)
@@ -95,9 +182,13 @@ namespace Security.Tests
             return true;
         }
 
+        /// <summary>
+        /// Moves the clock on by at least that time: Time.time is a float, so a hundredth of a
+        /// second more keeps its rounding from leaving the server time a millisecond short.
+        /// </summary>
         public static void Wait(float seconds)
         {
-            Time.time += seconds;
+            Time.time += seconds + 0.01f;
         }
 
         public static CommandExecutionResult Run(string commandId, BaseCommandArgs args)

@@ -132,7 +132,8 @@ namespace Security.Tests
             fields["api_version"] = Locator.AppSettings.ApiVersion.ToString();
             fields["hybrid_id"] = Locator.Accounts.HybridId;
             fields["data"] = "{\"Commands\":[]}";
-            fields["sign"] = "0" + Facade.ComputeMd5Sign(fields).Substring(1);
+            string sign = Facade.ComputeMd5Sign(fields);
+            fields["sign"] = (sign[0] == '0' ? "1" : "0") + sign.Substring(1);
             ResponseEventArgs response = null;
             Locator.Http.AddPostRequest("batch", fields, (sender, args) => response = args);
             Assert.True(RunUntil(() => response != null));

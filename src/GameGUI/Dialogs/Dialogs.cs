@@ -37,7 +37,6 @@ namespace GameGUI.Dialogs
 	public class DialogYesNo : GUIMediatorBase { }
 	public class DialogSettings : GUIMediatorBase { }
 	public class DialogSpeech : GUIMediatorBase { }
-	public class DialogSpendRealCurrency : GUIMediatorBase { }
 	public class DialogRemoveObstacle : GUIMediatorBase { }
 	public class DialogPlayerName : GUIMediatorBase { }
 	public class DialogTradeRaces : GUIMediatorBase { }
@@ -78,16 +77,6 @@ namespace GameGUI.Dialogs.Reinforce
 	public class DialogReinforceAll : GUIMediatorBase { }
 }
 
-namespace GameGUI.Dialogs.Info
-{
-	public class DialogInfo : GUIMediatorBase { }
-}
-
-namespace GameGUI.Dialogs.Upgrade
-{
-	public class DialogUpgrade : GUIMediatorBase { }
-}
-
 namespace GameGUI.Dialogs.BattleWinLoose
 {
 	public class DialogBattleWinLoose : GUIMediatorBase { }
@@ -96,11 +85,6 @@ namespace GameGUI.Dialogs.BattleWinLoose
 namespace GameGUI.Dialogs.InAppPurchases
 {
 	public class DialogInAppPurchases : GUIMediatorBase { }
-}
-
-namespace GameGUI.Dialogs.Shop
-{
-	public class DialogShop : GUIMediatorBase { }
 }
 
 namespace GameGUI.Dialogs.RateUs

@@ -7,7 +7,7 @@ namespace GameGUI.HUD
 {
 	/// <summary>
 	/// The home island's HUD: the player's name, level, experience and resources, kept up to date
-	/// with the shared state.
+	/// with the shared state, and the button that opens the shop.
 	/// </summary>
 	public class HUDBuildScene : HUDMediator
 	{
@@ -15,11 +15,13 @@ namespace GameGUI.HUD
 		[SerializeField] private UILabel playerLevel;
 		[SerializeField] private UILabel playerExperience;
 		[SerializeField] private UILabel playerResources;
+		[SerializeField] private UIButton shopButton;
 
 		public override void Init()
 		{
 			base.Init();
 			Locator.SharedEvents.OnEvent += OnSharedEvent;
+			events.Map(shopButton.onClick, OnShopClicked);
 			Refresh();
 		}
 
@@ -35,6 +37,11 @@ namespace GameGUI.HUD
 				Refresh();
 		}
 
+		void OnShopClicked()
+		{
+			Locator.GUI.Dialogs.ShowDialogSync<Dialogs.Shop.DialogShop>(this).Init();
+		}
+
 		void Refresh()
 		{
 			var player = Locator.Player;
@@ -42,10 +49,7 @@ namespace GameGUI.HUD
 			playerName.text = player.Name;
 			playerLevel.text = player.Level.ToString();
 			playerExperience.text = player.Experience + (levels.ContainsKey(player.Level) ? " / " + levels[player.Level].Exp : string.Empty);
-			var resources = new List<string>();
-			foreach (var resource in player.Resources)
-				resources.Add(Locator.I18n.GetLabel("RESOURCE_" + resource.Key) + " " + resource.Value);
-			playerResources.text = string.Join("  ", resources.ToArray());
+			playerResources.text = Dialogs.Upgrade.InfoWindowUtils.ResourcesText(player.Resources);
 		}
 	}
 

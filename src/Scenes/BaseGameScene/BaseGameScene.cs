@@ -154,7 +154,8 @@ namespace Scenes.BaseGameScene
 
 	/// <summary>
 	/// The buildings of the island shown: one behaviour per building of the state, the component
-	/// its def's Behaviour column names, standing on its cells.
+	/// its def's Behaviour column names, standing on its cells; a building the shared rules add to
+	/// the island gets its behaviour too.
 	/// </summary>
 	public class BaseMapItemsManager : CachedBehaviour
 	{
@@ -170,12 +171,23 @@ namespace Scenes.BaseGameScene
 			this.target = target;
 			this.env = env;
 			foreach (BuildingModel model in target.Owner.Island.Buildings.Values)
-			{
-				if (model.DefId == "Platz")
-					CreatePlatz(model);
-				else
-					CreateBuilding(model);
-			}
+				AddBuilding(model);
+			Locator.SharedEvents.OnEvent += OnSharedEvent;
+		}
+
+		void AddBuilding(BuildingModel model)
+		{
+			if (model.DefId == "Platz")
+				CreatePlatz(model);
+			else
+				CreateBuilding(model);
+		}
+
+		void OnSharedEvent(object sender, Common.SharedEventArgs args)
+		{
+			BuildingModel model;
+			if (args.Type == Shared.Constants.SLEvents.BuildingAdded && target.Owner.Island.Buildings.TryGetValue((string)args.Args["buildingID"], out model))
+				AddBuilding(model);
 		}
 
 		protected virtual void CreatePlatz(BuildingModel model)
@@ -204,7 +216,8 @@ namespace Scenes.BaseGameScene
 		}
 
 		/// <summary>
-		/// A placement preview of a new building of that def, at the first free spot.
+		/// A placement preview of a new building of that def, at the first free spot, selected with
+		/// its Yes and No.
 		/// </summary>
 		public BuildingDummyBehaviour CreateDummyBuilding(string defId)
 		{
@@ -216,6 +229,8 @@ namespace Scenes.BaseGameScene
 			go.transform.position = BaseTerrainField.GetObjectPosition(new TerrainCell { X = position.X, Y = position.Y }, System.Math.Max(def.MapW, def.MapH));
 			var dummy = go.AddComponent<BuildingDummyBehaviour>();
 			dummy.Init(new BuildingModel { Id = go.name, DefId = defId, Level = 1, Position = position, State = new ProcessStateModel { Id = "Idle" } }, env);
+			((Scenes.BuildScene.BuildCameraControllerState)env.cameraState).SelectedMapItem = dummy;
+			dummy.Select();
 			return dummy;
 		}
 
@@ -228,6 +243,7 @@ namespace Scenes.BaseGameScene
 
 		public override void Uninit()
 		{
+			Locator.SharedEvents.OnEvent -= OnSharedEvent;
 			foreach (var building in Buildings.Values)
 				if (building != null)
 					building.Uninit();

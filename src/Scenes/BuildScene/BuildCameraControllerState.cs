@@ -7,11 +7,15 @@ namespace Scenes.BuildScene
 {
 	/// <summary>
 	/// The home island's camera: a tap on a tooltip item runs it; a tap on a building selects it
-	/// and shows its tooltip; a tap on empty ground clears the selection. Drags pan the camera.
+	/// and shows its tooltip; a tap on empty ground clears the selection. A drag that starts on the
+	/// selected building (or placement preview) moves it over the cells; any other drag pans the
+	/// camera.
 	/// </summary>
 	public class BuildCameraControllerState : BaseGameCameraControllerState
 	{
 		BuildingBehaviour selected;
+		MapBuildingBehaviour dragged;
+		TerrainCell draggedFrom;
 
 		public BuildingBehaviour SelectedMapItem
 		{
@@ -25,16 +29,80 @@ namespace Scenes.BuildScene
 		}
 
 		/// <summary>
-		/// Placing a new building ends; taps select again.
+		/// Placing a new building ends: the build grid hides.
 		/// </summary>
 		public void SetBuildingModeOff()
 		{
-			SelectedMapItem = null;
+			Locator.ScenesSwitcher.GetScene<BaseGameSceneManager>().Field.Island.IslandGrid.HideGrids();
 		}
 
 		public void ResetSelection()
 		{
 			SelectedMapItem = null;
+		}
+
+		/// <summary>
+		/// A single touch on a cell of the selected building (not an obstacle) grabs it.
+		/// </summary>
+		public override void Press(CameraControll controll, int controllsCount)
+		{
+			var item = selected as MapBuildingBehaviour;
+			var field = Locator.ScenesSwitcher.GetScene<BaseGameSceneManager>().Field;
+			TerrainCell cell = field.GetTileByCoordinates(ScreenToWorld(controll.CurrentScreenPosition));
+			dragged = controllsCount == 1 && item != null && cell != null && !(item is ObstaclesBuildingBehaviour)
+				&& cell.X >= item.X && cell.X < item.X + item.MapSize && cell.Y >= item.Y && cell.Y < item.Y + item.MapSize ? item : null;
+			draggedFrom = null;
+		}
+
+		/// <summary>
+		/// The grabbed building follows the touch with its footprint centred on it, shown on the
+		/// grid; its own cells are freed while it moves.
+		/// </summary>
+		public override void Move(CameraControll controll)
+		{
+			if (dragged == null)
+			{
+				base.Move(controll);
+				return;
+			}
+			var field = Locator.ScenesSwitcher.GetScene<BaseGameSceneManager>().Field;
+			if (draggedFrom == null)
+			{
+				draggedFrom = field.GetCell(dragged.X, dragged.Y);
+				field.UnfillTiles(draggedFrom, dragged.MapSize, dragged);
+				field.Island.IslandGrid.ShowGrid(Views.IslandGridsBuilder.GridType.Building);
+			}
+			Vector3 world = ScreenToWorld(controll.CurrentScreenPosition) + new Vector3(-1f, 0f, -1f) * (dragged.MapSize - 1) * 0.5f;
+			TerrainCell cell = field.GetTileByCoordinates(world, true);
+			dragged.X = cell.X;
+			dragged.Y = cell.Y;
+			dragged.Position = BaseTerrainField.GetObjectPosition(cell, dragged.MapSize);
+		}
+
+		/// <summary>
+		/// Dropping a building moves it there where it can be placed, and puts it back on its cells
+		/// where it cannot. A preview stays where it is dropped; its tooltip then offers Yes or No.
+		/// </summary>
+		public override void Release(CameraControll controll, int controllsCount)
+		{
+			if (dragged == null || draggedFrom == null)
+				return;
+			var field = Locator.ScenesSwitcher.GetScene<BaseGameSceneManager>().Field;
+			field.Island.IslandGrid.HideGrids();
+			if (!(dragged is BuildingDummyBehaviour))
+			{
+				if (!dragged.CanPlace)
+				{
+					dragged.X = draggedFrom.X;
+					dragged.Y = draggedFrom.Y;
+					dragged.Position = BaseTerrainField.GetObjectPosition(draggedFrom, dragged.MapSize);
+				}
+				else if (dragged.X != draggedFrom.X || dragged.Y != draggedFrom.Y)
+					Common.Commands.MoveBuilding(dragged.Id, dragged.X, dragged.Y);
+				field.FillTiles(field.GetCell(dragged.X, dragged.Y), dragged.MapSize, dragged);
+			}
+			dragged.Select();
+			dragged = null;
 		}
 
 		public override void Click(CameraControll controll)
@@ -44,7 +112,12 @@ namespace Scenes.BuildScene
 			int layerMask = 1 << LayerMask.NameToLayer(ClientConst.Layers.Tooltips.ToString());
 			if (Physics.Raycast(ray, out hit, Mathf.Infinity, layerMask) && hit.collider.tag == ClientConst.Tags.TooltipItem.ToString())
 			{
-				hit.collider.GetComponent<TooltipItem>().Click();
+				BuildingBehaviour owner = selected;
+				TooltipItem item = hit.collider.GetComponent<TooltipItem>();
+				item.Click();
+				// An item that ends the selection has closed its tooltip, and the item with it.
+				if (item == null && selected == owner)
+					selected = null;
 				return;
 			}
 

@@ -26,6 +26,29 @@ namespace GameGUI.Dialogs.Upgrade
 			GenerateLabels( data, globalBuildingLvl, props, addLabelCallback );
 		}
 
+		/// <summary>
+		/// The rows of the info window: each property that has an upgrade row of the same name, with
+		/// the building's current value and no gain.
+		/// </summary>
+		public static void CreateBuildingInfoLabels( Shared.DataModels.BuildingModel data, ClientConst.InfoProperty[] props, System.Action<LabelData> addLabelCallback )
+		{
+			var buildingDef = Shared.ConfigCompactAccess.ToBuildingDef( data.DefId );
+			var levelDef = buildingDef.Levels[data.Level];
+			var callbackList = GetLabelCallbackList();
+			foreach( var prop in props )
+			{
+				ClientConst.UpgradeProperty upgradeProperty;
+				System.Func<Shared.Definitions.BuildingDef, Shared.Definitions.BuildingLevelDef, Shared.Definitions.BuildingLevelDef, int, LabelData[]> getAttributeLabelCallback;
+				if( !System.Enum.TryParse( prop.ToString(), out upgradeProperty ) || !callbackList.TryGetValue( upgradeProperty, out getAttributeLabelCallback ) ) continue;
+				LabelData[] labelArray = getAttributeLabelCallback( buildingDef, levelDef, levelDef, data.Level );
+				if( labelArray==null ) continue;
+				foreach( var attributeLabel in labelArray )
+				{
+					addLabelCallback( attributeLabel );
+				}
+			}
+		}
+
 		//abstracted method::
 		static void GenerateLabels( Shared.Definitions.BuildingDef info, int buildingLevel, ClientConst.UpgradeProperty[] props, System.Action<LabelData> addLabelCallback )
 		{
