@@ -30,7 +30,6 @@ namespace GameGUI.Dialogs
 		}
 	}
 
-	public class DialogLaboratory : GUIMediatorBase { }
 	public class DialogHistory : GUIMediatorBase { }
 	public class DialogTopRating : GUIMediatorBase { }
 	public class DialogLoginPanel : GUIMediatorBase { }
@@ -73,8 +72,6 @@ namespace GameGUI.Dialogs.GlobalMap.History
 namespace GameGUI.Dialogs.Reinforce
 {
 	public class DialogLandingTroops : GUIMediatorBase { }
-	public class DialogChooseTroops : GUIMediatorBase { }
-	public class DialogReinforceAll : GUIMediatorBase { }
 }
 
 namespace GameGUI.Dialogs.BattleWinLoose

@@ -16,12 +16,14 @@ namespace GameGUI.HUD
 		[SerializeField] private UILabel playerExperience;
 		[SerializeField] private UILabel playerResources;
 		[SerializeField] private UIButton shopButton;
+		[SerializeField] private UIButton troopsButton;
 
 		public override void Init()
 		{
 			base.Init();
 			Locator.SharedEvents.OnEvent += OnSharedEvent;
 			events.Map(shopButton.onClick, OnShopClicked);
+			events.Map(troopsButton.onClick, OnTroopsClicked);
 			Refresh();
 		}
 
@@ -40,6 +42,11 @@ namespace GameGUI.HUD
 		void OnShopClicked()
 		{
 			Locator.GUI.Dialogs.ShowDialogSync<Dialogs.Shop.DialogShop>(this).Init();
+		}
+
+		void OnTroopsClicked()
+		{
+			Locator.GUI.Dialogs.ShowDialogSync<Dialogs.Reinforce.DialogReinforceAll>(this).Init();
 		}
 
 		void Refresh()

@@ -33,7 +33,7 @@ namespace GameGUI.Dialogs.Upgrade
 			BuildingLevelDef next = building.Def.Levels[model.Level + 1];
 			titleLabel.text = Locator.I18n.GetBuildingName(model.DefId) + " " + model.Level + " > " + (model.Level + 1);
 			BuildingUpgradeWindowUtils.CreateBuildingUpgradeLabels(model, building.GetUpgradeWindowProperties(),
-				row => InfoWindowUtils.AddLabel(rowsGrid.gameObject, row.Caption, row.Caption + ": " + row.CurrentValue + " +" + row.DeltaValue));
+				row => InfoWindowUtils.AddUpgradeRow(rowsGrid.gameObject, row));
 			rowsGrid.Reposition();
 			priceLabel.text = InfoWindowUtils.ResourcesText(BuildingsHelper.GetUpgradeBuildingPrice(model));
 			timeLabel.text = Utils.Misc.GetTimeText(BuildingsHelper.GetBuildTime(next) / 1000);

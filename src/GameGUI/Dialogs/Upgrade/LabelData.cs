@@ -51,5 +51,22 @@ namespace GameGUI.Dialogs.Upgrade
 			label.text = text;
 			return label;
 		}
+
+		/// <summary>
+		/// A row of what an upgrade brings, named by its caption: "Health: 1000 +500".
+		/// </summary>
+		public static void AddUpgradeRow(GameObject parent, LabelData row)
+		{
+			AddLabel(parent, row.Caption, row.Caption + ": " + row.CurrentValue + " +" + row.DeltaValue);
+		}
+
+		/// <summary>
+		/// Takes the rows or items under the parent away, so a list can be filled anew.
+		/// </summary>
+		public static void Clear(GameObject parent)
+		{
+			for (int i = 0; i < parent.transform.childCount; i++)
+				Object.Destroy(parent.transform.GetChild(i).gameObject);
+		}
 	}
 }
