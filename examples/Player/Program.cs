@@ -1,6 +1,6 @@
 // The host's part: what Unity and the device would do. Starts the game server stand-in, registers
 // the scenes, creates the start object and runs frames, taking a person's touches as typed lines:
-// tap <name>, drag <name> <dx> <dy>, wait <seconds>, show, quit.
+// tap <name>, drag <name> <dx> <dy>, zoom <factor>, wait <seconds>, show, quit.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -75,6 +75,9 @@ public static class Program
             case "drag":
                 Drag(Find(words[1]), float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture), float.Parse(words[3], System.Globalization.CultureInfo.InvariantCulture));
                 break;
+            case "zoom":
+                Zoom(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
+                break;
             default:
                 Console.WriteLine("? " + line);
                 break;
@@ -93,7 +96,8 @@ public static class Program
 
     /// <summary>
     /// The active objects as the screen shows them: the game's components (a building with its
-    /// level, process, hit points and cell), label texts, buttons. Objects that show nothing are left out.
+    /// level, process, hit points and cell), label texts, buttons, where the camera is. Objects that
+    /// show nothing are left out.
     /// </summary>
     static void Show(GameObject go, int depth)
     {
@@ -119,6 +123,8 @@ public static class Program
             else if (c.GetType().Assembly == typeof(StartSceneManager).Assembly)
                 text += " [" + c.GetType().Name + Describe(c) + "]";
         }
+        if (go.GetComponent<Camera>() != null)
+            text += string.Format(System.Globalization.CultureInfo.InvariantCulture, " [camera at {0:0.0}, {1:0.0}, {2:0.0}]", go.transform.position.x, go.transform.position.y, go.transform.position.z);
         for (int i = 0; i < go.transform.childCount; i++)
             lines.AddRange(Lines(go.transform.GetChild(i).gameObject, depth + 1));
         if (text != string.Empty || lines.Count > 0)
@@ -184,12 +190,17 @@ public static class Program
             Console.WriteLine("Nothing to drag there");
             return;
         }
+        // The finger's path is taken as the screen shows it when it goes down: a pan moves the
+        // camera under it.
         Vector3 from = go.transform.position;
-        Input.Press(Camera.main.WorldToScreenPoint(from));
+        var path = new Vector3[DRAG_STEPS + 1];
+        for (int i = 0; i <= DRAG_STEPS; i++)
+            path[i] = Camera.main.WorldToScreenPoint(from + new Vector3(dx, 0f, dy) * i / DRAG_STEPS);
+        Input.Press(path[0]);
         Wait(STEP);
         for (int i = 1; i <= DRAG_STEPS; i++)
         {
-            Input.Move(Camera.main.WorldToScreenPoint(from + new Vector3(dx, 0f, dy) * i / DRAG_STEPS));
+            Input.Move(path[i]);
             Wait(STEP);
         }
         Input.Release(UnityEngine.Input.mousePosition);
@@ -197,4 +208,22 @@ public static class Program
     }
 
     const int DRAG_STEPS = 5;
+
+    /// <summary>
+    /// Two fingers about the middle of the screen, spread apart by that factor (below 1 pinched
+    /// together), and lifted.
+    /// </summary>
+    static void Zoom(float factor)
+    {
+        Vector3 center = new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f);
+        for (int i = 0; i <= DRAG_STEPS + 1; i++)
+        {
+            Vector3 offset = new Vector3(PINCH, 0f, 0f) * (1f + (factor - 1f) * Math.Min(i, DRAG_STEPS) / DRAG_STEPS);
+            Input.SetTouch(0, center - offset, i <= DRAG_STEPS);
+            Input.SetTouch(1, center + offset, i <= DRAG_STEPS);
+            Wait(STEP);
+        }
+    }
+
+    const float PINCH = 100f;
 }

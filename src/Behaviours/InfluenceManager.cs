@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using Behaviours.Weapons;
+using GameGUI.Tooltips;
+using Shared.Constants;
 using Utils;
 
 namespace Behaviours
@@ -61,9 +63,35 @@ namespace Behaviours
 	}
 
 	/// <summary>
-	/// Trees, rocks and bushes: cleared, not built.
+	/// Trees, rocks and bushes: cleared, not built. Its tooltip offers Remove, which asks with the
+	/// clearing cost first.
 	/// </summary>
 	public class ObstaclesBuildingBehaviour : MapBuildingBehaviour
 	{
+		public override TooltipItemData[] TooltipData
+		{
+			get
+			{
+				if (Model.State.Id != BuildingStatuses.Idle)
+					return new TooltipItemData[0];
+				return new TooltipItemData[] { new TooltipItemData(TOOL_TYPE.Remove, OnRemoveClicked) };
+			}
+		}
+
+		/// <summary>
+		/// On the home island the removal is paid through the confirmation; on a resource base the
+		/// player holds it runs on that island.
+		/// </summary>
+		void OnRemoveClicked(object sender, System.EventArgs args)
+		{
+			UnSelect();
+			Locator.GUI.Dialogs.ShowDialogSync<GameGUI.Dialogs.DialogRemoveObstacle>().Init(this, () =>
+			{
+				if (Locator.ScenesSwitcher.CurrentScene is BuildSceneManager)
+					Common.Commands.RemoveObstacle(Model.Id);
+				else
+					Common.Commands.RemoveObstacleOnIsland(Locator.ScenesSwitcher.GetScene<BaseGameSceneManager>().TargetData.GlobalMapIslandDefId, Model.Id);
+			});
+		}
 	}
 }

@@ -77,13 +77,18 @@ public class BaseGameSceneManager : BaseSceneManager
 		FXs = new FXManager();
 		DestinationMarker = new Observable<FlareProjectileBehaviour>();
 
+		// The camera looks down at the middle of the island from its rig, which the camera state
+		// pans and zooms; the camera shakes in it.
+		var rig = new GameObject("CameraRig");
+		rig.transform.SetParent(CachedTransform);
 		var cameraObject = new GameObject("MainCamera");
 		cameraObject.tag = ClientConst.Tags.MainCamera.ToString();
-		cameraObject.transform.SetParent(CachedTransform);
+		cameraObject.transform.SetParent(rig.transform);
 		var camera = cameraObject.AddComponent<UnityEngine.Camera>();
-		// Looks down at the middle of the island.
 		cameraObject.transform.rotation = Quaternion.Euler(CAMERA_PITCH, 0f, 0f);
-		cameraObject.transform.position = Field.Center - cameraObject.transform.forward * (CAMERA_HEIGHT / Mathf.Sin(CAMERA_PITCH * Mathf.Deg2Rad));
+		rig.transform.position = Field.Center - cameraObject.transform.forward * (CAMERA_HEIGHT / Mathf.Sin(CAMERA_PITCH * Mathf.Deg2Rad));
+		FXs.CameraShake = cameraObject.AddComponent<CameraShakeFX>();
+		FXs.CameraShake.Init();
 		Tooltips = new GameObject("Tooltips").AddComponent<TooltipsManager>();
 		Tooltips.CachedTransform.SetParent(CachedTransform);
 		Tooltips.Init(camera);

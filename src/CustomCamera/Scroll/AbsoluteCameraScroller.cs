@@ -36,7 +36,7 @@ namespace CustomCamera.Scroll
         public Vector3 Update(float elapsedTime, Vector3 currentPos)
         {
             // apply deceleration
-            movementVector = Vector3.ClampMagnitude(movementVector, movementVector.magnitude - decelerationSpeed * Time.deltaTime);
+            movementVector = Vector3.ClampMagnitude(movementVector, Mathf.Max(0f, movementVector.magnitude - decelerationSpeed * Time.deltaTime));
 
             // apply drift
             currentPos.x = currentPos.x + movementVector.x;

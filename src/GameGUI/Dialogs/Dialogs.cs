@@ -37,7 +37,6 @@ namespace GameGUI.Dialogs
 	public class DialogYesNo : GUIMediatorBase { }
 	public class DialogSettings : GUIMediatorBase { }
 	public class DialogSpeech : GUIMediatorBase { }
-	public class DialogRemoveObstacle : GUIMediatorBase { }
 	public class DialogPlayerName : GUIMediatorBase { }
 	public class DialogTradeRaces : GUIMediatorBase { }
 	/// <summary>

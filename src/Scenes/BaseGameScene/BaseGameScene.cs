@@ -7,10 +7,24 @@ using UnityEngine;
 namespace Scenes.BaseGameScene
 {
 	/// <summary>
-	/// The camera of a game scene: the scene's main camera, panned over the ground (y = 0).
+	/// The camera of a game scene: the scene's main camera in its rig, panned over the ground
+	/// (y = 0) with the ground point it looks at kept on the island, coasting on after a drag, and
+	/// zoomed by a pinch between half and one and a half times its first distance; the tooltips
+	/// scale with the zoom.
 	/// </summary>
 	public class BaseGameCameraControllerState : BaseCameraControllerState
 	{
+		const float IMPULSE = 1f;
+		const float DECELERATION = 10f;
+		const float MAX_IMPULSE = 1f;
+		const float MIN_ZOOM = 0.5f;
+		const float MAX_ZOOM = 1.5f;
+
+		CustomCamera.Scroll.ICameraScroller scroller;
+		Rect bounds;
+		float startDistance;
+		Vector3 lastPan;
+
 		public UnityEngine.Camera Camera
 		{
 			get { return UnityEngine.Camera.main; }
@@ -19,6 +33,55 @@ namespace Scenes.BaseGameScene
 		public Transform CachedTransformIn
 		{
 			get { return Camera.transform; }
+		}
+
+		/// <summary>
+		/// Pans and zooms move the rig; the camera in it only shakes.
+		/// </summary>
+		Transform Rig
+		{
+			get { return CachedTransformIn.parent; }
+		}
+
+		float Distance
+		{
+			get { return Rig.position.y / -CachedTransformIn.forward.y; }
+		}
+
+		/// <summary>
+		/// The ground point in the middle of the view.
+		/// </summary>
+		Vector3 Focus
+		{
+			get { return Rig.position + CachedTransformIn.forward * Distance; }
+		}
+
+		/// <summary>
+		/// The focus stays on the island, the scroller's bounds.
+		/// </summary>
+		public override void Enable()
+		{
+			Vector3 center = Locator.ScenesSwitcher.GetScene<BaseGameSceneManager>().Field.Center;
+			bounds = new Rect(0f, 0f, center.x * 2f, center.z * 2f);
+			scroller = new CustomCamera.Scroll.AbsoluteCameraScroller(IMPULSE, DECELERATION, bounds, MAX_IMPULSE);
+			startDistance = Distance;
+		}
+
+		public override void Update()
+		{
+			if (scroller.Moving)
+				LookAt(scroller.Update(Time.deltaTime, Focus), Distance);
+		}
+
+		/// <summary>
+		/// Puts the rig so that the camera looks at the focus, kept within the bounds, from that
+		/// distance.
+		/// </summary>
+		void LookAt(Vector3 focus, float distance)
+		{
+			focus.x = Mathf.Clamp(focus.x, bounds.xMin, bounds.xMax);
+			focus.z = Mathf.Clamp(focus.z, bounds.yMin, bounds.yMax);
+			Rig.position = focus - CachedTransformIn.forward * distance;
 		}
 
 		/// <summary>
@@ -36,7 +99,8 @@ namespace Scenes.BaseGameScene
 		/// </summary>
 		public void Move(Vector3 oldWorld, Vector3 newWorld)
 		{
-			CachedTransformIn.position += oldWorld - newWorld;
+			lastPan = oldWorld - newWorld;
+			LookAt(Focus + lastPan, Distance);
 		}
 
 		public override void Move(CameraControll controll)
@@ -44,9 +108,30 @@ namespace Scenes.BaseGameScene
 			Move(ScreenToWorld(controll.LastScreenPosition), ScreenToWorld(controll.CurrentScreenPosition));
 		}
 
+		/// <summary>
+		/// A finger lifted after a pan lets the camera coast on.
+		/// </summary>
+		public override void Release(CameraControll controll, int controllsCount)
+		{
+			if (controllsCount == 1 && controll.Moved)
+				scroller.StartScroll(Focus, lastPan);
+		}
+
+		/// <summary>
+		/// Zooms in by the pinch's spread (0.1 for 10 % wider) about the focus; a pinch does not
+		/// coast.
+		/// </summary>
+		public override void Scroll(float delta)
+		{
+			lastPan = Vector3.zero;
+			float distance = Mathf.Clamp(Distance / (1f + delta), startDistance * MIN_ZOOM, startDistance * MAX_ZOOM);
+			LookAt(Focus, distance);
+			Locator.ScenesSwitcher.GetScene<BaseGameSceneManager>().Tooltips.SetScale(distance / startDistance);
+		}
+
 		public override void MoveSync(Vector3 position)
 		{
-			CachedTransformIn.position = position;
+			Rig.position = position;
 		}
 	}
 
@@ -155,7 +240,7 @@ namespace Scenes.BaseGameScene
 	/// <summary>
 	/// The buildings of the island shown: one behaviour per building of the state, the component
 	/// its def's Behaviour column names, standing on its cells; a building the shared rules add to
-	/// the island gets its behaviour too.
+	/// the island gets its behaviour too, and one they remove goes.
 	/// </summary>
 	public class BaseMapItemsManager : CachedBehaviour
 	{
@@ -183,11 +268,25 @@ namespace Scenes.BaseGameScene
 				CreateBuilding(model);
 		}
 
+		/// <summary>
+		/// A building the rules took off the island (a cleared obstacle) leaves its cells and the
+		/// scene.
+		/// </summary>
 		void OnSharedEvent(object sender, Common.SharedEventArgs args)
 		{
 			BuildingModel model;
+			MapBuildingBehaviour building;
 			if (args.Type == Shared.Constants.SLEvents.BuildingAdded && target.Owner.Island.Buildings.TryGetValue((string)args.Args["buildingID"], out model))
 				AddBuilding(model);
+			else if (args.Type == Shared.Constants.SLEvents.StateChanged && Buildings.TryGetValue((string)args.Args["buildingID"], out building)
+				&& !target.Owner.Island.Buildings.ContainsKey(building.Id))
+			{
+				var field = Locator.ScenesSwitcher.GetScene<BaseGameSceneManager>().Field;
+				field.UnfillTiles(field.GetCell(building.X, building.Y), building.MapSize, building);
+				Buildings.Remove(building.Id);
+				building.Uninit();
+				Destroy(building.gameObject);
+			}
 		}
 
 		protected virtual void CreatePlatz(BuildingModel model)

@@ -82,11 +82,15 @@ namespace Scenes.BuildScene
 		/// <summary>
 		/// Dropping a building moves it there where it can be placed, and puts it back on its cells
 		/// where it cannot. A preview stays where it is dropped; its tooltip then offers Yes or No.
+		/// Any other lifted finger ends a pan.
 		/// </summary>
 		public override void Release(CameraControll controll, int controllsCount)
 		{
 			if (dragged == null || draggedFrom == null)
+			{
+				base.Release(controll, controllsCount);
 				return;
+			}
 			var field = Locator.ScenesSwitcher.GetScene<BaseGameSceneManager>().Field;
 			field.Island.IslandGrid.HideGrids();
 			if (!(dragged is BuildingDummyBehaviour))

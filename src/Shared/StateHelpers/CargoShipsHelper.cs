@@ -22,7 +22,15 @@ namespace Shared.StateHelpers
             return bases;
         }
 
-        static int GetAccumulated(PlayerStateModel state, string res, long serverTime, bool collect)
+        static long CollectedAt(GlobalMapIslandDataModel island, string res)
+        {
+            long from;
+            if (!island.CollectTime.TryGetValue(res, out from))
+                from = island.TimedStatus.StartTime;
+            return from;
+        }
+
+        static int GetAccumulated(PlayerStateModel state, string res, long serverTime)
         {
             var bases = GetBases(state, res);
             if (bases.Count == 0)
@@ -31,25 +39,18 @@ namespace Shared.StateHelpers
             int perHour = res == "Soft" ? income.SoftPerHour : income.ResourcePerHour;
             double total = 0;
             foreach (var island in bases)
-            {
-                long from;
-                if (!island.CollectTime.TryGetValue(res, out from))
-                    from = island.TimedStatus.StartTime;
-                total += (serverTime - from) / 3600000.0 * perHour;
-                if (collect)
-                    island.CollectTime[res] = serverTime;
-            }
+                total += (serverTime - CollectedAt(island, res)) / 3600000.0 * perHour;
             return (int)total;
         }
 
         public static int GetBasesAccumulatedSoft(PlayerStateModel state, long serverTime)
         {
-            return GetAccumulated(state, "Soft", serverTime, false);
+            return GetAccumulated(state, "Soft", serverTime);
         }
 
         public static int GetResourcesBasesAccumulatedResource(PlayerStateModel state, string res, long serverTime)
         {
-            return GetAccumulated(state, res, serverTime, false);
+            return GetAccumulated(state, res, serverTime);
         }
 
         public static void CollectBasesAccumulatedSoft(PlayerStateModel state, long serverTime)
@@ -58,13 +59,20 @@ namespace Shared.StateHelpers
         }
 
         /// <summary>
-        /// Adds what fits into storage; the rest is lost.
+        /// Adds what fits into storage; the rest stays at the bases for the next collection, each
+        /// base's collection time moving on by the share taken.
         /// </summary>
         public static void CollectBasesAccumulatedResource(PlayerStateModel state, string res, long serverTime)
         {
-            int amount = System.Math.Min(GetAccumulated(state, res, serverTime, true), BuildingsHelper.GetFreeSpaceForResource(state, res));
+            int accumulated = GetAccumulated(state, res, serverTime);
+            int amount = System.Math.Max(0, System.Math.Min(accumulated, BuildingsHelper.GetFreeSpaceForResource(state, res)));
+            foreach (var island in GetBases(state, res))
+            {
+                long from = CollectedAt(island, res);
+                island.CollectTime[res] = accumulated == 0 ? serverTime : from + (long)((serverTime - from) * ((double)amount / accumulated));
+            }
             var delta = new Dictionary<string, int>();
-            delta[res] = System.Math.Max(0, amount);
+            delta[res] = amount;
             ResourcesHelper.Add(state.Resources, delta);
         }
     }
