@@ -1,6 +1,7 @@
 // The host's part: what Unity and the device would do. Starts the game server stand-in, registers
 // the scenes, creates the start object and runs frames, taking a person's touches as typed lines:
-// tap <name>, drag <name> <dx> <dy>, wait <seconds>, show, quit.
+// tap <name>, type <name> <text>, drag <name> <dx> <dy>, wait <seconds>, show, quit. A device set to
+// Russian (the host's language, e.g. LANG=ru_RU.UTF-8) shows the Russian labels.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -17,6 +18,8 @@ public static class Program
     {
         Application.persistentDataPath = Path.Combine(AppContext.BaseDirectory, "PlayerData");
         Directory.CreateDirectory(Application.persistentDataPath);
+        if (System.Globalization.CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "ru")
+            Application.systemLanguage = SystemLanguage.Russian;
 
         Settings.Settings settings = Settings.Settings.Load();
         Uri url = new Uri(settings.Servers[settings.PreferredServer]);
@@ -72,6 +75,9 @@ public static class Program
             case "tap":
                 Tap(Find(words[1]));
                 break;
+            case "type":
+                Type(Find(words[1]), words.Length > 2 ? line.Substring(line.IndexOf(words[1], 4) + words[1].Length + 1) : string.Empty);
+                break;
             case "drag":
                 Drag(Find(words[1]), float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture), float.Parse(words[3], System.Globalization.CultureInfo.InvariantCulture));
                 break;
@@ -93,7 +99,8 @@ public static class Program
 
     /// <summary>
     /// The active objects as the screen shows them: the game's components (a building with its
-    /// level, process, hit points and cell), label texts, buttons. Objects that show nothing are left out.
+    /// level, process, hit points and cell), label texts, buttons, inputs with their text. Objects
+    /// that show nothing are left out.
     /// </summary>
     static void Show(GameObject go, int depth)
     {
@@ -116,6 +123,8 @@ public static class Program
                 text += " \"" + label.text + "\"";
             else if (c is UIButton)
                 text += " [button]";
+            else if (c is UIInput)
+                text += " [input \"" + ((UIInput)c).value + "\"]";
             else if (c.GetType().Assembly == typeof(StartSceneManager).Assembly)
                 text += " [" + c.GetType().Name + Describe(c) + "]";
         }
@@ -172,6 +181,18 @@ public static class Program
             Input.Release(screen);
             Wait(STEP);
         }
+    }
+
+    /// <summary>
+    /// Sets an input's text, as a person's typing would.
+    /// </summary>
+    static void Type(GameObject go, string text)
+    {
+        UIInput input = go == null ? null : go.GetComponent<UIInput>();
+        if (input == null)
+            Console.WriteLine("Nothing to type in there");
+        else
+            input.value = text;
     }
 
     /// <summary>

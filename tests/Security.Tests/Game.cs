@@ -25,6 +25,7 @@ namespace Security.Tests
         public const long START = 1700000000000;
 
         static DefinitionsHolder defs;
+        static string hybridId;
         public static GameServer.Server Server { get; private set; }
         public static bool Booted { get; private set; }
         public static PlayerStateModel BootedPlayer { get; private set; }
@@ -61,6 +62,7 @@ namespace Security.Tests
             Booted = RunUntil(() => Locator.ScenesSwitcher.CurrentScene is BuildSceneManager && Locator.GUI.Preloader == null);
             BootedPlayer = Locator.Player;
             BootedDefs = Locator.Defs;
+            hybridId = Locator.Accounts.HybridId;
             defs = LoadDefs();
         }
 
@@ -70,6 +72,7 @@ namespace Security.Tests
                 Boot();
             Locator.Http.Reset();
             Locator.Http.DefaultUri = Server.Url;
+            Locator.Accounts.HybridId = hybridId;
             Locator.Defs = defs;
             Locator.Timer = new NetApi.Timer(START);
             Locator.SharedEvents = new SharedEventsManager();

@@ -38,7 +38,6 @@ namespace GameGUI.Dialogs
 	public class DialogSettings : GUIMediatorBase { }
 	public class DialogSpeech : GUIMediatorBase { }
 	public class DialogRemoveObstacle : GUIMediatorBase { }
-	public class DialogPlayerName : GUIMediatorBase { }
 	public class DialogTradeRaces : GUIMediatorBase { }
 	/// <summary>
 	/// The result of a tradeship's race.
@@ -80,11 +79,6 @@ namespace GameGUI.Dialogs.Reinforce
 namespace GameGUI.Dialogs.BattleWinLoose
 {
 	public class DialogBattleWinLoose : GUIMediatorBase { }
-}
-
-namespace GameGUI.Dialogs.InAppPurchases
-{
-	public class DialogInAppPurchases : GUIMediatorBase { }
 }
 
 namespace GameGUI.Dialogs.RateUs

@@ -7,7 +7,8 @@ namespace GameGUI.HUD
 {
 	/// <summary>
 	/// The home island's HUD: the player's name, level, experience and resources, kept up to date
-	/// with the shared state, and the button that opens the shop.
+	/// with the shared state, and the button that opens the shop. A tap on the name opens the rename
+	/// dialog, one on the gems the store.
 	/// </summary>
 	public class HUDBuildScene : HUDMediator
 	{
@@ -16,12 +17,16 @@ namespace GameGUI.HUD
 		[SerializeField] private UILabel playerExperience;
 		[SerializeField] private UILabel playerResources;
 		[SerializeField] private UIButton shopButton;
+		[SerializeField] private UIButton playerNameButton;
+		[SerializeField] private UIButton hardCurrencyButton;
 
 		public override void Init()
 		{
 			base.Init();
 			Locator.SharedEvents.OnEvent += OnSharedEvent;
 			events.Map(shopButton.onClick, OnShopClicked);
+			events.Map(playerNameButton.onClick, OnPlayerNameClicked);
+			events.Map(hardCurrencyButton.onClick, OnHardCurrencyClicked);
 			Refresh();
 		}
 
@@ -40,6 +45,16 @@ namespace GameGUI.HUD
 		void OnShopClicked()
 		{
 			Locator.GUI.Dialogs.ShowDialogSync<Dialogs.Shop.DialogShop>(this).Init();
+		}
+
+		void OnPlayerNameClicked()
+		{
+			Locator.GUI.Dialogs.ShowDialogSync<Dialogs.DialogPlayerName>(this).Init();
+		}
+
+		void OnHardCurrencyClicked()
+		{
+			Locator.GUI.Dialogs.ShowDialogSync<Dialogs.InAppPurchases.DialogInAppPurchases>(this).Init();
 		}
 
 		void Refresh()

@@ -1,5 +1,6 @@
 // Stand-in for NGUI (the project's fork): the widgets, panels and helpers the game's GUI calls.
-// Nothing is drawn; labels keep their text, panels their depth, buttons their click listeners.
+// Nothing is drawn; labels keep their text, inputs what was typed, panels their depth, buttons their
+// click listeners.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -92,6 +93,14 @@ public class UIGrid : MonoBehaviour
             if (transform.GetChild(c).gameObject.activeInHierarchy)
                 transform.GetChild(c).localPosition = new Vector3(cellWidth * i++, 0f, 0f);
     }
+}
+
+/// <summary>
+/// A text input; value holds what the person typed.
+/// </summary>
+public class UIInput : MonoBehaviour
+{
+    public string value = string.Empty;
 }
 
 public class UIButton : MonoBehaviour
