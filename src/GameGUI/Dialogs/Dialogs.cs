@@ -36,7 +36,6 @@ namespace GameGUI.Dialogs
 	public class DialogYesNo : GUIMediatorBase { }
 	public class DialogSettings : GUIMediatorBase { }
 	public class DialogSpeech : GUIMediatorBase { }
-	public class DialogPlayerName : GUIMediatorBase { }
 	public class DialogTradeRaces : GUIMediatorBase { }
 	/// <summary>
 	/// The result of a tradeship's race.
@@ -76,11 +75,6 @@ namespace GameGUI.Dialogs.Reinforce
 namespace GameGUI.Dialogs.BattleWinLoose
 {
 	public class DialogBattleWinLoose : GUIMediatorBase { }
-}
-
-namespace GameGUI.Dialogs.InAppPurchases
-{
-	public class DialogInAppPurchases : GUIMediatorBase { }
 }
 
 namespace GameGUI.Dialogs.RateUs

@@ -7,7 +7,8 @@ namespace GameGUI.HUD
 {
 	/// <summary>
 	/// The home island's HUD: the player's name, level, experience and resources, kept up to date
-	/// with the shared state, and the button that opens the shop.
+	/// with the shared state, and the buttons that open the shop and the troops. A tap on the name
+	/// opens the rename dialog, one on the gems the store.
 	/// </summary>
 	public class HUDBuildScene : HUDMediator
 	{
@@ -17,6 +18,8 @@ namespace GameGUI.HUD
 		[SerializeField] private UILabel playerResources;
 		[SerializeField] private UIButton shopButton;
 		[SerializeField] private UIButton troopsButton;
+		[SerializeField] private UIButton playerNameButton;
+		[SerializeField] private UIButton hardCurrencyButton;
 
 		public override void Init()
 		{
@@ -24,6 +27,8 @@ namespace GameGUI.HUD
 			Locator.SharedEvents.OnEvent += OnSharedEvent;
 			events.Map(shopButton.onClick, OnShopClicked);
 			events.Map(troopsButton.onClick, OnTroopsClicked);
+			events.Map(playerNameButton.onClick, OnPlayerNameClicked);
+			events.Map(hardCurrencyButton.onClick, OnHardCurrencyClicked);
 			Refresh();
 		}
 
@@ -47,6 +52,16 @@ namespace GameGUI.HUD
 		void OnTroopsClicked()
 		{
 			Locator.GUI.Dialogs.ShowDialogSync<Dialogs.Reinforce.DialogReinforceAll>(this).Init();
+		}
+
+		void OnPlayerNameClicked()
+		{
+			Locator.GUI.Dialogs.ShowDialogSync<Dialogs.DialogPlayerName>(this).Init();
+		}
+
+		void OnHardCurrencyClicked()
+		{
+			Locator.GUI.Dialogs.ShowDialogSync<Dialogs.InAppPurchases.DialogInAppPurchases>(this).Init();
 		}
 
 		void Refresh()
