@@ -128,10 +128,11 @@ public static class Program
 
     static string Describe(Component c)
     {
-        var map = c as Behaviours.MapBuildingBehaviour;
-        if (map == null || map.Model == null)
+        var building = c as Behaviours.BuildingBehaviour;
+        if (building == null || building.Model == null)
             return string.Empty;
-        return " L" + map.Model.Level + " " + map.Model.State.Id + " HP " + (int)(float)map.CurrentHP + "/" + (int)(float)map.MaxHP + " at " + map.X + "," + map.Y;
+        var map = c as Behaviours.MapBuildingBehaviour;
+        return " L" + building.Model.Level + " " + building.Model.State.Id + (map == null ? string.Empty : " HP " + (int)(float)map.CurrentHP + "/" + (int)(float)map.MaxHP + " at " + map.X + "," + map.Y);
     }
 
     /// <summary>

@@ -56,6 +56,7 @@ namespace Security.Tests
             Server.Start();
             SceneManager.RegisterScene("LoadingScene", "LoadingSceneManager");
             SceneManager.RegisterScene("BuildScene", "BuildSceneManager");
+            SceneManager.RegisterScene("ScoutScene", "ScoutSceneManager");
             new GameObject("StartScene").AddComponent<StartSceneManager>();
             Locator.Http.DefaultUri = Server.Url;
             Booted = RunUntil(() => Locator.ScenesSwitcher.CurrentScene is BuildSceneManager && Locator.GUI.Preloader == null);
@@ -70,6 +71,11 @@ namespace Security.Tests
                 Boot();
             Locator.Http.Reset();
             Locator.Http.DefaultUri = Server.Url;
+            // A new device on the server for each test, so that what one test's batches change
+            // there does not reach the next.
+            Locator.Accounts.HybridId = null;
+            NetApi.Http.Facade.CreateUnsignedRequest((sender, args) => Locator.Accounts.HybridId = NetApi.Responses.AuthResponse.Create(args.RawData).Data.HybridId, "auth", new Dictionary<string, object>());
+            Xunit.Assert.True(RunUntil(() => Locator.Accounts.HybridId != null));
             Locator.Defs = defs;
             Locator.Timer = new NetApi.Timer(START);
             Locator.SharedEvents = new SharedEventsManager();

@@ -31,7 +31,6 @@ namespace GameGUI.Dialogs
 	}
 
 	public class DialogLaboratory : GUIMediatorBase { }
-	public class DialogHistory : GUIMediatorBase { }
 	public class DialogTopRating : GUIMediatorBase { }
 	public class DialogLoginPanel : GUIMediatorBase { }
 	public class DialogYesNo : GUIMediatorBase { }
@@ -39,35 +38,6 @@ namespace GameGUI.Dialogs
 	public class DialogSpeech : GUIMediatorBase { }
 	public class DialogRemoveObstacle : GUIMediatorBase { }
 	public class DialogPlayerName : GUIMediatorBase { }
-	public class DialogTradeRaces : GUIMediatorBase { }
-	/// <summary>
-	/// The result of a tradeship's race.
-	/// </summary>
-	public class DialogTradeRaceResult : GUIMediatorBase
-	{
-		public Behaviours.TradeshipBehaviour Ship { get; private set; }
-
-		public void Init(Behaviours.TradeshipBehaviour ship)
-		{
-			base.Init();
-			Ship = ship;
-		}
-	}
-}
-
-namespace GameGUI.Dialogs.GlobalMap
-{
-	public class DialogExploreZone : GUIMediatorBase { }
-	public class DialogEnemyIsland : GUIMediatorBase { }
-	public class DialogOwnedIsland : GUIMediatorBase { }
-}
-
-namespace GameGUI.Dialogs.GlobalMap.History
-{
-	public class DialogDailyRecap : GUIMediatorBase { }
-	public class DialogHistoryBaseDefended : GUIMediatorBase { }
-	public class DialogHistoryBaseRaided : GUIMediatorBase { }
-	public class DialogHistoryIslandLost : GUIMediatorBase { }
 }
 
 namespace GameGUI.Dialogs.Reinforce

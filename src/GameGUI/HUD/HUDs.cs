@@ -7,7 +7,7 @@ namespace GameGUI.HUD
 {
 	/// <summary>
 	/// The home island's HUD: the player's name, level, experience and resources, kept up to date
-	/// with the shared state, and the button that opens the shop.
+	/// with the shared state, and the buttons that open the shop and the global map.
 	/// </summary>
 	public class HUDBuildScene : HUDMediator
 	{
@@ -16,12 +16,14 @@ namespace GameGUI.HUD
 		[SerializeField] private UILabel playerExperience;
 		[SerializeField] private UILabel playerResources;
 		[SerializeField] private UIButton shopButton;
+		[SerializeField] private UIButton mapButton;
 
 		public override void Init()
 		{
 			base.Init();
 			Locator.SharedEvents.OnEvent += OnSharedEvent;
 			events.Map(shopButton.onClick, OnShopClicked);
+			events.Map(mapButton.onClick, OnMapClicked);
 			Refresh();
 		}
 
@@ -42,6 +44,12 @@ namespace GameGUI.HUD
 			Locator.GUI.Dialogs.ShowDialogSync<Dialogs.Shop.DialogShop>(this).Init();
 		}
 
+		void OnMapClicked()
+		{
+			Locator.GUI.HUD.LoadHUD("GlobalMap", HUDsManager.States.GlobalMap, true);
+			Locator.GUI.HUD.SwitchHUD("GlobalMap");
+		}
+
 		void Refresh()
 		{
 			var player = Locator.Player;
@@ -51,13 +59,5 @@ namespace GameGUI.HUD
 			playerExperience.text = player.Experience + (levels.ContainsKey(player.Level) ? " / " + levels[player.Level].Exp : string.Empty);
 			playerResources.text = Dialogs.Upgrade.InfoWindowUtils.ResourcesText(player.Resources);
 		}
-	}
-
-	public class HUDScoutScene : HUDMediator
-	{
-	}
-
-	public class HUDGlobalMap : HUDMediator
-	{
 	}
 }

@@ -23,9 +23,20 @@ namespace GameGUI.Tooltips
 			Target = target;
 		}
 
+		/// <summary>
+		/// On an island the player only scouts, and for all but the obstacles of one they hold, the
+		/// tooltip tells what the building is instead of offering its actions.
+		/// </summary>
 		public void Show()
 		{
 			Hide();
+			var scout = Locator.ScenesSwitcher.GetScene<ScoutSceneManager>();
+			if (scout != null && (scout.LookMode == ScoutSceneManager.Mode.Look || !(Target is ObstaclesBuildingBehaviour)))
+			{
+				foreach (string line in Target.ScoutSceneTooltipInfo)
+					Dialogs.Upgrade.InfoWindowUtils.AddLabel(gameObject, "Info", line);
+				return;
+			}
 			TooltipItemData[] data = Target.TooltipData;
 			for (int i = 0; i < data.Length; i++)
 			{

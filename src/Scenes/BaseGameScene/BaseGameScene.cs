@@ -154,8 +154,8 @@ namespace Scenes.BaseGameScene
 
 	/// <summary>
 	/// The buildings of the island shown: one behaviour per building of the state, the component
-	/// its def's Behaviour column names, standing on its cells; a building the shared rules add to
-	/// the island gets its behaviour too.
+	/// its def's Behaviour column names, standing on its cells (a tradeship at its berth off the
+	/// shore); a building the shared rules add to the island gets its behaviour too.
 	/// </summary>
 	public class BaseMapItemsManager : CachedBehaviour
 	{
@@ -164,6 +164,7 @@ namespace Scenes.BaseGameScene
 
 		public Dictionary<string, MapBuildingBehaviour> Buildings = new Dictionary<string, MapBuildingBehaviour>();
 		public Dictionary<string, MapBuildingBehaviour> Platzs = new Dictionary<string, MapBuildingBehaviour>();
+		public Dictionary<string, TradeshipBehaviour> Tradeships = new Dictionary<string, TradeshipBehaviour>();
 
 		public virtual void Init(TargetIsland target, CombatContext env)
 		{
@@ -179,6 +180,8 @@ namespace Scenes.BaseGameScene
 		{
 			if (model.DefId == "Platz")
 				CreatePlatz(model);
+			else if (model.DefId == "Tradeship")
+				CreateTradeship(model);
 			else
 				CreateBuilding(model);
 		}
@@ -199,6 +202,18 @@ namespace Scenes.BaseGameScene
 		{
 			Platzs[model.Id] = CreateBuilding(model);
 		}
+
+		void CreateTradeship(BuildingModel model)
+		{
+			var go = new GameObject(model.Id);
+			go.transform.SetParent(CachedTransform);
+			go.transform.position = BaseTerrainField.GetObjectPosition(new TerrainCell { X = model.Position.X, Y = TRADESHIP_BERTH_Y }, 1);
+			var ship = go.AddComponent<TradeshipBehaviour>();
+			ship.Init(model, env);
+			Tradeships[model.Id] = ship;
+		}
+
+		const int TRADESHIP_BERTH_Y = -2;
 
 		public MapBuildingBehaviour CreateBuilding(BuildingModel model)
 		{
@@ -239,6 +254,8 @@ namespace Scenes.BaseGameScene
 			foreach (var building in new List<MapBuildingBehaviour>(Buildings.Values))
 				if (building != null)
 					building.CustomUpdate();
+			foreach (var ship in Tradeships.Values)
+				ship.CustomUpdate();
 		}
 
 		public override void Uninit()
@@ -247,6 +264,8 @@ namespace Scenes.BaseGameScene
 			foreach (var building in Buildings.Values)
 				if (building != null)
 					building.Uninit();
+			foreach (var ship in Tradeships.Values)
+				ship.Uninit();
 			base.Uninit();
 		}
 	}
