@@ -7,8 +7,8 @@ namespace GameGUI.HUD
 {
 	/// <summary>
 	/// The home island's HUD: the player's name, level, experience and resources, kept up to date
-	/// with the shared state, and the buttons that open the shop and the troops. A tap on the name
-	/// opens the rename dialog, one on the gems the store.
+	/// with the shared state, and the buttons that open the shop, the troops and the global map. A
+	/// tap on the name opens the rename dialog, one on the gems the store.
 	/// </summary>
 	public class HUDBuildScene : HUDMediator
 	{
@@ -20,6 +20,7 @@ namespace GameGUI.HUD
 		[SerializeField] private UIButton troopsButton;
 		[SerializeField] private UIButton playerNameButton;
 		[SerializeField] private UIButton hardCurrencyButton;
+		[SerializeField] private UIButton mapButton;
 
 		public override void Init()
 		{
@@ -29,6 +30,7 @@ namespace GameGUI.HUD
 			events.Map(troopsButton.onClick, OnTroopsClicked);
 			events.Map(playerNameButton.onClick, OnPlayerNameClicked);
 			events.Map(hardCurrencyButton.onClick, OnHardCurrencyClicked);
+			events.Map(mapButton.onClick, OnMapClicked);
 			Refresh();
 		}
 
@@ -64,6 +66,12 @@ namespace GameGUI.HUD
 			Locator.GUI.Dialogs.ShowDialogSync<Dialogs.InAppPurchases.DialogInAppPurchases>(this).Init();
 		}
 
+		void OnMapClicked()
+		{
+			Locator.GUI.HUD.LoadHUD("GlobalMap", HUDsManager.States.GlobalMap, true);
+			Locator.GUI.HUD.SwitchHUD("GlobalMap");
+		}
+
 		void Refresh()
 		{
 			var player = Locator.Player;
@@ -73,13 +81,5 @@ namespace GameGUI.HUD
 			playerExperience.text = player.Experience + (levels.ContainsKey(player.Level) ? " / " + levels[player.Level].Exp : string.Empty);
 			playerResources.text = Dialogs.Upgrade.InfoWindowUtils.ResourcesText(player.Resources);
 		}
-	}
-
-	public class HUDScoutScene : HUDMediator
-	{
-	}
-
-	public class HUDGlobalMap : HUDMediator
-	{
 	}
 }
