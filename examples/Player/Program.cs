@@ -128,6 +128,12 @@ public static class Program
 
     static string Describe(Component c)
     {
+        var unit = c as Behaviours.BattleUnitBehaviour;
+        if (unit != null)
+            return " HP " + (int)(float)unit.CurrentHP + "/" + (int)(float)unit.MaxHP + " at " + unit.Position.x.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture) + "," + unit.Position.z.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture);
+        var ship = c as Behaviours.BattleshipBehaviour;
+        if (ship != null)
+            return " energy " + ship.Energy;
         var map = c as Behaviours.MapBuildingBehaviour;
         if (map == null || map.Model == null)
             return string.Empty;

@@ -6,10 +6,13 @@ using Utils;
 namespace Behaviours
 {
 	/// <summary>
-	/// A projectile on its way from its attacker to its target, then its effect where it lands.
+	/// A projectile on its way from its attacker to its target, then its effect where it lands;
+	/// it goes when its states are done.
 	/// </summary>
 	public class BaseProjectileBehaviour : CachedFSMBehaviour
 	{
+		public const float SPEED = 10f;
+
 		public BaseWeaponBehaviour Weapon { get; protected set; }
 		public IAttacker Attacker { get; protected set; }
 		public IAttackable TargetObject { get; set; }
@@ -28,7 +31,14 @@ namespace Behaviours
 			TargetPoint = targetPoint;
 			WeaponDef = weapon.WeaponDef;
 			WeaponLevelDef = weapon.WeaponLevelDef;
+			MoveSpeed = SPEED;
 			Init(env);
+		}
+
+		public override void Uninit()
+		{
+			base.Uninit();
+			Destroy(gameObject);
 		}
 
 		public void CreateProjectileView()

@@ -63,7 +63,7 @@ namespace Behaviours
         
         public FFP CurrentHP { get; protected set; }
         public FFP MaxHP { get; protected set; }
-        public FFP AttackTimeout { get; protected set; }
+        public FFP AttackTimeout { get; set; }
         
         public bool IsDestroyed
         {

@@ -27,6 +27,7 @@ namespace Behaviours
 			sceneManager = Locator.ScenesSwitcher.GetScene<BaseGameSceneManager>();
 			NavAgent = GetComponent<NavigationAgentBehaviour>();
 			ViewData = new Views.UnitViewData();
+			MoveSpeed = def.MoveSpeed;
 			Init(env);
 			CreateUnitView();
 		}
@@ -38,7 +39,8 @@ namespace Behaviours
 	}
 
 	/// <summary>
-	/// Moves a unit along a path; tells when it has arrived.
+	/// Moves a unit over the field along its path, point by point at the unit's MoveSpeed; tells
+	/// when it has arrived. A frozen agent stands still.
 	/// </summary>
 	public class NavigationAgentBehaviour : CachedBehaviour
 	{
@@ -52,6 +54,33 @@ namespace Behaviours
 			Path = path;
 		}
 
+		public void Stop()
+		{
+			Path = null;
+		}
+
+		void Update()
+		{
+			if (Path == null || Frozen)
+				return;
+			var unit = GetComponent<BaseUnitBehaviour>();
+			float step = (float)(unit.MoveSpeed * unit.Env.time.deltaTime);
+			Vector3 way = Path[0] - CachedTransform.position;
+			way.y = 0f;
+			if (way.magnitude > step)
+			{
+				CachedTransform.position += way.normalized * step;
+				return;
+			}
+			CachedTransform.position = Path[0];
+			Path.RemoveAt(0);
+			if (Path.Count > 0)
+				return;
+			Path = null;
+			if (OnDestinationReached != null)
+				OnDestinationReached(this);
+		}
+
 		public void Freeze()
 		{
 			Frozen = true;
@@ -63,119 +92,4 @@ namespace Behaviours
 		}
 
 	}
-
-	/// <summary>
-	/// A landing craft with the units of one Platz.
-	/// </summary>
-	public class DropshipBehaviour : CachedFSMBehaviour
-	{
-		public NextGen.Events.GameEventAction<DropshipBehaviour> OnLandingStarted;
-
-		public List<BattleUnitBehaviour> Units { get; protected set; }
-		public bool IsLanded { get; protected set; }
-		public string UnitsType { get; protected set; }
-		public string PlatzId { get; protected set; }
-	}
-
-	/// <summary>
-	/// The player's battleship at its dock, with the weapons its level and research allow.
-	/// </summary>
-	public class BattleshipBehaviour : CachedFSMBehaviour
-	{
-		public NextGen.Events.GameEventAction OnEnergyChanged;
-		public NextGen.Events.GameEventAction<string> OnLaunchProjectile;
-
-		public Dictionary<string, int> AvailableProjectiles { get; protected set; }
-		public int Energy { get; protected set; }
-
-		/// <summary>
-		/// The weapons of the Battleship building at their research levels.
-		/// </summary>
-		public void Init(Dictionary<string, Shared.DataModels.BuildingModel> islandBuildings, Dictionary<string, int> weaponUpgradeLevel, CombatContext env)
-		{
-			AvailableProjectiles = new Dictionary<string, int>();
-			foreach (var building in islandBuildings.Values)
-			{
-				if (building.DefId != "Battleship")
-					continue;
-				foreach (string weapon in Locator.Defs.Buildings[building.DefId].Weapons)
-				{
-					int level;
-					AvailableProjectiles[weapon] = weaponUpgradeLevel.TryGetValue(weapon, out level) ? level : 1;
-				}
-			}
-			Init(env);
-		}
-	}
-}
-
-namespace Behaviours.Weapons
-{
-	/// <summary>
-	/// A weapon of a building, unit or ship: its def at the owner's level, its target, and whether
-	/// it is attacking.
-	/// </summary>
-	public class BaseWeaponBehaviour : CachedBehaviour
-	{
-		public WeaponDef WeaponDef { get; protected set; }
-		public WeaponLevelDef WeaponLevelDef { get; protected set; }
-		public ProjectileDef ProjectileDef { get; protected set; }
-		public IAttacker Owner { get; protected set; }
-		public CombatContext Env { get; protected set; }
-		public IAttackable TargetObject { get; set; }
-		public Vector3 TargetPosition { get; set; }
-		public bool Attacking { get; protected set; }
-		public bool Frozen { get; protected set; }
-
-		public void Init(string weaponDefId, int level, CombatContext env, IAttacker owner)
-		{
-			base.Init();
-			WeaponDef = Locator.Defs.Weapons[weaponDefId];
-			WeaponLevelDef = WeaponDef.Levels[Mathf.Min(level, WeaponDef.Levels.Count)];
-			Locator.Defs.Projectiles.TryGetValue(weaponDefId, out var projectile);
-			ProjectileDef = projectile;
-			Env = env;
-			Owner = owner;
-		}
-
-		public virtual void CustomUpdate()
-		{
-		}
-
-		public virtual void StartAttack()
-		{
-			Attacking = true;
-		}
-
-		public virtual void StopAttack()
-		{
-			Attacking = false;
-		}
-
-		public virtual void Freeze()
-		{
-			Frozen = true;
-		}
-
-		public virtual void Unfreeze()
-		{
-			Frozen = false;
-		}
-	}
-
-	public class LaunchProjectileEventArgs : EventArgs
-	{
-		public BaseWeaponBehaviour Weapon;
-		public IAttackable Target;
-		public Vector3 TargetPoint;
-	}
-
-	public class ArtilleryWeapon : BaseWeaponBehaviour { }
-	public class FlareWeapon : BaseWeaponBehaviour { }
-	public class MedkitWeapon : BaseWeaponBehaviour { }
-	public class FreezeWeapon : BaseWeaponBehaviour { }
-	public class MineWeapon : BaseWeaponBehaviour { }
-	public class BulletWeapon : BaseWeaponBehaviour { }
-	public class FlamethrowerWeapon : BaseWeaponBehaviour { }
-	public class HealWeapon : BaseWeaponBehaviour { }
 }

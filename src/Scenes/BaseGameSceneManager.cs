@@ -93,6 +93,15 @@ public class BaseGameSceneManager : BaseSceneManager
 		return true;
 	}
 
+	/// <summary>
+	/// Tells the island's defences that the battle has started.
+	/// </summary>
+	protected void RaiseBattleStarted()
+	{
+		if (OnBattleStarted != null)
+			OnBattleStarted(this, EventArgs.Empty);
+	}
+
 	const float CAMERA_HEIGHT = 14f;
 	const float CAMERA_PITCH = 55f;
 

@@ -49,6 +49,11 @@ namespace Utils
 			return raw < 0 ? -this : this;
 		}
 
+		public int RoundToInt()
+		{
+			return (int)System.Math.Round((float)this);
+		}
+
 		public override bool Equals(object obj) { return obj is FFP && ((FFP)obj).raw == raw; }
 		public override int GetHashCode() { return raw.GetHashCode(); }
 		public override string ToString() { return ((float)this).ToString(); }

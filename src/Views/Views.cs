@@ -6,7 +6,8 @@ namespace Views
 {
 	/// <summary>
 	/// How a building looks: its skin by level or destroyed, its draw depth, its highlight. The
-	/// view is ready at once, so OnViewLoaded is raised by Init.
+	/// view loads at its first frame, as a model loaded in the background would, and raises
+	/// OnViewLoaded then.
 	/// </summary>
 	public class BuildingViewController : CachedBehaviour
 	{
@@ -23,6 +24,10 @@ namespace Views
 		{
 			base.Init();
 			this.def = def;
+		}
+
+		void Start()
+		{
 			if (OnViewLoaded != null)
 				OnViewLoaded();
 		}
@@ -111,7 +116,8 @@ namespace Views
 	}
 
 	/// <summary>
-	/// The island's build and landing grids, shown while placing buildings or landing troops.
+	/// The island's build and landing grids, shown while placing buildings or landing troops. Its
+	/// children are the cells of the landing grid, active while that grid shows.
 	/// </summary>
 	public class IslandGridsBuilder : MonoBehaviour
 	{
@@ -127,11 +133,19 @@ namespace Views
 		public void ShowGrid(GridType type)
 		{
 			Shown = type;
+			SetLandingCells(type == GridType.Landing);
 		}
 
 		public void HideGrids()
 		{
 			Shown = null;
+			SetLandingCells(false);
+		}
+
+		void SetLandingCells(bool active)
+		{
+			for (int i = 0; i < transform.childCount; i++)
+				transform.GetChild(i).gameObject.SetActive(active);
 		}
 	}
 }

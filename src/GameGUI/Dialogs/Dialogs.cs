@@ -77,11 +77,6 @@ namespace GameGUI.Dialogs.Reinforce
 	public class DialogReinforceAll : GUIMediatorBase { }
 }
 
-namespace GameGUI.Dialogs.BattleWinLoose
-{
-	public class DialogBattleWinLoose : GUIMediatorBase { }
-}
-
 namespace GameGUI.Dialogs.InAppPurchases
 {
 	public class DialogInAppPurchases : GUIMediatorBase { }

@@ -25,6 +25,8 @@ namespace Shared.Definitions
 
 	public class CommonSettingsDef : JsonDef
 	{
+		public int BattlePrepareTimeS;
+		public int BattleTimeS;
 	}
 
 	public class TutorialDef : JsonDef

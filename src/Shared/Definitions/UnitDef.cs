@@ -11,6 +11,7 @@ namespace Shared.Definitions
 		public float MaxAttackRange;
 		public float AttackRange;
 		public float AttackSpeed;
+		public float MoveSpeed;
 		public int Energy;
 		public LockableList<string> Weapons = new LockableList<string>();
 		public LockableList<string> DieSound = new LockableList<string>();

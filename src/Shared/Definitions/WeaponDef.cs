@@ -10,6 +10,7 @@ namespace Shared.Definitions
 		public string InfluenceDefId = String.Empty;
 		public string MissSound = String.Empty;
 		public int MaxInfluenceTargets;
+		public int Energy;				// the battleship's energy for a shot
 		public bool Freeze;
 		public bool Smoke;
 	}
