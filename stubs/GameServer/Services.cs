@@ -96,7 +96,10 @@ namespace GameServer
             var island = state.GlobalMap.IslandsData[islandId];
             PlayerStateModel owner;
             if (!players.TryGetValue(island.OwnerId ?? string.Empty, out owner))
+            {
                 owner = PlayerStates.CreateNew(defs, island.OwnerName, now);
+                AddDefences(owner.Island.Buildings, islandId, island.Level, now);
+            }
             return new TargetInfoArgs
             {
                 OpponentId = island.OwnerId,
@@ -105,6 +108,57 @@ namespace GameServer
                 GlobalMapIslandDefId = islandId,
                 TargetInfo = new BaseStateModel { Name = owner.Name, Level = island.Level, Resources = owner.Resources, Island = owner.Island }
             };
+        }
+
+        /// <summary>
+        /// A rival's defences: the towers and traps (the buildings with an attack radius) that
+        /// HQLevels allows at the island's level, each on the first free spot of the island's
+        /// view; the shore column x = 0 stays free for landing.
+        /// </summary>
+        void AddDefences(Dictionary<string, BuildingModel> buildings, string islandId, int level, long now)
+        {
+            HQLevelDef allowed;
+            if (!defs.HQLevels.TryGetValue(level, out allowed))
+                return;
+            var view = defs.GlobalMap.IslandsViews[defs.GlobalMap.Islands[islandId].Model];
+            foreach (var entry in allowed.Buildings)
+            {
+                BuildingDef def = defs.Buildings[entry.Key];
+                if (def.MaxAttackRadius <= 0)
+                    continue;
+                for (int n = 1; n <= entry.Value; n++)
+                {
+                    IntPointModel spot = FreeSpot(buildings, view, def.MapW);
+                    if (spot == null)
+                        break;
+                    buildings[def.DefId + n] = new BuildingModel
+                    {
+                        Id = def.DefId + n,
+                        DefId = def.DefId,
+                        Level = 1,
+                        Position = spot,
+                        State = new ProcessStateModel { Id = "Idle", StartTime = now, EndTime = now }
+                    };
+                }
+            }
+        }
+
+        IntPointModel FreeSpot(Dictionary<string, BuildingModel> buildings, GlobalMapIslandViewDef view, int size)
+        {
+            for (int x = 1; x + size <= view.Width; x++)
+                for (int y = 0; y + size <= view.Height; y++)
+                {
+                    bool free = true;
+                    foreach (var other in buildings.Values)
+                    {
+                        int otherSize = defs.Buildings[other.DefId].MapW;
+                        free &= x >= other.Position.X + otherSize || other.Position.X >= x + size
+                            || y >= other.Position.Y + otherSize || other.Position.Y >= y + size;
+                    }
+                    if (free)
+                        return new IntPointModel { X = x, Y = y };
+                }
+            return null;
         }
 
         void EndBattle(List<ServiceExecuteResultData> results, ChangeData change, PlayerStateModel state, JObject args, long now)
