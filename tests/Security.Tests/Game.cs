@@ -25,6 +25,7 @@ namespace Security.Tests
         public const long START = 1700000000000;
 
         static DefinitionsHolder defs;
+        static string hybridId;
         public static GameServer.Server Server { get; private set; }
         public static bool Booted { get; private set; }
         public static PlayerStateModel BootedPlayer { get; private set; }
@@ -56,11 +57,13 @@ namespace Security.Tests
             Server.Start();
             SceneManager.RegisterScene("LoadingScene", "LoadingSceneManager");
             SceneManager.RegisterScene("BuildScene", "BuildSceneManager");
+            SceneManager.RegisterScene("BattleScene", "BattleSceneManager");
             new GameObject("StartScene").AddComponent<StartSceneManager>();
             Locator.Http.DefaultUri = Server.Url;
             Booted = RunUntil(() => Locator.ScenesSwitcher.CurrentScene is BuildSceneManager && Locator.GUI.Preloader == null);
             BootedPlayer = Locator.Player;
             BootedDefs = Locator.Defs;
+            hybridId = Locator.Accounts.HybridId;
             defs = LoadDefs();
         }
 
@@ -70,6 +73,7 @@ namespace Security.Tests
                 Boot();
             Locator.Http.Reset();
             Locator.Http.DefaultUri = Server.Url;
+            Locator.Accounts.HybridId = hybridId;
             Locator.Defs = defs;
             Locator.Timer = new NetApi.Timer(START);
             Locator.SharedEvents = new SharedEventsManager();

@@ -1,0 +1,182 @@
+using System;
+using System.Linq;
+using Behaviours;
+using ClientLogic;
+using GameGUI.Dialogs.BattleWinLoose;
+using GameGUI.HUD;
+using GameGUI.Widgets;
+using Shared.Args;
+using Shared.DataModels;
+using UnityEngine;
+using Views;
+using Xunit;
+using static Security.Tests.Game;
+
+namespace Security.Tests
+{
+    /// <summary>
+    /// Battles from the scout scene's Attack: landing, fighting, the battleship's weapons, and the
+    /// result the home island gets.
+    /// </summary>
+    public class BattleTests
+    {
+        /// <summary>
+        /// A new player with a Platz of riflemen attacks the island, its buildings edited first, as
+        /// the scout scene's Attack does: StartBattleCommand, then the battle scene with the target.
+        /// </summary>
+        static BattleSceneManager Attack(string islandId, Func<BuildingModel, bool> keep)
+        {
+            Home();
+            Assert.Equal(Shared.Constants.ExecutionResult.Ok, Run("HireReinforceCommand", Args("buildingID", "Platz1", "unitDefId", "Rifleman")).GetResult());
+            Run("GetOpponentInfoCommand", Args("IslandId", islandId, "OpponentId", string.Empty));
+            Assert.True(RunUntil(() => Locator.Player.BattleTarget != null));
+            TargetInfoArgs target = Locator.Player.BattleTarget;
+            foreach (var building in target.TargetInfo.Island.Buildings.Values.ToList())
+                if (!keep(building))
+                    target.TargetInfo.Island.Buildings.Remove(building.Id);
+            Assert.Equal(Shared.Constants.ExecutionResult.Ok, Run("StartBattleCommand", null).GetResult());
+            var island = new TargetIsland { Owner = target.TargetInfo, OwnerType = target.OpponentType, IslandType = Locator.Defs.GlobalMap.Islands[islandId].IslandType, GlobalMapIslandDefId = islandId };
+            Locator.ScenesSwitcher.SwitchScene(ScenesSwitcher.SCENES.BattleScene, new SceneInitArgs { Target = island });
+            Assert.True(RunUntil(() => Locator.ScenesSwitcher.CurrentScene is BattleSceneManager && Locator.GUI.Preloader == null));
+            var scene = Locator.ScenesSwitcher.GetScene<BattleSceneManager>();
+            Assert.True(Fight(() => scene.InBattle));
+            return scene;
+        }
+
+        /// <summary>
+        /// Runs battle frames until the condition holds; false after three minutes of battle.
+        /// </summary>
+        static bool Fight(Func<bool> condition)
+        {
+            for (int frame = 0; frame < 3600 && !condition(); frame++)
+                Engine.RunFrame(0.05f);
+            return condition();
+        }
+
+        static HUDBattleScene Hud
+        {
+            get { return (HUDBattleScene)Locator.GUI.HUD.Current; }
+        }
+
+        /// <summary>
+        /// The Platz1 dropship's icon, then that shore cell of the landing grid.
+        /// </summary>
+        static void Land(BattleSceneManager scene, int shoreY)
+        {
+            Tap(Hud, "battleDropshipsGrid/Platz1");
+            Touch(Child(scene, "IslandGrid/Shore_0_" + shoreY).position);
+        }
+
+        static void GoHome()
+        {
+            Tap(Dialog<DialogBattleWinLoose>(), "homeButton");
+            Assert.True(RunUntil(() => Locator.ScenesSwitcher.CurrentScene is BuildSceneManager && Locator.GUI.Preloader == null));
+        }
+
+        [Fact]
+        public void LandedUnitsDestroyAnUndefendedTargetAndTheVictoryPaysAtHome()
+        {
+            var scene = Attack("1002", b => b.DefId == "Headquarter");
+            int hard = Res("Hard");
+            int reward = Locator.Player.GlobalMap.IslandsData["1002"].Rewards.Resources["Hard"];
+            Land(scene, 5);
+            Assert.Equal(10 - 5, scene.Units.Battleship.Energy);
+            Assert.Equal("Energy 5", Text(Hud, "battleshipProjectilesGrid/099_BattleshipEnergyIcon/label"));
+            var units = scene.Units.Dropships["Platz1"].Units;
+            var hq = scene.MapItems.Buildings["Headquarter"];
+            Assert.True(Fight(() => units.All(u => u.IsLanded) && hq.CurrentHP < hq.MaxHP));
+
+            Assert.True(Fight(() => Dialog<DialogBattleWinLoose>() != null));
+            Assert.True(hq.IsDestroyed);
+            Assert.Equal("Victory", Text(Dialog<DialogBattleWinLoose>(), "resultLabel"));
+            Assert.Equal("Rewards: Gems " + reward, Text(Dialog<DialogBattleWinLoose>(), "rewardsLabel"));
+            GoHome();
+            Assert.Equal(hard + reward, Res("Hard"));
+            Assert.Equal("player", Locator.Player.GlobalMap.IslandsData["1002"].OwnerType);
+            Assert.Equal(5, Locator.Player.Island.Buildings["Platz1"].UnitsNum);
+        }
+
+        [Fact]
+        public void ARivalsTowerHurtsAUnitInRangeAndNotOneOutOfIt()
+        {
+            var scene = Attack("1003", b => true);
+            Assert.Equal(2, scene.MapItems.Buildings.Values.Count(b => b is TrapsBuildingBehaviour));
+            var tower = scene.MapItems.Buildings["CannonTower1"];
+            var units = scene.Units.Dropships["Platz1"].Units;
+            Vector3 near = tower.Position + new Vector3(3f, 0f, 0f);
+            Vector3 far = tower.Position + new Vector3(9f, 0f, 0f);
+            units[0].StartLanding(near, near);
+            units[1].StartLanding(far, far);
+            Engine.RunFrame(0.05f);
+            units[0].Deactivate();
+            units[1].Deactivate();
+
+            Assert.True(Fight(() => units[0].CurrentHP < units[0].MaxHP));
+            Fight(() => units[0].IsDestroyed);
+            Assert.Equal(units[1].MaxHP, units[1].CurrentHP);
+        }
+
+        [Fact]
+        public void AUnitWithNoTargetLeftGoesIdle()
+        {
+            var scene = Attack("1002", b => b.DefId == "Headquarter");
+            Land(scene, 5);
+            var units = scene.Units.Dropships["Platz1"].Units;
+            var hq = scene.MapItems.Buildings["Headquarter"];
+            Assert.True(Fight(() => units.All(u => u.AttackTarget == hq)));
+            hq.ExplodeExternal();
+
+            Assert.True(Fight(() => Dialog<DialogBattleWinLoose>() != null));
+            var positions = units.Select(u => u.Position).ToList();
+            for (int frame = 0; frame < 20; frame++)
+                Engine.RunFrame(0.05f);
+            Assert.Equal(positions, units.Select(u => u.Position).ToList());
+            Assert.All(units, u => Assert.Equal(ViewState.AnimationType.Idle, u.View.Body));
+            Assert.All(units, u => Assert.Null(u.NavAgent.Path));
+        }
+
+        [Fact]
+        public void TheBattleshipFiresForItsEnergyAndNotWithoutIt()
+        {
+            var scene = Attack("1002", b => b.DefId == "Headquarter");
+            var ship = scene.Units.Battleship;
+            var hq = scene.MapItems.Buildings["Headquarter"];
+            Tap(Hud, "battleshipProjectilesGrid/010_BattleshipEnergyIcon");
+            Touch(hq.Position);
+            Assert.Equal(10 - 3, ship.Energy);
+            Assert.Equal("Artillery 4", Text(Hud, "battleshipProjectilesGrid/010_BattleshipEnergyIcon/label"));
+            Assert.True(Fight(() => hq.CurrentHP < hq.MaxHP));
+            Assert.Equal(1000 - 100, (int)(float)hq.CurrentHP);
+
+            Land(scene, 5);
+            Assert.Equal(7 - 5, ship.Energy);
+            var icon = Child(Hud, "battleshipProjectilesGrid/010_BattleshipEnergyIcon").GetComponent<WidgetBattleshipProjectileIcon>();
+            Assert.Equal(WidgetBattleshipProjectileIcon.States.Disabled, icon.State);
+            Tap(Hud, "battleshipProjectilesGrid/010_BattleshipEnergyIcon");
+            Assert.False(Hud.BattleshipSelected);
+            Assert.False(ship.SelectProjectile("Artillery"));
+            Assert.False(ship.Launch(hq.Position));
+            Assert.Equal(2, ship.Energy);
+        }
+
+        [Fact]
+        public void ARetreatEndsInALossThatKeepsTheUnitsNotKilled()
+        {
+            var scene = Attack("1003", b => true);
+            Land(scene, 5);
+            var units = scene.Units.Dropships["Platz1"].Units;
+            Assert.True(Fight(() => units.Any(u => u.IsDestroyed)));
+            Tap(Hud, "pivotRetreat/button_retreat");
+
+            Assert.True(Fight(() => Dialog<DialogBattleWinLoose>() != null));
+            int lost = units.Count(u => u.IsDestroyed);
+            Assert.True(lost < units.Count);
+            Assert.All(units, u => Assert.True(u.IsDestroyed || u.IsRetreated));
+            Assert.Equal("Defeat", Text(Dialog<DialogBattleWinLoose>(), "resultLabel"));
+            Assert.Equal("Units lost: Rifleman " + lost, Text(Dialog<DialogBattleWinLoose>(), "lostUnitsLabel"));
+            GoHome();
+            Assert.Equal(5 - lost, Locator.Player.Island.Buildings["Platz1"].UnitsNum);
+            Assert.Equal("pvp", Locator.Player.GlobalMap.IslandsData["1003"].OwnerType);
+        }
+    }
+}
