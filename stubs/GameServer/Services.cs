@@ -96,7 +96,12 @@ namespace GameServer
             var island = state.GlobalMap.IslandsData[islandId];
             PlayerStateModel owner;
             if (!players.TryGetValue(island.OwnerId ?? string.Empty, out owner))
+            {
                 owner = PlayerStates.CreateNew(defs, island.OwnerName, now);
+                var view = defs.GlobalMap.IslandsViews[defs.GlobalMap.Islands[islandId].Model];
+                owner.Island.Buildings = LayOut(owner.Island.Buildings.Values, view);
+                AddDefences(owner.Island.Buildings, view, island.Level, now);
+            }
             return new TargetInfoArgs
             {
                 OpponentId = island.OwnerId,
@@ -105,6 +110,81 @@ namespace GameServer
                 GlobalMapIslandDefId = islandId,
                 TargetInfo = new BaseStateModel { Name = owner.Name, Level = island.Level, Resources = owner.Resources, Island = owner.Island }
             };
+        }
+
+        /// <summary>
+        /// A rival's buildings on its own island's view: each where it stands if that spot is on
+        /// the view and free, else on the first free spot, or left out where none is left.
+        /// </summary>
+        Dictionary<string, BuildingModel> LayOut(IEnumerable<BuildingModel> buildings, GlobalMapIslandViewDef view)
+        {
+            var laidOut = new Dictionary<string, BuildingModel>();
+            foreach (var building in buildings)
+            {
+                int size = defs.Buildings[building.DefId].MapW;
+                if (!IsFree(laidOut, view, building.Position.X, building.Position.Y, size))
+                    building.Position = FreeSpot(laidOut, view, size);
+                if (building.Position != null)
+                    laidOut[building.Id] = building;
+            }
+            return laidOut;
+        }
+
+        /// <summary>
+        /// A rival's defences: the towers and traps (the buildings with an attack radius) that
+        /// HQLevels allows at the island's level, each on the first free spot of the island's
+        /// view.
+        /// </summary>
+        void AddDefences(Dictionary<string, BuildingModel> buildings, GlobalMapIslandViewDef view, int level, long now)
+        {
+            HQLevelDef allowed;
+            if (!defs.HQLevels.TryGetValue(level, out allowed))
+                return;
+            foreach (var entry in allowed.Buildings)
+            {
+                BuildingDef def = defs.Buildings[entry.Key];
+                if (def.MaxAttackRadius <= 0)
+                    continue;
+                for (int n = 1; n <= entry.Value; n++)
+                {
+                    IntPointModel spot = FreeSpot(buildings, view, def.MapW);
+                    if (spot == null)
+                        break;
+                    buildings[def.DefId + n] = new BuildingModel
+                    {
+                        Id = def.DefId + n,
+                        DefId = def.DefId,
+                        Level = 1,
+                        Position = spot,
+                        State = new ProcessStateModel { Id = "Idle", StartTime = now, EndTime = now }
+                    };
+                }
+            }
+        }
+
+        IntPointModel FreeSpot(Dictionary<string, BuildingModel> buildings, GlobalMapIslandViewDef view, int size)
+        {
+            for (int x = 1; x + size <= view.Width; x++)
+                for (int y = 0; y + size <= view.Height; y++)
+                    if (IsFree(buildings, view, x, y, size))
+                        return new IntPointModel { X = x, Y = y };
+            return null;
+        }
+
+        /// <summary>
+        /// The square of that size at x, y lies on the view, off the shore column x = 0 that stays
+        /// free for landing, and on no other building.
+        /// </summary>
+        bool IsFree(Dictionary<string, BuildingModel> buildings, GlobalMapIslandViewDef view, int x, int y, int size)
+        {
+            bool free = x >= 1 && y >= 0 && x + size <= view.Width && y + size <= view.Height;
+            foreach (var other in buildings.Values)
+            {
+                int otherSize = defs.Buildings[other.DefId].MapW;
+                free &= x >= other.Position.X + otherSize || other.Position.X >= x + size
+                    || y >= other.Position.Y + otherSize || other.Position.Y >= y + size;
+            }
+            return free;
         }
 
         void EndBattle(List<ServiceExecuteResultData> results, ChangeData change, PlayerStateModel state, JObject args, long now)

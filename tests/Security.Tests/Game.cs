@@ -57,6 +57,7 @@ namespace Security.Tests
             SceneManager.RegisterScene("LoadingScene", "LoadingSceneManager");
             SceneManager.RegisterScene("BuildScene", "BuildSceneManager");
             SceneManager.RegisterScene("ScoutScene", "ScoutSceneManager");
+            SceneManager.RegisterScene("BattleScene", "BattleSceneManager");
             new GameObject("StartScene").AddComponent<StartSceneManager>();
             Locator.Http.DefaultUri = Server.Url;
             Booted = RunUntil(() => Locator.ScenesSwitcher.CurrentScene is BuildSceneManager && Locator.GUI.Preloader == null);

@@ -33,7 +33,7 @@ namespace Security.Tests
             return (HUDGlobalMap)Locator.GUI.HUD.Current;
         }
 
-        static ScoutSceneManager Scout(string islandId, string button)
+        internal static ScoutSceneManager Scout(string islandId, string button)
         {
             Game.Tap(OpenMap(), "islandsGrid/" + islandId);
             Game.Tap(Locator.GUI.Dialogs.Current, button);
@@ -149,7 +149,7 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void TheirOwnResourceBaseOpensInControllModeWhereADragMovesABuilding()
+        public void TheirOwnResourceBaseOpensInControllModeWhereADragMovesABuildingAndRemoveClearsAnObstacle()
         {
             Game.Home();
             // A won battle gives the player the island, here and on the server.
@@ -161,17 +161,25 @@ namespace Security.Tests
             var lab = scene.MapItems.Buildings["Laboratory"];
             BuildingModel model = Locator.Player.BattleTarget.TargetInfo.Island.Buildings["Laboratory"];
             Game.Touch(lab.Position);
-            Game.Drag(lab.Position, lab.Position + new Vector3(0f, 0f, 3f));
-            Assert.Equal(1, model.Position.X);
-            Assert.Equal(5, model.Position.Y);
-            Assert.Same(lab, scene.Field.GetObjectOnTile(scene.Field.GetCell(1, 5)));
+            Game.Drag(lab.Position, lab.Position + new Vector3(5f, 0f, -1f));
+            Assert.Equal(6, model.Position.X);
+            Assert.Equal(1, model.Position.Y);
+            Assert.Same(lab, scene.Field.GetObjectOnTile(scene.Field.GetCell(6, 1)));
 
             // A drop on another building moves nothing, and the building goes back once let go.
             Game.Drag(lab.Position, scene.MapItems.Buildings["Headquarter"].Position);
-            Assert.Equal(5, model.Position.Y);
+            Assert.Equal(1, model.Position.Y);
             Game.Touch(new Vector3(0.5f, 0f, 9.5f));
-            Assert.Equal(5, lab.Y);
-            Assert.Same(lab, scene.Field.GetObjectOnTile(scene.Field.GetCell(1, 5)));
+            Assert.Equal(1, lab.Y);
+            Assert.Same(lab, scene.Field.GetObjectOnTile(scene.Field.GetCell(6, 1)));
+
+            // An obstacle's Remove runs on that island.
+            var tree = scene.MapItems.Buildings["Tree1"];
+            Game.Touch(tree.Position);
+            Game.TapTooltip(tree, "Remove");
+            Game.Tap(Game.Dialog<DialogRemoveObstacle>(), "yesButton");
+            Assert.False(Locator.Player.BattleTarget.TargetInfo.Island.Buildings.ContainsKey("Tree1"));
+            Assert.True(tree == null);
         }
 
         [Fact]

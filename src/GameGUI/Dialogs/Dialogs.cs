@@ -42,11 +42,6 @@ namespace GameGUI.Dialogs.Reinforce
 	public class DialogLandingTroops : GUIMediatorBase { }
 }
 
-namespace GameGUI.Dialogs.BattleWinLoose
-{
-	public class DialogBattleWinLoose : GUIMediatorBase { }
-}
-
 namespace GameGUI.Dialogs.RateUs
 {
 	public class DialogRateUs : GUIMediatorBase { }
