@@ -11,14 +11,6 @@ namespace Security.Tests
 {
     public class ContentDataTests
     {
-        // Behaviour classes no source file in src holds yet: the obstacle building behaviour and
-        // the weapon classes of namespace Behaviours.Weapons. The building behaviours in
-        // src/Behaviours exist as files but join the build later, so a file counts as well.
-        static readonly string[] NOT_YET_WRITTEN = {
-            "ObstaclesBuildingBehaviour", "ArtilleryWeapon", "FlareWeapon", "MedkitWeapon", "FreezeWeapon",
-            "MineWeapon", "BulletWeapon", "FlamethrowerWeapon", "HealWeapon"
-        };
-
         static string DefsDir { get { return Path.Combine(AppContext.BaseDirectory, "Defs"); } }
 
         static string SrcDir()
@@ -103,9 +95,7 @@ namespace Security.Tests
             foreach (var building in defs.Buildings.Values)
             {
                 Assert.True(keys.Contains("BUILDING_NAME_" + building.DefId), building.DefId);
-                Assert.True(game.GetType("Behaviours." + building.Behaviour) != null
-                    || File.Exists(Path.Combine(src, "Behaviours", building.Behaviour + ".cs"))
-                    || Array.IndexOf(NOT_YET_WRITTEN, building.Behaviour) >= 0, building.Behaviour);
+                Assert.True(game.GetType("Behaviours." + building.Behaviour) != null, building.Behaviour);
                 // Every HQ level lists every building but the obstacles.
                 foreach (var level in defs.HQLevels.Values)
                     Assert.True(level.Buildings.ContainsKey(building.DefId) != Shared.Constants.Obstacles.Contains(building.DefId), building.DefId);
@@ -117,8 +107,7 @@ namespace Security.Tests
             foreach (var weapon in defs.Weapons.Values)
             {
                 Assert.True(keys.Contains("PROJECTILE_NAME_" + weapon.DefId), weapon.DefId);
-                Assert.True(game.GetType("Behaviours.Weapons." + weapon.Behaviour) != null
-                    || Array.IndexOf(NOT_YET_WRITTEN, weapon.Behaviour) >= 0, weapon.Behaviour);
+                Assert.True(game.GetType("Behaviours.Weapons." + weapon.Behaviour) != null, weapon.Behaviour);
             }
         }
 
