@@ -101,7 +101,13 @@ namespace Security.Tests
                     Assert.True(level.Buildings.ContainsKey(building.DefId) != Shared.Constants.Obstacles.Contains(building.DefId), building.DefId);
             }
             foreach (var unit in defs.Units.Values)
+            {
                 Assert.True(keys.Contains("UNIT_NAME_" + unit.DefId), unit.DefId);
+                // A full dropship of the unit can land on the battleship's energy at each level.
+                foreach (var level in defs.Buildings["Platz"].Levels)
+                    if (defs.Buildings["Battleship"].Levels.ContainsKey(level.Key))
+                        Assert.True(unit.Energy * level.Value.HousingSpace <= defs.Buildings["Battleship"].Levels[level.Key].StartingEnergy, unit.DefId + " " + level.Key);
+            }
             foreach (var tab in defs.DialogsItems.BuildShopItems)
                 Assert.True(keys.Contains("TAB_NAME_" + tab.Key), tab.Key);
             foreach (var weapon in defs.Weapons.Values)
