@@ -173,8 +173,8 @@ namespace Common
 		}
 
 		/// <summary>
-		/// Returns null when no building is in progress. UpgradeBuilding calls this only after it
-		/// has found such a building.
+		/// Returns null when no building is in progress. UpgradeBuilding and Build call this only
+		/// after they have found such a building.
 		/// </summary>
 		private static Dictionary<string, int> GetBuildingInProgressCompletePrice()
 		{
@@ -306,17 +306,20 @@ namespace Common
 		}
 
 		/// <summary>
-		/// Unlike UpgradeBuilding, the price here does not include finishing a running
-		/// construction, yet that construction is still skipped inside the callback before
-		/// BuildCommand runs.
+		/// As in UpgradeBuilding, the price includes finishing a running construction, which is
+		/// skipped inside the callback before BuildCommand runs.
 		/// </summary>
 		public static void Build(string defId, int x, int y)
 		{
 			BuildingDef buildingDef = Locator.Defs.Buildings[defId];
 			var price = new Dictionary<string, int>(BuildingsHelper.GetBuildingCost(buildingDef));
+			BuildingModel buildingUnderConstruction = GetBuildingUnderConstruction();
+			if (buildingUnderConstruction != null)
+			{
+				ResourcesHelper.Add(price, GetBuildingInProgressCompletePrice());
+			}
 			var executer = GetResourceSpendExecutor(price, () =>
 			{
-				BuildingModel buildingUnderConstruction = GetBuildingUnderConstruction();
 				if (buildingUnderConstruction != null)
 				{
 					Locator.Player.ExecuteCommand("SkipStateCommand", new BuildingCommandArgs(buildingUnderConstruction.Id));

@@ -1,5 +1,6 @@
 using System;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Serialization;
 
 namespace JsonUtilsNameSpace
 {
@@ -32,7 +33,8 @@ namespace JsonUtilsNameSpace
         {
             var settings = new JsonSerializerSettings
             {
-                TypeNameHandling = TypeNameHandling.All
+                TypeNameHandling = TypeNameHandling.All,
+                SerializationBinder = new GameTypesBinder()
             };
 
             T result = default(T);
@@ -53,7 +55,8 @@ namespace JsonUtilsNameSpace
         {
             var settings = new JsonSerializerSettings
             {
-                TypeNameHandling = TypeNameHandling.All
+                TypeNameHandling = TypeNameHandling.All,
+                SerializationBinder = new GameTypesBinder()
             };
 
             object result = null;
@@ -68,6 +71,31 @@ namespace JsonUtilsNameSpace
             }
 
             return result;
+        }
+
+        /// <summary>
+        /// Lets the type names in the text build only this game's types, primitives, strings and
+        /// objects, and the arrays and generic collections of them.
+        /// </summary>
+        class GameTypesBinder : DefaultSerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = base.BindToType(assemblyName, typeName);
+                if (!IsGameType(type))
+                    throw new JsonSerializationException("Type " + typeName + " is not a game type");
+                return type;
+            }
+
+            static bool IsGameType(Type type)
+            {
+                if (type.IsArray)
+                    return IsGameType(type.GetElementType());
+                if (type.IsGenericType && !Array.TrueForAll(type.GetGenericArguments(), IsGameType))
+                    return false;
+                return type.IsPrimitive || type == typeof(string) || type == typeof(object) || type.Assembly == typeof(JsonUtils).Assembly
+                    || (type.IsGenericType && type.Namespace == "System.Collections.Generic");
+            }
         }
     }
 }

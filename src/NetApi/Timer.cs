@@ -12,7 +12,7 @@ namespace NetApi
 		public Timer(long serverTime)
 		{
             startServerTime = serverTime;
-            startLocalTime = (long)(Time.time * 1000d);
+            startLocalTime = (long)(Time.unscaledTime * 1000d);
 		}
 
 
@@ -21,7 +21,7 @@ namespace NetApi
 			get
 			{
 				// local time diff
-				long delta = (long)(Time.time * 1000d) - startLocalTime;
+				long delta = (long)(Time.unscaledTime * 1000d) - startLocalTime;
                 return startServerTime + delta;
 			}
 	    }

@@ -98,6 +98,7 @@ namespace Settings
 			// Everything came from the local cache, so no tasks are started.
 			if (queue.Count == 0)
 			{
+				Locator.Defs.Lock();
 				OnSuccess.Dispatch(null);
 				return;
 			}
@@ -158,7 +159,7 @@ namespace Settings
 
 		public void TasksSuccess()
 		{
-			// Defs are locked only after every download task succeeded.
+			// Downloaded defs are locked only after every download task succeeded.
 			SaveManifest();
 			Locator.Defs.Lock();
 

@@ -18,9 +18,9 @@ namespace Settings
 				Price = 0;
 			}
 
-			public int Radar { get; private set; }
-			public int Price { get; private set; }
-			public List<string> Locations { get; private set; }
+			[JsonProperty] public int Radar { get; private set; }
+			[JsonProperty] public int Price { get; private set; }
+			[JsonProperty] public List<string> Locations { get; private set; }
 		}
 
 		public class Location
@@ -31,17 +31,17 @@ namespace Settings
 				NpcBase = false;
 			}
 
-			public string ModelId { get; private set; }
-			public bool UserBase { get; private set; }
-			public bool NpcBase { get; private set; }
+			[JsonProperty] public string ModelId { get; private set; }
+			[JsonProperty] public bool UserBase { get; private set; }
+			[JsonProperty] public bool NpcBase { get; private set; }
 		}
 
 		public GlobalMap()
 		{
 		}
 
-        public Dictionary<string, Territory> Territories { get; private set; }
-		public Dictionary<string, Location> Locations { get; private set; }
+        [JsonProperty] public Dictionary<string, Territory> Territories { get; private set; }
+		[JsonProperty] public Dictionary<string, Location> Locations { get; private set; }
 
 		/// <summary>
 		/// Returns null and logs when the JSON cannot be parsed.

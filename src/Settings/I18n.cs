@@ -99,7 +99,7 @@ namespace Settings
 		public string GetLabel(string key)
 		{
 			string value;
-			if (Labels.TryGetValue(key, out value))
+			if (Labels.TryGetValue(key, out value) || DefaultLabels.TryGetValue(key, out value))
 			{
 				return value;
 			}
@@ -115,6 +115,11 @@ namespace Settings
 			if (Labels.ContainsKey(key))
 			{
 				return Labels[key];
+			}
+
+			if (DefaultLabels.ContainsKey(key))
+			{
+				return DefaultLabels[key];
 			}
 
 			return key;

@@ -9,7 +9,7 @@ namespace Utils
         {
             Vector3 centerDiff = squareCenter - circleCenter;
 
-            if (Mathf.Max(Mathf.Abs(centerDiff.x), Mathf.Abs(centerDiff.z)) > (circleRadius + squareSize) * 0.5f)
+            if (Mathf.Max(Mathf.Abs(centerDiff.x), Mathf.Abs(centerDiff.z)) > circleRadius + squareSize * 0.5f)
                 return false;
             
             Vector3[] squarePoints = new Vector3[4];
@@ -25,7 +25,7 @@ namespace Utils
             {
                 Vector3 diff = circleCenter - squarePoints[i];
                 diff.y = 0;
-                if (diff.sqrMagnitude < circleRadius)
+                if (diff.sqrMagnitude < circleRadius * circleRadius)
                     return true;
             }
 

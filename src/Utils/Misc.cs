@@ -12,7 +12,7 @@ namespace Utils
             string result = string.Empty;
 
             for (int i = 0; i < 32; i++)
-                result += hex_values[Mathf.RoundToInt(UnityEngine.Random.value * 15f)];
+                result += hex_values[UnityEngine.Random.Range(0, 16)];
 
             return result;
         }

@@ -23,6 +23,10 @@ namespace UnityEngine
         public static float time;
         public static float deltaTime;
         /// <summary>
+        /// The frame steps the host passed to Engine.RunFrame, not scaled by timeScale.
+        /// </summary>
+        public static float unscaledTime;
+        /// <summary>
         /// Scales the frame step the host passes to Engine.RunFrame into deltaTime and time.
         /// </summary>
         public static float timeScale = 1f;

@@ -74,6 +74,7 @@ namespace UnityEngine
             frameCount++;
             Time.deltaTime = deltaTime * Time.timeScale;
             Time.time += Time.deltaTime;
+            Time.unscaledTime += deltaTime;
             Action[] actions = nextFrame.ToArray();
             nextFrame.Clear();
             foreach (Action action in actions)

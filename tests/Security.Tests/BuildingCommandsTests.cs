@@ -109,6 +109,15 @@ namespace Security.Tests
         }
 
         [Fact]
+        public void PlacementPointsFitTheIslandTheyAreAskedFor()
+        {
+            var sawmill = Locator.Defs.Buildings["Sawmill"];
+            var points = BuildingsHelper.GetPointsForBuildingPlacement(new Dictionary<string, BuildingModel>(), sawmill, "1006");
+            Assert.NotEmpty(points);
+            Assert.All(points, p => Assert.True(BuildingsHelper.CanPlace(new Dictionary<string, BuildingModel>(), sawmill, p.X, p.Y, null, "1006")));
+        }
+
+        [Fact]
         public void ObstaclesAreClearedForTheirCostAndRegrowUpToTheMaximum()
         {
             var before = Resources();

@@ -38,6 +38,8 @@ namespace Security.Tests
                 var i18n = new Settings.I18n();
                 Assert.Equal("Russian", i18n.Language);
                 Assert.Equal("ч", i18n.DefaultLabels["LABELS_TIME_ABBR_hours"]);
+                Assert.Equal(i18n.DefaultLabels["BUILDING_NAME_Headquarter"], i18n.GetBuildingName("Headquarter"));
+                Assert.Equal(i18n.DefaultLabels["RESOURCE_Soft"], i18n.Get("RESOURCE_Soft"));
 
                 i18n.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Settings", "Dictionary.csv")));
                 Assert.Equal("Штаб", i18n.GetBuildingName("Headquarter"));

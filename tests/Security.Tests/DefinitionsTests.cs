@@ -85,6 +85,22 @@ namespace Security.Tests
             Assert.Throws<InvalidOperationException>(() => defs.Buildings["Tower"].Levels[1].BuildCost["Soft"] = 1);
             Assert.Throws<InvalidOperationException>(() => defs.Buildings["Tower"].Weapons.Add("Rocket"));
             Assert.Same(defs.Buildings["Vault"], defs.GetUntypedBy("Vault"));
+
+            var withoutTrade = new DefinitionsHolder();
+            withoutTrade.Parse("Buildings", File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Defs", "Buildings.csv")));
+            withoutTrade.Lock();
+            Assert.NotNull(withoutTrade.GetUntypedBy("Headquarter"));
+        }
+
+        [Fact]
+        public void GlobalMapSettingsLoadTheirTerritoriesAndLocations()
+        {
+            var map = Settings.GlobalMap.Load("{\"Territories\": {\"t1\": {\"Radar\": 2, \"Price\": 50, \"Locations\": [\"l1\"]}}, \"Locations\": {\"l1\": {\"ModelId\": \"1003\", \"UserBase\": true}}}");
+            Assert.Equal(2, map.Territories["t1"].Radar);
+            Assert.Equal(50, map.Territories["t1"].Price);
+            Assert.Equal("l1", map.Territories["t1"].Locations[0]);
+            Assert.Equal("1003", map.Locations["l1"].ModelId);
+            Assert.True(map.Locations["l1"].UserBase);
         }
 
         [Fact]

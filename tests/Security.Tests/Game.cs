@@ -190,12 +190,13 @@ namespace Security.Tests
         }
 
         /// <summary>
-        /// Moves the clock on by at least that time: Time.time is a float, so a hundredth of a
-        /// second more keeps its rounding from leaving the server time a millisecond short.
+        /// Moves the clock on by at least that time: Time.unscaledTime is a float, so a hundredth
+        /// of a second more keeps its rounding from leaving the server time a millisecond short.
         /// </summary>
         public static void Wait(float seconds)
         {
             Time.time += seconds + 0.01f;
+            Time.unscaledTime += seconds + 0.01f;
         }
 
         public static CommandExecutionResult Run(string commandId, BaseCommandArgs args)

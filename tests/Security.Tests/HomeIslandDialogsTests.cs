@@ -54,6 +54,20 @@ namespace Security.Tests
         }
 
         [Fact]
+        public void ABuildWhileAnotherIsUnderConstructionIsPricedWithItsSkipAndNotDoneWithoutIt()
+        {
+            var scene = Game.Home();
+            Game.TapTooltip(ShopPreview(scene, "Sawmill"), "Yes");
+            Locator.Player.Resources["Hard"] = 0;
+            int soft = Game.Res("Soft");
+            Game.TapTooltip(ShopPreview(scene, "CannonTower"), "Yes");
+
+            Assert.DoesNotContain(Locator.Player.Island.Buildings.Values, b => b.DefId == "CannonTower");
+            Assert.Equal("Build", Locator.Player.Island.Buildings.Values.Single(b => b.DefId == "Sawmill").State.Id);
+            Assert.Equal(soft, Game.Res("Soft"));
+        }
+
+        [Fact]
         public void APreviewDroppedOnAnotherBuildingOffersNoAndBuildsNothing()
         {
             var scene = Game.Home();

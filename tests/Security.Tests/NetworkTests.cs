@@ -77,6 +77,9 @@ namespace Security.Tests
             Assert.True(Connect());
             Assert.Equal(2, server.CdnRequests);
             Assert.Equal(server.Defs.Units.Count, Locator.Defs.Units.Count);
+            Assert.Throws<InvalidOperationException>(() => Locator.Defs.Units["Rifleman"] = null);
+
+            Assert.Equal(JsonResponse.CODE_SUCCESS, AuthResponse.Create(Request(false, "/auth", new Dictionary<string, object>()).RawData).Code);
         }
 
         [Fact]

@@ -132,6 +132,11 @@ namespace Security.Tests
 
             Assert.False(Locator.SharedManager.UseServiceResult(Locator.Player, Result("NoSuchService", islands)));
             Assert.Throws<Exception>(() => Locator.SharedManager.UseServiceResult(Locator.Player, Result(null, islands)));
+
+            var notGame = new BaseCommandArgs();
+            notGame.Set("text", new System.Text.StringBuilder("x"));
+            Assert.Throws<Newtonsoft.Json.JsonSerializationException>(() => Result("GetOpponentsService", notGame).GetResult());
+            Assert.Throws<Newtonsoft.Json.JsonSerializationException>(() => JsonUtils.GetObjectFromJson(JsonUtils.GetJsonString(notGame), typeof(BaseCommandArgs)));
         }
 
         [Fact]

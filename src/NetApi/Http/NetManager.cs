@@ -81,7 +81,7 @@ namespace NetApi.Http
 
         public void AddGetRequest(string uri, Dictionary<string, string> sendData, EventHandler<ResponseEventArgs> responseListener)
         {
-            AddRequest(BaseRequestTask.METHOD_GET, Path.Combine(DefaultUri, uri), sendData, responseListener);
+            AddRequest(BaseRequestTask.METHOD_GET, DefaultUri.TrimEnd('/') + "/" + uri.TrimStart('/'), sendData, responseListener);
         }
 
 
@@ -93,7 +93,7 @@ namespace NetApi.Http
 
         public void AddPostRequest(string uri, Dictionary<string, string> sendData, EventHandler<ResponseEventArgs> responseListener)
         {
-            AddRequest(BaseRequestTask.METHOD_POST, Path.Combine(DefaultUri, uri), sendData, responseListener);
+            AddRequest(BaseRequestTask.METHOD_POST, DefaultUri.TrimEnd('/') + "/" + uri.TrimStart('/'), sendData, responseListener);
         }
 
 	    //----

@@ -69,6 +69,8 @@ namespace Shared.Definitions
 			InAppPurchases = new LockableDictionary<string, LockableDictionary<string, InAppPurchaseDef>>();
 			IslandsGoldIncome = new LockableDictionary<int, IslandGoldIncomeDef>();
 			PlayerLevels = new LockableDictionary<int, PlayerLevelDef>();
+			TradeIslands = new LockableDictionary<string, TradeIslandDef>();
+			TradeContracts = new LockableDictionary<string, TradeContractDef>();
 			Units = new LockableDictionary<string, UnitDef>();
 
 			NPCRewards = new LockableDictionary<int, NPCRewards>();
@@ -103,9 +105,6 @@ namespace Shared.Definitions
 				inapp.Value.Lock();
 			IslandsGoldIncome.Lock();
 			PlayerLevels.Lock();
-			// TradeIslands and TradeContracts are not created in the constructor, only by their
-			// CSV tables or by Deserialize; Lock on a freshly built holder throws a null reference
-			// here if those tables were never parsed.
 			TradeIslands.Lock();
 			TradeContracts.Lock();
 			Units.Lock();

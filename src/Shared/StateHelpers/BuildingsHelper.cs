@@ -473,8 +473,7 @@ namespace Shared.StateHelpers
 				{
 					var point = new IntPointModel { X = i, Y = j };
 					// The grid cell is checked here, and CanPlace checks the whole footprint.
-					// CanPlace runs with its default island id, not islandDefId.
-					if (mapDef.BuildGridCells[i][j] && CanPlace(buildings, building, i, j, null))
+					if (mapDef.BuildGridCells[i][j] && CanPlace(buildings, building, i, j, null, islandDefId))
 					{
 						points.Add(point);
 					}

@@ -74,7 +74,7 @@ namespace Utils.Random
             FFP y = (sqrDistance - x)*value;
             FFP z = sqrDistance - (x + y);
 
-            Vector3 res = new Vector3(Mathf.Sqrt((float)x), Mathf.Sqrt((float)y), Mathf.Sqrt((float)z));            
+            Vector3 res = new Vector3(Mathf.Sqrt((float)x) * Mathf.Sign((float)Range(-1f, 1f)), Mathf.Sqrt((float)y) * Mathf.Sign((float)Range(-1f, 1f)), Mathf.Sqrt((float)z) * Mathf.Sign((float)Range(-1f, 1f)));            
             
             return res;
         }

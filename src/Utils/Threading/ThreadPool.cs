@@ -22,7 +22,7 @@ namespace Utils.Threading
         {
             System.Threading.ThreadPool.QueueUserWorkItem(stateObject => 
             {
-                callbackQueue.Enqueue(callback);
+                task();
                 if (callback != null)
                 {
                     Monitor.Enter(lockObject);
@@ -45,7 +45,10 @@ namespace Utils.Threading
             {
                 while (callbackQueue.Count > 0)
                 {
-                    callbackQueue.Dequeue();
+                    Monitor.Enter(lockObject);
+                    Action callback = callbackQueue.Dequeue();
+                    Monitor.Exit(lockObject);
+                    callback();
                 }
             }
         }
