@@ -98,6 +98,8 @@ public class UIGridCustom : CachedBehaviour
 		}
 		var tmpW = 0;
 		var tmpH = 0;
+		Width = 0;
+		Height = 0;
 
 		for (var i = 0; i < items.Length; i++)
 		{
@@ -107,8 +109,6 @@ public class UIGridCustom : CachedBehaviour
 			}
 			if (orient == Orientations.Vertical)
 			{
-				// Width and Height are not cleared first, so the cross-axis size only ever grows
-				// across calls.
 				Width = Mathf.Max(Width, items[i].width);
 				// Leaves out the trailing padding: heights 20 and 30 with padding 10 give Height
 				// 60.

@@ -21,8 +21,8 @@ public class UITextureCustom : UITexture
 	}
 
 	/// <summary>
-	/// The alpha texture is put on the draw call's material right away if it exists, or once the
-	/// material is rebuilt; the handler moves with the draw call.
+	/// The alpha texture is put on the draw call's material right away if it exists, and again
+	/// each time the material is rebuilt; the handler moves with the draw call.
 	/// </summary>
 	public override UIDrawCall drawCall
 	{
@@ -41,10 +41,7 @@ public class UITextureCustom : UITexture
 				{
 					MaterialRebuildedHandler(_drawCall);
 				}
-				else
-				{
-					_drawCall.OnMaterialRebuilded += MaterialRebuildedHandler;
-				}
+				_drawCall.OnMaterialRebuilded += MaterialRebuildedHandler;
 			}
 		}
 	}

@@ -91,7 +91,7 @@ namespace GameGUI
 			{
 				case ShowMethod.AddFront:
 					dialog = CreateDialogSync<T>(forCurrentHUD);
-					if (Current != null)
+					if (dialog != null && Current != null)
 					{
 						// The new dialog goes in front and the previous front stays underneath,
 						// reachable through Next.
@@ -101,11 +101,13 @@ namespace GameGUI
 					break;
 				case ShowMethod.CloseOthers:
 					dialog = CreateDialogSync<T>(forCurrentHUD);
-					if (Current != null)
+					if (dialog != null && Current != null)
 					{
 						// The new dialog is created before CloseAll, and Current is set only
-						// afterwards, so CloseAll does not close it.
+						// afterwards, so CloseAll does not close it; the dialogs CloseAll leaves
+						// open stay underneath, reachable through Next.
 						CloseAll();
+						dialog.Next = Current;
 					}
 
 					break;
@@ -114,7 +116,7 @@ namespace GameGUI
 					{
 						dialogQueue.Enqueue(new QueueData
 						{
-							OpenDialogAction = () => { ShowDialogSync<T>(owner, ShowMethod.AddFront, true); },
+							OpenDialogAction = () => { ShowDialogSync<T>(owner, ShowMethod.AddFront, canCloseOnReload, showBlocker); },
 							OwnerHUD = owner
 						});
 						return null;
@@ -129,6 +131,10 @@ namespace GameGUI
 			if (dialog != null)
 			{
 				dialog.CanCloseOnReload = canCloseOnReload;
+			}
+			else
+			{
+				return null;
 			}
 
 			Current = dialog;
@@ -152,6 +158,10 @@ namespace GameGUI
 		private T CreateDialogSync<T>(bool addToCurrentScreen) where T : GUIMediatorBase
 		{
 			var dialog = Locator.GUI.Factory.CreateMediatorSync<T>(container);
+			if (dialog == null)
+			{
+				return null;
+			}
 			dialog.CloseHandler = CloseDialog;
 			if (addToCurrentScreen)
 			{

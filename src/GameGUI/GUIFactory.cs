@@ -38,9 +38,10 @@ namespace GameGUI
 			if (mediator == null)
 			{
 				Debug.LogError(string.Format("Mediator {0} and asset {1} are not linked in the prefab script.", typeof(T), guiAssetName));
+				Object.Destroy(view);
+				return null;
 			}
 
-			// Throws when the prefab lacks the component, because the null check above only logs.
 			mediator.PrefabName = guiAssetName;
 			return mediator;
 		}

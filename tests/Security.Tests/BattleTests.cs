@@ -137,16 +137,17 @@ namespace Security.Tests
             var scene = Attack("1002", b => b.DefId == "Headquarter");
             var ship = scene.Units.Battleship;
             var hq = scene.MapItems.Buildings["Headquarter"];
+            var icon = Child(Hud, "battleshipProjectilesGrid/010_BattleshipEnergyIcon").GetComponent<WidgetBattleshipProjectileIcon>();
             Tap(Hud, "battleshipProjectilesGrid/010_BattleshipEnergyIcon");
             Touch(hq.Position);
             Assert.Equal(10 - 3, ship.Energy);
+            Assert.Equal(WidgetBattleshipProjectileIcon.States.Selected, icon.State);
             Assert.Equal("Artillery 4", Text(Hud, "battleshipProjectilesGrid/010_BattleshipEnergyIcon/label"));
             Assert.True(Fight(() => hq.CurrentHP < hq.MaxHP));
             Assert.Equal(1000 - 100, (int)(float)hq.CurrentHP);
 
             Land(scene, 5);
             Assert.Equal(7 - 5, ship.Energy);
-            var icon = Child(Hud, "battleshipProjectilesGrid/010_BattleshipEnergyIcon").GetComponent<WidgetBattleshipProjectileIcon>();
             Assert.Equal(WidgetBattleshipProjectileIcon.States.Disabled, icon.State);
             Tap(Hud, "battleshipProjectilesGrid/010_BattleshipEnergyIcon");
             Assert.False(Hud.BattleshipSelected);

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Behaviours;
 using ClientLogic;
@@ -137,6 +138,16 @@ namespace Security.Tests
             Assert.Equal("Idle", Model("Market").State.Id);
             Assert.Equal(1, Model("Market").Level);
             Assert.Equal(before, Game.Resources());
+        }
+
+        [Fact]
+        public void ATrapsDamageRowShowsItsDamagePerHitAndATowersRowItsGain()
+        {
+            Game.Reset();
+            var rows = new List<LabelData>();
+            BuildingUpgradeWindowUtils.CreateBuildingUpgradeLabels(new BuildingModel { DefId = "MineTrap", Level = 1 }, new[] { ClientConst.UpgradeProperty.Damage }, rows.Add);
+            BuildingUpgradeWindowUtils.CreateBuildingUpgradeLabels(new BuildingModel { DefId = "CannonTower", Level = 1 }, new[] { ClientConst.UpgradeProperty.DamagePerSecond }, rows.Add);
+            Assert.Equal(new[] { "150 +50", "20 +6" }, rows.Select(r => r.CurrentValue + " +" + r.DeltaValue));
         }
 
         [Fact]

@@ -314,7 +314,7 @@ namespace GameGUI.HUD
             {
                 int energy = mgr.Units.Battleship.GetWeaponNeedEnergy(icon.Key);
                 // A weapon costing more than the current energy is disabled and deselected, and
-                // re-enabled once energy covers it.
+                // re-enabled once energy covers it; the selected one stays selected.
                 if (energy > mgr.Units.Battleship.Energy)
                 {
                     if (SelectedBattleItem == icon.Key)
@@ -325,7 +325,7 @@ namespace GameGUI.HUD
                 }
                 else
                 {
-                    icon.Value.ChangeState(WidgetBattleshipProjectileIcon.States.Normal);
+                    icon.Value.ChangeState(SelectedBattleItem == icon.Key ? WidgetBattleshipProjectileIcon.States.Selected : WidgetBattleshipProjectileIcon.States.Normal);
                 }
             }
 
@@ -346,7 +346,7 @@ namespace GameGUI.HUD
                 }
                 else
                 {
-                    icon.Value.ChangeState(WidgetBattleUnitIcon.States.Normal);
+                    icon.Value.ChangeState(SelectedBattleItem == icon.Key ? WidgetBattleUnitIcon.States.Selected : WidgetBattleUnitIcon.States.Normal);
                 }
             }
         }

@@ -151,7 +151,7 @@ namespace GameGUI.Dialogs.Upgrade
 			var nextWeaponLevel = currWeapDef.Levels[buildingLevel+1];
 			var currVal = Shared.ConfigCompactAccess.GetDamagePerSecond( currWeaponLevel );
 			var nextVal = Shared.ConfigCompactAccess.GetDamagePerSecond( nextWeaponLevel );
-			var ret1 = new LabelData( Locator.I18n.Labels["LABELS_UPGRADE_damage_per_second"], currVal.ToString(), nextVal.ToString(), "DialogIcons_Damage" );
+			var ret1 = new LabelData( Locator.I18n.Labels["LABELS_UPGRADE_damage_per_second"], currVal.ToString(), (nextVal - currVal).ToString(), "DialogIcons_Damage" );
 			return new LabelData[]{ret1};
 		}
 		
@@ -160,9 +160,9 @@ namespace GameGUI.Dialogs.Upgrade
 			var currWeapDef = Shared.ConfigCompactAccess.ToWeaponDef( buildingDef.Weapons[0] );
 			var currWeaponLevel = currWeapDef.Levels[buildingLevel];
 			var nextWeaponLevel = currWeapDef.Levels[buildingLevel+1];
-			var currVal = Shared.ConfigCompactAccess.GetDamagePerSecond( currWeaponLevel );
-			var nextVal = Shared.ConfigCompactAccess.GetDamagePerSecond( nextWeaponLevel );
-			var ret1 = new LabelData( Locator.I18n.Labels["LABELS_UPGRADE_damage"], currVal.ToString(), nextVal.ToString(), "DialogIcons_Damage" );
+			var currVal = currWeaponLevel.DamageInstant;
+			var nextVal = nextWeaponLevel.DamageInstant;
+			var ret1 = new LabelData( Locator.I18n.Labels["LABELS_UPGRADE_damage"], currVal.ToString(), (nextVal - currVal).ToString(), "DialogIcons_Damage" );
 			return new LabelData[]{ret1};
 		}
 		
@@ -210,14 +210,13 @@ namespace GameGUI.Dialogs.Upgrade
 			var currentResPerHour = currentLevel.ResourcesPerHour;
 			var futureResPerHour = futureLevel.ResourcesPerHour;
 			
-			int diff = 0;
-
 			var ret = new LabelData[ currentResPerHour.Count ];
 			int cnt = 0;
 
 			var I18n = Locator.I18n;
 			foreach( var resPerHour in currentResPerHour )
 			{
+				int diff = 0;
 				int futureResVal = 0;
 				if( futureResPerHour.TryGetValue( resPerHour.Key, out futureResVal ) )
 				{
@@ -242,12 +241,11 @@ namespace GameGUI.Dialogs.Upgrade
 			var currentResMax = currentLevel.ResourcesMax;
 			var futureResMax = futureLevel.ResourcesMax;
 			
-			int diff = 0;
-
 			var ret = new LabelData[ currentResMax.Count ];
 			int cnt = 0;
 			foreach( var key in currentResMax )
 			{
+				int diff = 0;
 				int futureResVal = 0;
 				if( futureResMax.TryGetValue( key.Key, out futureResVal ) )
 				{
