@@ -47,7 +47,7 @@ namespace Behaviours {
 			MinAttackRadius = Def.MinAttackRadius;
 			MaxAttackRadius = Def.MaxAttackRadius;
 
-			// Only subscribes here; the handler turns the scene's battle start into an FSM signal.
+			// Unsubscribed in Uninit; the handler turns the scene's battle start into an FSM signal.
 			Locator.ScenesSwitcher.GetScene<BaseGameSceneManager>().OnBattleStarted += BattleStarted;
 		}
 		
@@ -67,11 +67,12 @@ namespace Behaviours {
 		
 		public override void Uninit ()
 		{
-			// Weapon components exist only after a successful Init, so an uninitialized building
-			// skips them.
+			// Weapon components and the battle-start handler exist only after a successful Init, so
+			// an uninitialized building skips them.
 			if (initialized) {
 				foreach (var v in Weapons)
 					v.Uninit();
+				Locator.ScenesSwitcher.GetScene<BaseGameSceneManager>().OnBattleStarted -= BattleStarted;
 			}
 			
 			base.Uninit();

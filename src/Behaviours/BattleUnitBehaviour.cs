@@ -87,7 +87,7 @@ namespace Behaviours
 
         public int BarrelAmount
         {
-            get { return View.ProjectileSpawnPivot.Length; }
+            get { return View.ProjectileSpawnPivot == null ? 0 : View.ProjectileSpawnPivot.Length; }
         }
 
         public bool IsHealNeed

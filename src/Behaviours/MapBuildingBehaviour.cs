@@ -357,8 +357,8 @@ namespace Behaviours {
 				return;
 			}
 			CurrentHP -= damage;
-			// Destruction triggers only below zero: exactly 0 HP keeps the building alive.
-			if(CurrentHP < 0) {
+			// Destruction triggers at zero HP or below.
+			if(CurrentHP <= 0) {
 				CurrentHP = (FFP)0;
 				isDestroyed = true;
 				View.SetSkinDestroyed();

@@ -60,7 +60,7 @@ namespace Behaviours
 		{
 			// A tap only opens the race result while the ship is on a run; any other state returns
 			// false.
-			if (Model.State.Id == "Race")
+			if (Model.State != null && Model.State.Id == "Race")
 			{
 				DialogTradeRaceResult dialog = Locator.GUI.Dialogs.ShowDialogSync<DialogTradeRaceResult>();
 				dialog.Init(this);
@@ -124,6 +124,10 @@ namespace Behaviours
 		TooltipItemData[] getTooltipData()
 		{
 			List<TooltipItemData> data = new List<TooltipItemData>();
+			if(Model.State == null)
+			{
+				return data.ToArray();
+			}
 			if(Model.State.Id == "Idle")
 			{
 				data.Add(new GameGUI.Tooltips.TooltipItemData(GameGUI.Tooltips.TOOL_TYPE.Info, OnInfoClicked));

@@ -46,8 +46,15 @@ namespace Behaviours
       MinAttackRadius = Def.MinAttackRadius;
       MaxAttackRadius = Def.MaxAttackRadius;
       // Subscribes to the battle start on the current base game scene; that scene must exist
-      // during Init.
+      // during Init. Unsubscribed in Uninit.
       Locator.ScenesSwitcher.GetScene<BaseGameSceneManager>().OnBattleStarted += BattleStarted;
+    }
+
+    public override void Uninit()
+    {
+      if (initialized)
+        Locator.ScenesSwitcher.GetScene<BaseGameSceneManager>().OnBattleStarted -= BattleStarted;
+      base.Uninit();
     }
 
     public virtual void AddWeapons(IList<string> defIDs)

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using Behaviours;
 using ClientLogic;
 using GameGUI.Dialogs.BattleWinLoose;
@@ -81,6 +82,8 @@ namespace Security.Tests
             var units = scene.Units.Dropships["Platz1"].Units;
             var hq = scene.MapItems.Buildings["Headquarter"];
             Assert.True(Fight(() => units.All(u => u.IsLanded) && hq.CurrentHP < hq.MaxHP));
+            // A rifleman's view has no spawn pivots: it has no barrels to count.
+            Assert.Equal(0, units[0].BarrelAmount);
 
             Assert.True(Fight(() => Dialog<DialogBattleWinLoose>() != null));
             Assert.True(hq.IsDestroyed);
@@ -110,6 +113,14 @@ namespace Security.Tests
             Assert.True(Fight(() => units[0].CurrentHP < units[0].MaxHP));
             Fight(() => units[0].IsDestroyed);
             Assert.Equal(units[1].MaxHP, units[1].CurrentHP);
+
+            // Taken off the scene, the tower and a trap no longer listen for the battle's start.
+            var trap = scene.MapItems.Buildings.Values.First(b => b is TrapsBuildingBehaviour);
+            tower.Uninit();
+            trap.Uninit();
+            var started = (EventHandler)typeof(BaseGameSceneManager).GetField("OnBattleStarted", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(scene);
+            Assert.DoesNotContain(tower, started.GetInvocationList().Select(d => d.Target));
+            Assert.DoesNotContain(trap, started.GetInvocationList().Select(d => d.Target));
         }
 
         [Fact]
