@@ -86,15 +86,20 @@ public class CameraController : CachedBehaviour
 			return;
 		}
 		
-		// A replaced state is uninitialized before removal; if it was the current state,
-		// currentState still points at the old instance.
+		// A replaced state is uninitialized before removal; if it was the current state, it is
+		// disabled first and the new one takes its place.
+		bool wasCurrent = existed && currentState == addedStates[name];
 		if (existed)
 		{
+			if (wasCurrent)
+				SwitchState(null);
             addedStates[name].Uninit();
 			addedStates.Remove(name);
 		}
 
 		addedStates.Add(name, newState);
+		if (wasCurrent)
+			SwitchState(name);
 	}
 	
 	public void RemoveState(string name)

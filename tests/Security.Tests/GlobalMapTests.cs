@@ -183,6 +183,37 @@ namespace Security.Tests
         }
 
         [Fact]
+        public void InControllModeAGroundDragAfterATapPansAndADropIsJudgedWhereItIsLetGo()
+        {
+            Game.Home();
+            Assert.Equal(ExecutionResult.Ok, Game.Run("EndBattleCommand", new BattleResultArgs { TargetId = "1009", OpponentType = "npc", IsVictory = true }).GetResult());
+            var scene = Scout("1009", "visitButton");
+            var lab = scene.MapItems.Buildings["Laboratory"];
+            BuildingModel model = Locator.Player.BattleTarget.TargetInfo.Island.Buildings["Laboratory"];
+            var ground = new Vector3(0.5f, 0f, 9.5f);
+
+            // A tap selects the laboratory; a drag that starts on the ground then pans the camera.
+            Game.Touch(lab.Position);
+            Vector3 camera = Camera.main.transform.position;
+            Game.Drag(ground, ground + new Vector3(1f, 0f, 0f));
+            Assert.NotEqual(camera, Camera.main.transform.position);
+            Assert.Equal(1, lab.X);
+            Assert.Equal(2, lab.Y);
+
+            // Dragged over a free cell but let go on the headquarters, it is not moved there.
+            var hq = scene.MapItems.Buildings["Headquarter"];
+            Input.Press(Camera.main.WorldToScreenPoint(lab.Position));
+            Engine.RunFrame(0.05f);
+            Input.Move(Camera.main.WorldToScreenPoint(lab.Position + new Vector3(5f, 0f, -1f)));
+            Engine.RunFrame(0.05f);
+            Input.Release(Camera.main.WorldToScreenPoint(hq.Position));
+            Engine.RunFrame(0.05f);
+            Assert.Equal(1, model.Position.X);
+            Assert.Equal(2, model.Position.Y);
+            Assert.Same(hq, scene.Field.GetObjectOnTile(scene.Field.GetCell(hq.X, hq.Y)));
+        }
+
+        [Fact]
         public void ANewPlayersTradeshipFromTheShopRacesForAContractAndIsPaidWhenItsTimeIsUp()
         {
             var scene = Game.Home();

@@ -154,6 +154,15 @@ namespace Security.Tests
             Assert.Equal(0f, camera.position.x, 3);
         }
 
+        [Fact]
+        public void ACurrentCameraStateReplacedUnderItsNameHandsOverToTheNewOne()
+        {
+            Game.Home();
+            var state = new Scenes.BuildScene.BuildCameraControllerState();
+            Locator.Camera.AddState("IslandCamera", state, true);
+            Assert.Same(state, Locator.Camera.State);
+        }
+
         static void Pinch(float factor)
         {
             var center = new Vector3(640f, 400f, 0f);

@@ -44,9 +44,9 @@ namespace CustomCamera.Scroll
             // Rect y is used as world Z here as well.
             currentPos.z = Mathf.Clamp(currentPos.z, bounds.yMin, bounds.yMax);
 
-			// Exponential decay only reaches exactly zero through float underflow, so Moving can
-			// stay true for a long time.
-			moving = movementVector.magnitude > 0;
+			// Exponential decay only reaches exactly zero through float underflow, so below 0.05 per
+			// frame the drift is treated as finished.
+			moving = movementVector.magnitude > 0.05f;
 
             return currentPos;
         }

@@ -24,11 +24,10 @@ namespace Scenes.ScoutScene
         public MapBuildingBehaviour SelectedMapItem
         {
             get { return _selectedMapItem; }
-            // Setting a new value always unselects the previous item first, so assigning the same
-            // item again also unselects it.
+            // Setting a new value unselects the previous item first; the same item stays selected.
             set
             {
-                if (_selectedMapItem != null)
+                if (_selectedMapItem != null && _selectedMapItem != value)
                 {
                     _selectedMapItem.UnSelect();
                 }
@@ -112,6 +111,7 @@ namespace Scenes.ScoutScene
         {
             if (controllsCount == 1)
             {
+                PressedMapItem = null;
                 Vector3 worldPosition = ScreenToWorld(control.CurrentScreenPosition);
                 var field = Locator.ScenesSwitcher.GetScene<BaseGameSceneManager>().Field;
                 var cell = field.GetTileByCoordinates(worldPosition);
@@ -179,6 +179,8 @@ namespace Scenes.ScoutScene
                     worldPosition += new Vector3(-1, 0, -1) * (PressedMapItem.MapSize - 1) * 0.5f;
                     var newPoint = field.GetTileByCoordinates(worldPosition, true);
                     var targetData = baseGameSceneMamager.TargetData;
+                    PressedMapItem.X = newPoint.X;
+                    PressedMapItem.Y = newPoint.Y;
 
                     if (isPositionValid(PressedMapItem))
                     {
@@ -188,8 +190,6 @@ namespace Scenes.ScoutScene
                         PressedMapItem.Model.Position = new Shared.DataModels.IntPointModel { X = newPoint.X, Y = newPoint.Y };
                         Common.Commands.MoveBuildingOnIsland(targetData.GlobalMapIslandDefId, PressedMapItem.Id, newPoint.X, newPoint.Y);
                     }
-                    PressedMapItem.X = newPoint.X;
-                    PressedMapItem.Y = newPoint.Y;
                     PressedMapItem.CachedTransform.position = BaseTerrainField.GetObjectPosition(newPoint, PressedMapItem.MapSize);
 
                     PressedMapItem = null;
