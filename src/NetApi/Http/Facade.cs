@@ -3,7 +3,7 @@ using System.IO;
 using System.Text;
 using System.Collections.Generic;
 using Newtonsoft.Json;
-using Starship.Cryptography;
+using System.Security.Cryptography;
 
 
 namespace NetApi.Http
