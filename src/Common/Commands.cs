@@ -342,8 +342,8 @@ namespace Common
 
 		public static void Reinforce(string buildingId, string unitType)
 		{
-			BuildingModel drodship = Locator.Player.Island.Buildings[buildingId];
-			Dictionary<string, int> price = UnitsHelper.GetReinforcePrice(Locator.Player, drodship, unitType.ToUnitDef());
+			BuildingModel dropship = Locator.Player.Island.Buildings[buildingId];
+			Dictionary<string, int> price = UnitsHelper.GetReinforcePrice(Locator.Player, dropship, unitType.ToUnitDef());
 			var executer = GetResourceSpendExecutor(price, () =>
 			{
 				var commandArgs = new BaseCommandArgs();
@@ -418,7 +418,7 @@ namespace Common
 				BuildingsHelper.GetDropships(state, "Idle");
 			List<BuildingModel> notEmptyBoats = 
 				allBoats.FindAll(x => x.UnitsType != string.Empty);
-			List<BuildingModel> dropshisThatNeedToBeReinforced = notEmptyBoats.FindAll(
+			List<BuildingModel> dropshipsThatNeedToBeReinforced = notEmptyBoats.FindAll(
 				(dropship) =>
 				{
 					UnitDef unit = dropship.UnitsType.ToUnitDef();
@@ -426,7 +426,7 @@ namespace Common
 				}
 			);
 			var price = 0;
-			foreach (var dropship in dropshisThatNeedToBeReinforced)
+			foreach (var dropship in dropshipsThatNeedToBeReinforced)
 			{
 				UnitDef unit = dropship.UnitsType.ToUnitDef();
 				// This assumes each reinforce price holds a "Soft" entry. Any other resource in
@@ -439,7 +439,7 @@ namespace Common
 				priceDictionary,
 				() =>
 				{
-					foreach (var dropship in dropshisThatNeedToBeReinforced)
+					foreach (var dropship in dropshipsThatNeedToBeReinforced)
 					{
 						var commandArgs = new BaseCommandArgs();
 						commandArgs.Set("unitDefId", dropship.UnitsType);
@@ -447,7 +447,7 @@ namespace Common
 						Locator.Player.ExecuteCommand("HireReinforceCommand", commandArgs);
 					}
 				});
-			var unit_types = dropshisThatNeedToBeReinforced.Select(
+			var unit_types = dropshipsThatNeedToBeReinforced.Select(
 				x => x.UnitsType.ToUnitDef()
 			).ToList();
 			executer.MassiveHireUnits(unit_types);

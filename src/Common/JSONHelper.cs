@@ -25,7 +25,7 @@ public class JSONHelper
         }
         catch (Exception ex)
         {
-            Logger.Error(new object[] {"Can't pack JSON data: \n" + ex.Message + "\n" + ex.StackTrace});
+            Logger.Error("Can't pack JSON data: \n" + ex.Message + "\n" + ex.StackTrace);
         }
 
         return null;
@@ -56,7 +56,7 @@ public class JSONHelper
         }
         catch (Exception ex)
         {
-            Logger.Error(new object[] {"Can't parse JSON data: \n" + ex.Message + "\n" + ex.StackTrace});
+            Logger.Error("Can't parse JSON data: \n" + ex.Message + "\n" + ex.StackTrace);
         }
 
         return null;

@@ -145,7 +145,7 @@ namespace GameGUI
 			if (showBlocker)
 			{
 				NGUITools.SetActive(blocker, true);
-				GameObjectUtils.ChangleLayerWithChildren(blocker, blockerLayer);
+				GameObjectUtils.ChangeLayerWithChildren(blocker, blockerLayer);
 			}
 
 			ShowCurrentDialogOnTop();

@@ -8,7 +8,7 @@ namespace JsonUtilsNameSpace
     {
         public JsonUtils() { }
 
-        public static string GetJsonString(object input, [System.Runtime.InteropServices.Optional, System.Runtime.InteropServices.DefaultParameterValue(TypeNameHandling.All)] TypeNameHandling naming)
+        public static string GetJsonString(object input, TypeNameHandling naming = TypeNameHandling.All)
         {
             JsonSerializerSettings settings = new JsonSerializerSettings
             {

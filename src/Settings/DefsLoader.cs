@@ -109,20 +109,20 @@ namespace Settings
 
 			// Only Dictionary.csv and Common.bin get download tasks; other queued names stay
 			// unloaded.
-			var zipDef = queue.Find(x => x.name == "Dictionary.csv");
-			if (zipDef != null)
+			var fileDef = queue.Find(x => x.name == "Dictionary.csv");
+			if (fileDef != null)
 			{
-				var zipDefTask = new LoadDefFileTask(zipDef.name, zipDef.crc, cdnUrl);
-                zipDefTask.OnDefLoaded += DefFileLoaded;
-				tasksManager.AddTask(zipDefTask);
+				var defTask = new LoadDefFileTask(fileDef.name, fileDef.crc, cdnUrl);
+                defTask.OnDefLoaded += DefFileLoaded;
+				tasksManager.AddTask(defTask);
             }
 
-            zipDef = queue.Find(x => x.name == "Common.bin");
-			if (zipDef != null)
+            fileDef = queue.Find(x => x.name == "Common.bin");
+			if (fileDef != null)
 			{
-				var zipDefTask = new LoadBinaryDefTask(zipDef.name, zipDef.crc, cdnUrl);
-				zipDefTask.OnDefLoaded += DefBinaryLoaded;
-				tasksManager.AddTask(zipDefTask);
+				var defTask = new LoadBinaryDefTask(fileDef.name, fileDef.crc, cdnUrl);
+				defTask.OnDefLoaded += DefBinaryLoaded;
+				tasksManager.AddTask(defTask);
 			}
 
 			tasksManager.Start();

@@ -107,9 +107,9 @@ namespace Utils
 
 		public static string[] GetDirectories(string path)
 		{
-			string[] pathes = Directory.GetDirectories(ConvertToOsPathDelimiters(path));
+			string[] paths = Directory.GetDirectories(ConvertToOsPathDelimiters(path));
 
-			return pathes.Select(x => {return ConvertToUnixPathDelimiters(x);}).ToArray();
+			return paths.Select(x => {return ConvertToUnixPathDelimiters(x);}).ToArray();
 		}
 		
 		private static string ConvertToOsPathDelimiters(string path)

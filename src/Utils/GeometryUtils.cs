@@ -91,19 +91,19 @@ namespace Utils
             squarePoints[2] = squareCenter + new Vector3(0.5f, 0, -0.5f) * squareSize;
             squarePoints[3] = squareCenter + new Vector3(-0.5f, 0, -0.5f) * squareSize;
 
-            int clothestPointIdx = 0;
+            int closestPointIdx = 0;
             for (int i = 1; i < squarePoints.Length; i++)
             {
-                if ((squarePoints[clothestPointIdx] - fromPoint).sqrMagnitude > (squarePoints[i] - fromPoint).sqrMagnitude)
+                if ((squarePoints[closestPointIdx] - fromPoint).sqrMagnitude > (squarePoints[i] - fromPoint).sqrMagnitude)
                 {
-                    clothestPointIdx = i;
+                    closestPointIdx = i;
                 }
             }
 
             int neighbourIdx = -1;
             
-            int leftPointIdx = clothestPointIdx > 0 ? clothestPointIdx - 1 : 3;
-            int rightPointIdx = clothestPointIdx < 3 ? clothestPointIdx + 1 : 0;
+            int leftPointIdx = closestPointIdx > 0 ? closestPointIdx - 1 : 3;
+            int rightPointIdx = closestPointIdx < 3 ? closestPointIdx + 1 : 0;
 
             Vector3 leftRibVector = squarePoints[leftPointIdx] - fromPoint;
             Vector3 rightRibVector = squarePoints[rightPointIdx] - fromPoint;
@@ -117,7 +117,7 @@ namespace Utils
                 neighbourIdx = leftPointIdx;
             }
             
-            return new[] {squarePoints[clothestPointIdx], squarePoints[neighbourIdx]};
+            return new[] {squarePoints[closestPointIdx], squarePoints[neighbourIdx]};
         }
 
         public static void FaceCamera(this Transform transform, BaseGameCameraControllerState camera)

@@ -169,12 +169,11 @@ namespace NetApi.Batches
 
 	        sendingChanges = changes.ToArray();
 
-            EventHandler<ResponseEventArgs> handler = new EventHandler<ResponseEventArgs>(OnResponse);
 			string handlerName = "batch";
 			Dictionary<string, object> data = new Dictionary<string, object>();
 	        data.Add(BATCH_CONTAINER_NAME, sendingChanges);
 
-            Facade.CreateSignedRequest(handler, handlerName, data);
+            Facade.CreateSignedRequest(OnResponse, handlerName, data);
         }
 
 

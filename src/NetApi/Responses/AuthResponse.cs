@@ -22,8 +22,7 @@ namespace NetApi.Responses
 		{
 			try
 			{
-				AuthResponse obj = JsonConvert.DeserializeObject<AuthResponse>(rawJson);
-				return obj;
+				return JsonConvert.DeserializeObject<AuthResponse>(rawJson);
 			}
 			catch (Exception ex)
 			{

@@ -22,9 +22,7 @@ namespace NetApi.Responses
 		{
 			try
 			{
-				BatchExecuteResponse obj = JsonConvert.DeserializeObject<BatchExecuteResponse>(rawJson);
-				
-				return obj;
+				return JsonConvert.DeserializeObject<BatchExecuteResponse>(rawJson);
 			}
 			catch (Exception ex)
 			{

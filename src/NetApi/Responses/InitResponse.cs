@@ -79,9 +79,7 @@ namespace NetApi.Responses
         {
             try
             {
-                InitResponse obj = JsonConvert.DeserializeObject<InitResponse>(rawJson);
-
-                return obj;
+                return JsonConvert.DeserializeObject<InitResponse>(rawJson);
             }
             catch (Exception ex)
             {

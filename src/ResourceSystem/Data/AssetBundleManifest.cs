@@ -21,8 +21,7 @@ namespace ResourceSystem.Data
 		//-------------------------------------------------------
 		public string Serialize()
 		{
-			string json = JsonConvert.SerializeObject(this);
-			return json;
+			return JsonConvert.SerializeObject(this);
 		}
 
 
@@ -54,8 +53,7 @@ namespace ResourceSystem.Data
 
 		public static AssetBundleManifest ParseManifest(string content)
 		{
-			AssetBundleManifest manifest = JsonConvert.DeserializeObject<AssetBundleManifest>(content);
-			return manifest;
+			return JsonConvert.DeserializeObject<AssetBundleManifest>(content);
 		}
 
 	}

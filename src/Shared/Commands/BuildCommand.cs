@@ -20,10 +20,10 @@ namespace Shared.Commands {
                 Y = args.GetInt("posY")
             };
 
-            bool isDecorationOrTradeSchip = buildingDefId == "Platz" || buildingDefId == "Tradeship";
+            bool isDropshipOrTradeship = buildingDefId == "Platz" || buildingDefId == "Tradeship";
 
-            if (isDecorationOrTradeSchip) {
-                position.X = BuildingsHelper.GetNextPiereCell(state, buildingDefId);
+            if (isDropshipOrTradeship) {
+                position.X = BuildingsHelper.GetNextPierCell(state, buildingDefId);
                 position.Y = 0;
             }
 
@@ -32,7 +32,7 @@ namespace Shared.Commands {
 
             Dictionary<string, int> buildingCost = BuildingsHelper.GetBuildingCost(buildingDef);
 
-            if (!isDecorationOrTradeSchip) {
+            if (!isDropshipOrTradeship) {
                 bool isPlacementAvailable = BuildingsHelper.CanPlace(state.Island.Buildings, buildingDef, position.X, position.Y, null, "1001") || buildingDefId == "Platz";
                 if (!isPlacementAvailable) {
                     return CommandExecutionResult.Error(string.Format("Building can't be placed on position X={0} Y={1}", position.X, position.Y));

@@ -12,11 +12,11 @@ namespace Shared.Commands {
         public CollectResourcesFromBasesCommand() { }
 		
 		public override CommandExecutionResult Execute(PlayerStateModel state, BaseCommandArgs args, long serverTime) {
-			string resouceType = args.GetString("resourceType");
-			if(resouceType == "Soft") {
+			string resourceType = args.GetString("resourceType");
+			if(resourceType == "Soft") {
 				CargoShipsHelper.CollectBasesAccumulatedSoft( state, serverTime );
 			} else {
-				CargoShipsHelper.CollectBasesAccumulatedResource( state, resouceType, serverTime );
+				CargoShipsHelper.CollectBasesAccumulatedResource( state, resourceType, serverTime );
 			}
 
             Locator.SharedEvents.FireEvent( Constants.SLEvents.PlayerResources, null );

@@ -12,7 +12,7 @@ namespace Shared.StateHelpers
         /// The result is one more than the number of buildings that already use this def, so the
         /// first one gets cell 1 and a third one gets cell 3.
         /// </summary>
-        public static int GetNextPiereCell(PlayerStateModel state, string defId)
+        public static int GetNextPierCell(PlayerStateModel state, string defId)
         {
 			int res = 1;
 			foreach(KeyValuePair<string, BuildingModel> kvp in state.Island.Buildings)
@@ -138,20 +138,20 @@ namespace Shared.StateHelpers
 			return (levelDef.BuildTimeS + levelDef.BuildTimeM * 60 + levelDef.BuildTimeH * 3600 + levelDef.BuildTimeD * 24 * 3600) * 1000;
         }
 
-        public static int MinLabLevelToUpgrade(PlayerStateModel state, string weaponDefId)
+        public static int MinLabLevelToUpgrade(PlayerStateModel state, string buildingDefId)
         {
             // The research level is shared by every building of this def, not taken from one
             // building instance.
-            int globalLevel = GetBuildingGlobalLevel(state, weaponDefId);
-			BuildingDef building = ConfigCompactAccess.ToBuildingDef(weaponDefId);
+            int globalLevel = GetBuildingGlobalLevel(state, buildingDefId);
+			BuildingDef building = ConfigCompactAccess.ToBuildingDef(buildingDefId);
             var levelDef = building.Levels[globalLevel];
 
             return levelDef.MinLabLevel;
         }
 
-        public static bool CanGlobalUpgrade(PlayerStateModel state, string weaponDefId)
+        public static bool CanGlobalUpgrade(PlayerStateModel state, string buildingDefId)
         {
-            var minLevel = MinLabLevelToUpgrade(state, weaponDefId);
+            var minLevel = MinLabLevelToUpgrade(state, buildingDefId);
             // This requires the island to have a "Laboratory"; GetUpgradeCenter returns whatever
             // FindInValues gives when there is none.
             return GetUpgradeCenter(state).Level >= minLevel;
@@ -219,7 +219,7 @@ namespace Shared.StateHelpers
             // at ResourcesMax. For example, 1.5 h at 100/h gives 150, capped to the maximum if
             // that is lower.
             long timePassed = serverTime - building.State.StartTime;
-            double hoursProducedLong = timePassed / 1000f / 60f / 60f;
+            double hoursProduced = timePassed / 1000f / 60f / 60f;
             BuildingDef buildingDef = Locator.Defs.Buildings[building.DefId];
             BuildingLevelDef levelDef = buildingDef.Levels[building.Level];
             // There is one entry per produced resource, in the order ResourcesPerHour enumerates
@@ -228,7 +228,7 @@ namespace Shared.StateHelpers
             int i = 0;
 			foreach(KeyValuePair<string,int> kvp in levelDef.ResourcesPerHour)
             {
-                int amount = (int)(kvp.Value * hoursProducedLong);
+                int amount = (int)(kvp.Value * hoursProduced);
 				res[i] = new ResourceEntity { ResourceName = kvp.Key, ResourceValue = System.Math.Min(amount, levelDef.ResourcesMax[kvp.Key] )};
                 i++;
             }
@@ -360,14 +360,14 @@ namespace Shared.StateHelpers
         {
             Dictionary<string, int> resourcesToProtect = new Dictionary<string, int>();
             Dictionary<string, int> resourcesToReturn = new Dictionary<string, int>();
-            int vaultProtecteResourcesPercent = 0;
+            int vaultProtectedResourcesPercent = 0;
             // The protect percent is overwritten on each vault, so the last vault enumerated
             // decides it. MaxStoredResource, in contrast, is summed over all vaults.
             foreach (BuildingModel building in state.Island.Buildings.Values)
             {
                 if (building.DefId == "Vault")
                 {
-                    vaultProtecteResourcesPercent = Locator.Defs.Buildings[building.DefId].Levels[building.Level].ProtectedResourcesPercent;
+                    vaultProtectedResourcesPercent = Locator.Defs.Buildings[building.DefId].Levels[building.Level].ProtectedResourcesPercent;
                     ResourcesHelper.Add(resourcesToReturn, Locator.Defs.Buildings[building.DefId].Levels[building.Level].MaxStoredResource);
                     continue;
                 }
@@ -375,7 +375,7 @@ namespace Shared.StateHelpers
             ResourcesHelper.Add(resourcesToProtect, state.Resources);
             // The result is the vault capacities plus a percentage of current stock. For example,
             // 20% of 1000 gold adds 200 gold.
-            ResourcesHelper.Mul(resourcesToProtect, (float) vaultProtecteResourcesPercent / 100.0f);
+            ResourcesHelper.Mul(resourcesToProtect, vaultProtectedResourcesPercent / 100.0f);
             ResourcesHelper.Add(resourcesToReturn, resourcesToProtect);
             return resourcesToReturn;
         }
@@ -450,9 +450,9 @@ namespace Shared.StateHelpers
 		{
 			// Whole regrowth periods since the last spawn decide the count. For example, a 60 s
 			// delay is 60,000 ms, and 150,000 ms elapsed gives 2 obstacles.
-			float regrowthEscapsedTime = serverTime - state.LastTimeSpawnedObstacle;
+			float regrowthElapsedTime = serverTime - state.LastTimeSpawnedObstacle;
 			int regrowthTimeMilliseconds = Locator.Defs.GlobalMap.Options.ObstacleRegrowDelay * 1000;
-			int obstaclesToSpawn = (int)(regrowthEscapsedTime / regrowthTimeMilliseconds);
+			int obstaclesToSpawn = (int)(regrowthElapsedTime / regrowthTimeMilliseconds);
 
 			int currentObstacles = state.Island.Buildings.FindAll(x => Constants.Obstacles.Contains(x.Value.DefId)).Count;
 			// The result is clamped so the island never goes above MaxObstacles; if it is already

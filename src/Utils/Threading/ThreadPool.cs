@@ -13,9 +13,9 @@ namespace Utils.Threading
         
         public ThreadPool()
         {
-            var prueba = new GameObject();
-            var asd = prueba.AddComponent<ThreadPoolBehaviour>();
-            asd.Init(callbackQueue);
+            var go = new GameObject();
+            var behaviour = go.AddComponent<ThreadPoolBehaviour>();
+            behaviour.Init(callbackQueue);
         }
 
         public void AddTask(Action task, Action callback = null)

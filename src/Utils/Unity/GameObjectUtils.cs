@@ -14,7 +14,7 @@ namespace Utils.Unity
 			return go;
 		}
 
-		public static void ChangleLayerWithChildren(GameObject go, string layerName)
+		public static void ChangeLayerWithChildren(GameObject go, string layerName)
 		{
 			int layer = LayerMask.NameToLayer(layerName);
 			foreach (Transform t in go.GetComponentsInChildren(typeof(Transform), true))

@@ -21,15 +21,15 @@ namespace Shared.Commands.Cheats
 			string action = args.GetString("Action");
 			switch( action ) {
 	            case "give":
-	                ExecuteGiveCheate(state, args, serverTime);
+	                ExecuteGiveCheat(state, args, serverTime);
 	                break;
 
 	            case "upgrade":
-	                ExecuteUpgradeCheate(state, args, serverTime);
+	                ExecuteUpgradeCheat(state, args, serverTime);
 	                break;
 
                 case "generate":
-	                ExecuteGenerateCheate(state, args, serverTime);
+	                ExecuteGenerateCheat(state, args, serverTime);
 	                break;
 
                 case "add_fake_global_map_history":
@@ -42,7 +42,7 @@ namespace Shared.Commands.Cheats
             return CommandExecutionResult.Done();
         }
 
-        protected CommandExecutionResult ExecuteGiveCheate(PlayerStateModel state, BaseCommandArgs args, long serverTime)
+        protected CommandExecutionResult ExecuteGiveCheat(PlayerStateModel state, BaseCommandArgs args, long serverTime)
         {
             string type = args.GetString("Type");
             int amount = args.GetInt("Amount");
@@ -85,7 +85,7 @@ namespace Shared.Commands.Cheats
             return CommandExecutionResult.Done();
         }
 
-        protected CommandExecutionResult ExecuteUpgradeCheate(PlayerStateModel state, BaseCommandArgs args, long serverTime)
+        protected CommandExecutionResult ExecuteUpgradeCheat(PlayerStateModel state, BaseCommandArgs args, long serverTime)
         {
             string type = args.GetString("Type");
             string target = args.GetString("Target");
@@ -106,7 +106,7 @@ namespace Shared.Commands.Cheats
             return CommandExecutionResult.Done();
         }
 
-        protected CommandExecutionResult ExecuteGenerateCheate(PlayerStateModel state, BaseCommandArgs args, long serverTime)
+        protected CommandExecutionResult ExecuteGenerateCheat(PlayerStateModel state, BaseCommandArgs args, long serverTime)
         {
             string type = args.GetString("Type");
             int amount = args.GetInt("Amount");
