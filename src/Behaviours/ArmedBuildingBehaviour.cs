@@ -70,8 +70,8 @@ namespace Behaviours {
 			// Weapon components and the battle-start handler exist only after a successful Init, so
 			// an uninitialized building skips them.
 			if (initialized) {
-				foreach (var v in Weapons)
-					v.Uninit();
+				foreach (var weapon in Weapons)
+					weapon.Uninit();
 				Locator.ScenesSwitcher.GetScene<BaseGameSceneManager>().OnBattleStarted -= BattleStarted;
 			}
 			
@@ -234,7 +234,7 @@ namespace Behaviours {
 
 			CurrentHP += amount;
 			// Healing from drained life never goes above MaxHP or below zero.
-			CurrentHP = CurrentHP.Clamp((FFP)0f, MaxHP);
+			CurrentHP = CurrentHP.Clamp(0, MaxHP);
 			hpBar.SetPercent((float)(CurrentHP / MaxHP), false);
 		}
 

@@ -162,7 +162,7 @@ namespace Behaviours
             base.CreateUnitView();
 
             // hpBarPrefab must be set by Init before the view is created.
-            GameObject soldierHPBar = Instantiate(hpBarPrefab) as GameObject;
+            GameObject soldierHPBar = Instantiate(hpBarPrefab);
             hpBar = soldierHPBar.GetComponent<ProgressBar>();
             hpBar.Init();
             hpBar.CachedTransform.parent = CachedTransform;

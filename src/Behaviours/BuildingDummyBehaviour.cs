@@ -76,8 +76,8 @@ namespace Behaviours {
 
 			// Deselecting ends the preview: it frees its tiles on the field and destroys itself.
 			Uninit();
-			BaseGameSceneManager bss = Locator.ScenesSwitcher.GetScene<BaseGameSceneManager>();
-			Scenes.BaseGameScene.BaseTerrainField field = bss.Field;
+			BaseGameSceneManager scene = Locator.ScenesSwitcher.GetScene<BaseGameSceneManager>();
+			Scenes.BaseGameScene.BaseTerrainField field = scene.Field;
 			field.UnfillTiles(new Scenes.BaseGameScene.TerrainCell(){ 
 				X = X, Y = Y
 			}, MapSize, this);

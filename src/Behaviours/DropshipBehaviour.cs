@@ -38,7 +38,7 @@ namespace Behaviours
 			Init(env);
 			UnitDef def = Locator.Defs.Units[UnitsType];
 			int level = UnitsHelper.GetUpgradeableUnitLevel(Locator.Player, UnitsType);
-			GameObject hpBar = Locator.Resources.GetSync<GameObject>("Misc/HPBar/HPBar");
+			GameObject hpBarPrefab = Locator.Resources.GetSync<GameObject>("Misc/HPBar/HPBar");
 			for (int i = 1; i <= platz.UnitsNum; i++)
 			{
 				var go = new GameObject(UnitsType + i);
@@ -46,7 +46,7 @@ namespace Behaviours
 				go.transform.SetParent(CachedTransform, false);
 				go.AddComponent<NavigationAgentBehaviour>();
 				var unit = (BattleUnitBehaviour)go.AddComponent(Type.GetType("Behaviours." + def.Behaviour));
-				unit.Init(def, level, env, hpBar);
+				unit.Init(def, level, env, hpBarPrefab);
 				go.SetActive(false);
 				Units.Add(unit);
 			}

@@ -18,7 +18,7 @@ namespace Behaviours
 			// Relies on CurrentWeapon, which exists only after base.OnViewLoaded has added the
 			// weapons.
 			var flamePrefab = Locator.Resources.GetSync<GameObject>(CurrentWeapon.ProjectileDef.ProjectileView);
-			var flameGO = GameObject.Instantiate(flamePrefab) as GameObject;
+			var flameGO = GameObject.Instantiate(flamePrefab);
 			Flame = flameGO.GetComponentInChildren<ParticleSystem>();
 			Flame.name = "FlameParticles";
 			

@@ -38,7 +38,7 @@ namespace Behaviours
 			{
 				BaseInfluence influence = pair.Value;
 				if (influence.DamagePerSecond != 0f && pair.Key.Env != null)
-					owner.Injure((FFP)(influence.DamagePerSecond * (float)pair.Key.Env.time.deltaTime));
+					owner.Injure(influence.DamagePerSecond * (float)pair.Key.Env.time.deltaTime);
 				if (!influence.Ready())
 					continue;
 				influence.UseInfluence();

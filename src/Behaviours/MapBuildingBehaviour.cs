@@ -117,7 +117,7 @@ namespace Behaviours {
 		protected void ShowAttackRadius(float MinAttackRadius, float MaxAttackRadius) {
 			if(radius == null) {
 				GameObject prefab = Locator.Resources.GetSync<GameObject>("Radius/ArmedBuildingRadius");
-				radius = (GameObject)GameObject.Instantiate(prefab);
+				radius = GameObject.Instantiate(prefab);
 				radius.name = this.name + "_Radius";
 				radius.transform.SetParent(this.transform, false);
 
@@ -128,7 +128,7 @@ namespace Behaviours {
 
 				radius.transform.localScale = new Vector3(maxDiam, maxDiam, 1);
 
-				Material material = ((MeshRenderer)radius.GetComponent<MeshRenderer>()).material;
+				Material material = radius.GetComponent<MeshRenderer>().material;
 				float innerBorder = 0.5f * (minDiam / maxDiam);
 
 				material.SetFloat("_BorderInner", innerBorder);
@@ -148,9 +148,8 @@ namespace Behaviours {
 				TargetIsland targetIsland = scene.TargetData;
 				// Placement is checked against the owner's island buildings with a square MapSize
 				// footprint.
-				bool canPlace = BuildingsHelper.CanPlace(targetIsland.Owner.Island.Buildings,
+				return BuildingsHelper.CanPlace(targetIsland.Owner.Island.Buildings,
 					X, Y, MapSize, MapSize, Model, targetIsland.GlobalMapIslandDefId);
-				return canPlace;
 			}
 		}
 
@@ -166,8 +165,8 @@ namespace Behaviours {
 			if(levelDef == null) {
 				Logger.Error("Level config of Building: " + def.DefId + " for level " + level + " not found");
 			}
-			CurrentHP = (FFP)levelDef.Hitpoints;
-			MaxHP = (FFP)levelDef.Hitpoints;
+			CurrentHP = levelDef.Hitpoints;
+			MaxHP = levelDef.Hitpoints;
 
 			isDestroyed = false;
 
@@ -177,7 +176,7 @@ namespace Behaviours {
 			ObstacleWidth = def.ObstacleW;
 			ObstacleHeight = def.ObstacleH;
 
-			ViewData = new Views.BuildingViewData((float)180);
+			ViewData = new Views.BuildingViewData(180f);
 			ViewData.ForceTowerDirection(ClientConst.ORIENT_DIRECTION);
 			ViewData.SetPosition(CachedTransform.position);
 
@@ -201,8 +200,8 @@ namespace Behaviours {
 			// ActivateUpdates, so every move must go through Position.
 			obstacle.updateMode = DynamicObstacle.UpdateMode.OnRequest;
 
-			GameObject pb = Locator.Resources.GetSync<GameObject>("Misc/HPBar/HPBar");
-			GameObject progressBarObj = (GameObject)MonoBehaviour.Instantiate(pb);
+			GameObject hpBarPrefab = Locator.Resources.GetSync<GameObject>("Misc/HPBar/HPBar");
+			GameObject progressBarObj = MonoBehaviour.Instantiate(hpBarPrefab);
 
 			hpBar = progressBarObj.GetComponent<Helpers.ProgressBar>();
 			hpBar.Init();
@@ -312,7 +311,7 @@ namespace Behaviours {
 		/// Counts as constructing only in Build status at level 1; higher levels in Build status do
 		/// not.
 		/// </summary>
-		public bool IsConstructing { get { return Model.State.Id == BuildingStatuses.Build && Model.Level == 1 ? true : false; } }
+		public bool IsConstructing { get { return Model.State.Id == BuildingStatuses.Build && Model.Level == 1; } }
 		public bool IsGlobalBuildingUpgrading { get { return Model.State.Id == BuildingStatuses.GlobalUpgradeBuilding; } }
 
 		#region IAttackable
@@ -337,7 +336,7 @@ namespace Behaviours {
 			}
 
 			if(weaponLevelDef.LifeLeach > 0) {
-				weapon.Owner.LeachLife(this, (FFP)weaponLevelDef.LifeLeach);
+				weapon.Owner.LeachLife(this, weaponLevelDef.LifeLeach);
 			}
 
 			// Zero damage stops here after effects are applied; negative values skip the damage
@@ -348,7 +347,7 @@ namespace Behaviours {
 				View.AddDamageFx();
 			}
 
-			Injure((FFP)weaponLevelDef.DamageInstant);
+			Injure(weaponLevelDef.DamageInstant);
 
 		}
 
@@ -359,7 +358,7 @@ namespace Behaviours {
 			CurrentHP -= damage;
 			// Destruction triggers at zero HP or below.
 			if(CurrentHP <= 0) {
-				CurrentHP = (FFP)0;
+				CurrentHP = 0;
 				isDestroyed = true;
 				View.SetSkinDestroyed();
 				EventsManager.Dispatch(OnDestroyed, this);
@@ -408,7 +407,7 @@ namespace Behaviours {
 			if(isDestroyed) {
 				return;
 			}
-			CurrentHP = (FFP)0;
+			CurrentHP = 0;
 			isDestroyed = true;
 			view.SetSkinDestroyed();
 			EventsManager.Dispatch(OnDestroyed, this);
@@ -460,16 +459,16 @@ namespace Behaviours {
 		/// Properties shown in the upgrade window; subclasses replace this list.
 		/// </summary>
 		public override UpgradeProperty[] GetUpgradeWindowProperties() {
-			List<UpgradeProperty> d = new List<UpgradeProperty>();
-			d.Add(UpgradeProperty.Health);
-			d.Add(UpgradeProperty.Exp);
-			return d.ToArray();
+			List<UpgradeProperty> properties = new List<UpgradeProperty>();
+			properties.Add(UpgradeProperty.Health);
+			properties.Add(UpgradeProperty.Exp);
+			return properties.ToArray();
 		}
 
 		public override InfoProperty[] GetInfoWindowProperties() {
-			List<InfoProperty> d = new List<InfoProperty>();
-			d.Add(InfoProperty.Health);
-			return d.ToArray();
+			List<InfoProperty> properties = new List<InfoProperty>();
+			properties.Add(InfoProperty.Health);
+			return properties.ToArray();
 		}
 	}
 }

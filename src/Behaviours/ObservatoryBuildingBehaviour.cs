@@ -9,18 +9,18 @@ namespace Behaviours {
 		/// Adds explorable regions between health and experience.
 		/// </summary>
 		public override UpgradeProperty[] GetUpgradeWindowProperties() {
-			List<UpgradeProperty> d = new List<UpgradeProperty>();
-			d.Add(UpgradeProperty.Health);
-			d.Add(UpgradeProperty.ExplorableRegions);
-			d.Add(UpgradeProperty.Exp);
-			return d.ToArray();
+			List<UpgradeProperty> properties = new List<UpgradeProperty>();
+			properties.Add(UpgradeProperty.Health);
+			properties.Add(UpgradeProperty.ExplorableRegions);
+			properties.Add(UpgradeProperty.Exp);
+			return properties.ToArray();
 		}
 
 		public override InfoProperty[] GetInfoWindowProperties() {
-			List<InfoProperty> d = new List<InfoProperty>();
-			d.Add(InfoProperty.Health);
-			d.Add(InfoProperty.ExplorableRegions);
-			return d.ToArray();
+			List<InfoProperty> properties = new List<InfoProperty>();
+			properties.Add(InfoProperty.Health);
+			properties.Add(InfoProperty.ExplorableRegions);
+			return properties.ToArray();
 		}
 	}
 }

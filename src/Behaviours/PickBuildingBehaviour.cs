@@ -39,23 +39,21 @@ namespace Behaviours {
 		}
 
 		public override UpgradeProperty[] GetUpgradeWindowProperties() {
-			UpgradeProperty[] upgradeProperitesValues = {
+			return new UpgradeProperty[] {
 				UpgradeProperty.Health,
 				UpgradeProperty.Exp,
 				UpgradeProperty.Holds,
 				UpgradeProperty.ResourcePerHour
 			};
-			return upgradeProperitesValues;
 
 		}
 
 		public override InfoProperty[] GetInfoWindowProperties() {
-			InfoProperty[] infoPropertiesValues = {
+			return new InfoProperty[] {
 				InfoProperty.Health,
 				InfoProperty.Holds,
 				InfoProperty.ResourcePerHour
 			};
-			return infoPropertiesValues;
 		}
 
 
@@ -112,7 +110,7 @@ namespace Behaviours {
 				Common.Commands.Tick(Model.Id);
 				return true;
 			} else if(!freeSpaceForResource && !ClickedWhenMaxValueReached && isBuildScene) {
-				Locator.GUI.HUD.Current.ShowNoteQueue(Locator.I18n.GetLabel("LABELS_NOTE_no_space"), (float)3);
+				Locator.GUI.HUD.Current.ShowNoteQueue(Locator.I18n.GetLabel("LABELS_NOTE_no_space"), 3f);
 				ClickedWhenMaxValueReached = true;
 				HidePickUpinfo();
 				return true;

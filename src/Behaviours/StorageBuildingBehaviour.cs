@@ -42,7 +42,7 @@ namespace Behaviours
 
     private void OnCollect(object sender, System.EventArgs args)
     {
-      Logger.Warning(new object[] { " Collect pressed " });
+      Logger.Warning(" Collect pressed ");
     }
   }
 }

@@ -64,13 +64,13 @@ namespace Behaviours
       Weapons = new Weapons.BaseWeaponBehaviour[defIDs.Count];
       for (int i = 0; i < defIDs.Count; i++)
       {
-        var weaponDef = defIDs[i];
-        var weaponDefinition = Locator.Defs.Weapons[weaponDef];
+        var weaponID = defIDs[i];
+        var weaponDef = Locator.Defs.Weapons[weaponID];
         // The behaviour type is resolved by name inside the Behaviours.Weapons namespace; an
         // unknown name leaves weaponType null.
-        var weaponType = Type.GetType("Behaviours.Weapons." + weaponDefinition.Behaviour);
+        var weaponType = Type.GetType("Behaviours.Weapons." + weaponDef.Behaviour);
         var weaponBehaviour = (Weapons.BaseWeaponBehaviour)gameObject.AddComponent(weaponType);
-        weaponBehaviour.Init(weaponDef, Level, Env, this);
+        weaponBehaviour.Init(weaponID, Level, Env, this);
         Weapons[i] = weaponBehaviour;
         // The first weapon added becomes the current weapon; later ones do not replace it.
         CurrentWeapon = CurrentWeapon ?? weaponBehaviour;
@@ -135,8 +135,6 @@ namespace Behaviours
       {
         // Assumes every collider on the units layer carries a BattleUnitBehaviour.
         var enemyBehaviour = enemy.GetComponent<BattleUnitBehaviour>();
-        var direction = enemyBehaviour.Position - Position;
-        direction.y = 0;
 
         if (!enemyBehaviour.IsDestroyed)
           return enemyBehaviour;
@@ -196,7 +194,7 @@ namespace Behaviours
 
     public override ClientConst.InfoProperty[] GetInfoWindowProperties()
     {
-      return new InfoProperty[] { InfoProperty.Damage }; ;
+      return new InfoProperty[] { InfoProperty.Damage };
     }
   }
 }

@@ -7,9 +7,9 @@ namespace Behaviours.States {
 	public class ArmedBuildingStateIdle : ArmedBuildingBaseState<ArmedBuildingBehaviour> {
 
 		protected int currentDirection = 1;
-		protected FFP rotationSpeed = (FFP)5;
-		protected FFP rotationAmplitude = (FFP)75;
-		protected FFP angle = (FFP)0;
+		protected FFP rotationSpeed = 5;
+		protected FFP rotationAmplitude = 75;
+		protected FFP angle = 0;
 
 		public override void Enter() {
 			battleStarted = false;
@@ -42,7 +42,7 @@ namespace Behaviours.States {
 			angle += deltaAngle;
 			// At the limit the angle is clamped to ±amplitude and the sweep reverses.
 			if(angle.Abs() > rotationAmplitude) {
-				angle = (FFP)currentDirection * rotationAmplitude;
+				angle = currentDirection * rotationAmplitude;
 				currentDirection *= -1;
 			}
 

@@ -54,8 +54,8 @@ namespace Behaviours.States
         /// </summary>
         public override StateExecuteResult Execute()
         {
-            var id = BeforeAction();
-            if(id == BeforeActionResult.Finish)
+            var before = BeforeAction();
+            if(before == BeforeActionResult.Finish)
             {
                 return StateExecuteResult.Finished;
             }

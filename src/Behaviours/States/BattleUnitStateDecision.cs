@@ -64,8 +64,8 @@ namespace Behaviours.States
                 }
                 else
                 {
-                    var scene2 = Locator.ScenesSwitcher.GetScene<BuildSceneManager>();
-                    targetsList = scene2.MapItems.Buildings;
+                    var buildScene = Locator.ScenesSwitcher.GetScene<BuildSceneManager>();
+                    targetsList = buildScene.MapItems.Buildings;
                 }
                 MapBuildingBehaviour nearestBuild = null;
                 var nearestDist = float.MaxValue;

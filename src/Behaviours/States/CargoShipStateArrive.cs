@@ -75,7 +75,7 @@ namespace Behaviours.States
           var angle = Vector3.Angle(arrivingDirection, Context.LandPoint.forward);
           // The sign of the cross product picks the turn direction, and the easing curve scales
           // the angle over one second.
-          var degrees = Mathf.Sign(Vector3.Cross(arrivingDirection, Context.LandPoint.forward).y) * (float)angle * Context.ManeuverEasing.Evaluate((float)timer);
+          var degrees = Mathf.Sign(Vector3.Cross(arrivingDirection, Context.LandPoint.forward).y) * angle * Context.ManeuverEasing.Evaluate((float)timer);
           Quaternion q = Quaternion.AngleAxis(degrees, Vector3.up);
           Context.CachedTransform.forward = q * arrivingDirection;
           if (timer >= 1)

@@ -40,11 +40,11 @@ namespace Behaviours.States
       var direction = Context.Position - Context.AttackTarget.Position;
       // Only horizontal distance counts, so height differences do not affect range.
       direction.y = 0;
-      var distance = direction.sqrMagnitude;
+      var sqrDistance = direction.sqrMagnitude;
 
       // Squared distance is compared with the squared radius, which avoids a square root. Example:
       // radius 5 allows sqrMagnitude up to 25.
-      if (distance > Context.MaxAttackRadius * Context.MaxAttackRadius)
+      if (sqrDistance > Context.MaxAttackRadius * Context.MaxAttackRadius)
       {
         Context.AttackTarget = null;
         return StateExecuteResult.Continue;

@@ -27,7 +27,7 @@ namespace Behaviours.States
 
         public override StateExecuteResult Execute()
         {
-            BuildingModel model = (BuildingModel)Context.Model;
+            BuildingModel model = Context.Model;
             long buildingTimeMS = model.State.EndTime - model.State.StartTime;
             // Progress runs from 0 to 1 over the build; for example, with a start at 0, an end at
             // 10000 and a server time of 2500, t is 0.25.

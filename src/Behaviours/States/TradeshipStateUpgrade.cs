@@ -22,7 +22,7 @@ namespace Behaviours.States
 
 		public override StateExecuteResult Execute()
 		{
-			BuildingModel buildingModel = (BuildingModel)Context.Model;
+			BuildingModel buildingModel = Context.Model;
 			long buildingTimeMS = buildingModel.State.EndTime - buildingModel.State.StartTime;
 			// Progress fraction of the upgrade; a zero-length upgrade gives a division by zero in
 			// float.

@@ -13,7 +13,7 @@ namespace Behaviours.Projectiles.States
 	{
 		protected override void AffectInfluence()
 		{
-			bool hit = true;
+			bool missed = true;
 			WeaponDef wepDef = Context.WeaponDef;
 			WeaponLevelDef lvlDef = Context.WeaponLevelDef;
 			
@@ -28,7 +28,7 @@ namespace Behaviours.Projectiles.States
 				{
 					// Any overlap, even one beyond the target limit, counts as a hit and stops the
 					// miss sound from playing.
-					hit = false;
+					missed = false;
 					
 					// The post-decrement lets exactly maxTargets hits through. For example, with a
 					// limit of 2, the third collider breaks the loop.
@@ -47,7 +47,7 @@ namespace Behaviours.Projectiles.States
 				UnityEngine.Collider[] units = env.phys.OverlapSphere(Context.Position, lvlDef.InfluenceRadiusUnits, ClientConst.LayersId.UnitsLayerMask);
 				foreach (var h in units)
 				{
-					hit = false;
+					missed = false;
 					
 					if (maxTargets-- <= 0)
 					{
@@ -60,7 +60,7 @@ namespace Behaviours.Projectiles.States
 			}
 			
 			// The miss sound plays only when neither query found anything.
-			if (hit && !string.IsNullOrEmpty(wepDef.MissSound))
+			if (missed && !string.IsNullOrEmpty(wepDef.MissSound))
 			{
 				Locator.Sounds.PlaySnappedSound(Context.CachedTransform, wepDef.MissSound, "Battle", true);
 			}

@@ -43,7 +43,7 @@ namespace Behaviours.Projectiles.States
             }
 
             // InfluenceTimeMS is in milliseconds; for example 2500 gives a timer of 2.5 seconds.
-            influenceTimer = (FFP)(weaponLevelDef.InfluenceTimeMS / 1000f);
+            influenceTimer = weaponLevelDef.InfluenceTimeMS / 1000f;
 
             // The influence view and effect only run when the flare did not land on an attackable
             // building.
