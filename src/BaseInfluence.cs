@@ -12,7 +12,7 @@ public class BaseInfluence {
 	public float TimeLength { get; protected set; }
 
 	protected CombatContext env;
-	protected FFP startTime = (FFP)0f;
+	protected FFP startTime = 0f;
 	public BaseInfluence(Effect longType, WeaponDef weaponDef, WeaponLevelDef weaponLevelDef, CombatContext env)
 	{
 		Long = longType;
@@ -23,7 +23,7 @@ public class BaseInfluence {
 		this.env = env;
 		startTime = env.time.time;
 		// Milliseconds become seconds, so 2500 ms gives a TimeLength of 2.5.
-		TimeLength = (float)weaponLevelDef.InfluenceTimeMS / 1000f;
+		TimeLength = weaponLevelDef.InfluenceTimeMS / 1000f;
 		Done = false;
 	}
 
@@ -31,7 +31,7 @@ public class BaseInfluence {
 	{
 		// Elapsed time counts from construction, when startTime captured the combat clock. It does
 		// not depend on Done.
-		return env.time.time - startTime >= (FFP)TimeLength;
+		return env.time.time - startTime >= TimeLength;
 	}
 
 	public virtual void UseInfluence()

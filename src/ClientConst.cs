@@ -148,113 +148,113 @@ public static class ClientConst
 	/// Weapon definition id to the properties shown in info and upgrade windows, filled once by the
 	/// static constructor.
 	/// </summary>
-	private static Dictionary<string, InfoProperty[]> weaponDefIdToInfoPorperties = new Dictionary<string, InfoProperty[]>();
-	private static Dictionary<string, UpgradeProperty[]> weaponDefIdToUpgradePorperties = new Dictionary<string, UpgradeProperty[]>();
+	private static Dictionary<string, InfoProperty[]> weaponDefIdToInfoProperties = new Dictionary<string, InfoProperty[]>();
+	private static Dictionary<string, UpgradeProperty[]> weaponDefIdToUpgradeProperties = new Dictionary<string, UpgradeProperty[]>();
 	
 	/// <summary>
 	/// Every weapon with an info list also gets an upgrade list; Freeze is added last to both.
 	/// </summary>
 	static ClientConst()
 	{
-		var artilleryDefIds = new List<InfoProperty>(); 
-		artilleryDefIds.Add(InfoProperty.Damage);
+		var infoProperties = new List<InfoProperty>(); 
+		infoProperties.Add(InfoProperty.Damage);
 		
-		weaponDefIdToInfoPorperties["Artillery"] = artilleryDefIds.ToArray();
+		weaponDefIdToInfoProperties["Artillery"] = infoProperties.ToArray();
 		
-		artilleryDefIds = new List<InfoProperty>(); 
-		artilleryDefIds.Add(InfoProperty.Duration);
+		infoProperties = new List<InfoProperty>(); 
+		infoProperties.Add(InfoProperty.Duration);
 		
-		weaponDefIdToInfoPorperties["Flare"] = artilleryDefIds.ToArray();
+		weaponDefIdToInfoProperties["Flare"] = infoProperties.ToArray();
 		
-		artilleryDefIds = new List<InfoProperty>(); 
-		artilleryDefIds.Add(InfoProperty.Heal);
-		artilleryDefIds.Add(InfoProperty.Duration);
+		infoProperties = new List<InfoProperty>(); 
+		infoProperties.Add(InfoProperty.Heal);
+		infoProperties.Add(InfoProperty.Duration);
 		
-		weaponDefIdToInfoPorperties["Medkit"] = artilleryDefIds.ToArray();
+		weaponDefIdToInfoProperties["Medkit"] = infoProperties.ToArray();
 		
 		
 		// airstrike
 		
-		artilleryDefIds = new List<InfoProperty>(); 
-		artilleryDefIds.Add(InfoProperty.Damage);
+		infoProperties = new List<InfoProperty>(); 
+		infoProperties.Add(InfoProperty.Damage);
 		
-		weaponDefIdToInfoPorperties["Airstrike"] = artilleryDefIds.ToArray();
+		weaponDefIdToInfoProperties["Airstrike"] = infoProperties.ToArray();
 		
 		
 		// mine
 		
-		artilleryDefIds = new List<InfoProperty>(); 
-		artilleryDefIds.Add(InfoProperty.Damage);
+		infoProperties = new List<InfoProperty>(); 
+		infoProperties.Add(InfoProperty.Damage);
 		
-		weaponDefIdToInfoPorperties["Mine"] = artilleryDefIds.ToArray();
+		weaponDefIdToInfoProperties["Mine"] = infoProperties.ToArray();
 		
 		// tank mine
-		artilleryDefIds = new List<InfoProperty>(); 
-		artilleryDefIds.Add(InfoProperty.Damage);
+		infoProperties = new List<InfoProperty>(); 
+		infoProperties.Add(InfoProperty.Damage);
 	
-		weaponDefIdToInfoPorperties["TankMine"] = artilleryDefIds.ToArray();
+		weaponDefIdToInfoProperties["TankMine"] = infoProperties.ToArray();
 		
 		//-------------------------------------- upgrade ---------------------------
 		
 			// atrillery
-		var artilleryUpgkeDefIds = new List<UpgradeProperty>(); 
-		artilleryUpgkeDefIds.Add(UpgradeProperty.Damage);
-		artilleryUpgkeDefIds.Add(UpgradeProperty.Exp);
+		var upgradeProperties = new List<UpgradeProperty>(); 
+		upgradeProperties.Add(UpgradeProperty.Damage);
+		upgradeProperties.Add(UpgradeProperty.Exp);
 		
-		weaponDefIdToUpgradePorperties["Artillery"] = artilleryUpgkeDefIds.ToArray();
+		weaponDefIdToUpgradeProperties["Artillery"] = upgradeProperties.ToArray();
 		
 		// flare
 		
-		artilleryUpgkeDefIds = new List<UpgradeProperty>();
-		artilleryUpgkeDefIds.Add(UpgradeProperty.Duration);
-	    artilleryUpgkeDefIds.Add(UpgradeProperty.Exp);
+		upgradeProperties = new List<UpgradeProperty>();
+		upgradeProperties.Add(UpgradeProperty.Duration);
+	    upgradeProperties.Add(UpgradeProperty.Exp);
 		
-		weaponDefIdToUpgradePorperties["Flare"] = artilleryUpgkeDefIds.ToArray();
+		weaponDefIdToUpgradeProperties["Flare"] = upgradeProperties.ToArray();
 		
 		// medkit
 		
-		artilleryUpgkeDefIds = new List<UpgradeProperty>();
-		artilleryUpgkeDefIds.Add(UpgradeProperty.Heal);
-		artilleryUpgkeDefIds.Add(UpgradeProperty.Duration);
-		artilleryUpgkeDefIds.Add(UpgradeProperty.Exp);
+		upgradeProperties = new List<UpgradeProperty>();
+		upgradeProperties.Add(UpgradeProperty.Heal);
+		upgradeProperties.Add(UpgradeProperty.Duration);
+		upgradeProperties.Add(UpgradeProperty.Exp);
 		
-		weaponDefIdToUpgradePorperties["Medkit"] = artilleryUpgkeDefIds.ToArray();
+		weaponDefIdToUpgradeProperties["Medkit"] = upgradeProperties.ToArray();
 		
 		
 		// airstrike
 		
-		artilleryUpgkeDefIds = new List<UpgradeProperty>(); 
-		artilleryUpgkeDefIds.Add(UpgradeProperty.Damage);
-		artilleryUpgkeDefIds.Add(UpgradeProperty.Exp);
+		upgradeProperties = new List<UpgradeProperty>(); 
+		upgradeProperties.Add(UpgradeProperty.Damage);
+		upgradeProperties.Add(UpgradeProperty.Exp);
 		
-		weaponDefIdToUpgradePorperties["Airstrike"] = artilleryUpgkeDefIds.ToArray();
+		weaponDefIdToUpgradeProperties["Airstrike"] = upgradeProperties.ToArray();
 		
 		
 		// mine
 		
-		artilleryUpgkeDefIds = new List<UpgradeProperty>(); 
-		artilleryUpgkeDefIds.Add(UpgradeProperty.Damage);
-		artilleryUpgkeDefIds.Add(UpgradeProperty.Exp);
+		upgradeProperties = new List<UpgradeProperty>(); 
+		upgradeProperties.Add(UpgradeProperty.Damage);
+		upgradeProperties.Add(UpgradeProperty.Exp);
 		
-		weaponDefIdToUpgradePorperties["Mine"] = artilleryUpgkeDefIds.ToArray();
+		weaponDefIdToUpgradeProperties["Mine"] = upgradeProperties.ToArray();
 		
 		// tank mine
-		artilleryUpgkeDefIds = new List<UpgradeProperty>(); 
-		artilleryUpgkeDefIds.Add(UpgradeProperty.Damage);
-		artilleryUpgkeDefIds.Add(UpgradeProperty.Exp);
+		upgradeProperties = new List<UpgradeProperty>(); 
+		upgradeProperties.Add(UpgradeProperty.Damage);
+		upgradeProperties.Add(UpgradeProperty.Exp);
 		
-		weaponDefIdToUpgradePorperties["TankMine"] = artilleryUpgkeDefIds.ToArray();
+		weaponDefIdToUpgradeProperties["TankMine"] = upgradeProperties.ToArray();
 		
 			// freeze
-		artilleryUpgkeDefIds = new List<UpgradeProperty>(); 
-		artilleryUpgkeDefIds.Add(UpgradeProperty.Duration);
+		upgradeProperties = new List<UpgradeProperty>(); 
+		upgradeProperties.Add(UpgradeProperty.Duration);
 		
-		weaponDefIdToUpgradePorperties["Freeze"] = artilleryUpgkeDefIds.ToArray();
+		weaponDefIdToUpgradeProperties["Freeze"] = upgradeProperties.ToArray();
 		
-		artilleryDefIds = new List<InfoProperty>(); 
-		artilleryDefIds.Add(InfoProperty.Duration);
+		infoProperties = new List<InfoProperty>(); 
+		infoProperties.Add(InfoProperty.Duration);
 		
-		weaponDefIdToInfoPorperties["Freeze"] = artilleryDefIds.ToArray();
+		weaponDefIdToInfoProperties["Freeze"] = infoProperties.ToArray();
 		
 	}
 	
@@ -263,7 +263,7 @@ public static class ClientConst
 	/// </summary>
 	public static InfoProperty[] GetInfoWindowProjectileProperties( string weaponDefId )
 	{
-		return weaponDefIdToInfoPorperties[weaponDefId];
+		return weaponDefIdToInfoProperties[weaponDefId];
 	}
 	
 	/// <summary>
@@ -271,7 +271,7 @@ public static class ClientConst
 	/// </summary>
 	public static UpgradeProperty[] GetUpgradeWindowProjectileProperties( string weaponDefId )
 	{
-		return weaponDefIdToUpgradePorperties[weaponDefId];
+		return weaponDefIdToUpgradeProperties[weaponDefId];
 	}
 
     public class NotificationsIds
@@ -284,10 +284,9 @@ public static class ClientConst
     }
 
     /// <summary>
-    /// Milliseconds in one day: 1000 × 60 × 60 × 24 = 86,400,000, which still fits in int before
-    /// the cast.
+    /// Milliseconds in one day: 1000 × 60 × 60 × 24 = 86,400,000, which still fits in int.
     /// </summary>
-    public const long DayMS = (long)(1000 * 60 * 60 * 24);
+    public const long DayMS = 1000 * 60 * 60 * 24;
 
     public class RateUs
     {

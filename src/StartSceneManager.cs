@@ -13,7 +13,7 @@ public class StartSceneManager: CachedBehaviour
     /// </summary>
     public void Awake()
     {
-        Screen.sleepTimeout = (int) SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         Locator.Init ();
 
         Locator.ScenesSwitcher.SwitchScene(ScenesSwitcher.SCENES.Loading);

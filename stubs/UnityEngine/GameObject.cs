@@ -112,8 +112,6 @@ namespace UnityEngine
             get { return activeSelf && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
 
-        public bool activeSelfValue { get { return activeSelf; } }
-
         public void SetActive(bool value)
         {
             if (activeSelf == value)

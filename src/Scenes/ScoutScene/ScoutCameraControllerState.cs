@@ -142,14 +142,13 @@ namespace Scenes.ScoutScene
         private bool isPositionValid(MapBuildingBehaviour building)
         {
             var targetData = Locator.ScenesSwitcher.GetScene<BaseGameSceneManager>().TargetData;
-            var isValid = Shared.StateHelpers.BuildingsHelper.CanPlace(targetData.Owner.Island.Buildings, 
-                                                                       building.X, 
-                                                                       building.Y, 
-                                                                       building.MapSize, 
-                                                                       building.MapSize,
-                                                                       building.Model,
-                                                                       targetData.GlobalMapIslandDefId);
-            return isValid;
+            return Shared.StateHelpers.BuildingsHelper.CanPlace(targetData.Owner.Island.Buildings, 
+                                                                building.X, 
+                                                                building.Y, 
+                                                                building.MapSize, 
+                                                                building.MapSize,
+                                                                building.Model,
+                                                                targetData.GlobalMapIslandDefId);
         }
 
         /// <summary>
@@ -159,12 +158,12 @@ namespace Scenes.ScoutScene
         /// </summary>
         public override void Release(CameraControll control, int controllsCount)
         {
-            var baseGameSceneMamager = Locator.ScenesSwitcher.GetScene<BaseGameSceneManager>();
+            var baseGameSceneManager = Locator.ScenesSwitcher.GetScene<BaseGameSceneManager>();
             
             if (controllsCount == 1 &&
                 dragStarted)
             {
-                var field = baseGameSceneMamager.Field;
+                var field = baseGameSceneManager.Field;
                 if (dragStarted)
                 {
                     dragStarted = false;
@@ -178,7 +177,7 @@ namespace Scenes.ScoutScene
                     // dragging.
                     worldPosition += new Vector3(-1, 0, -1) * (PressedMapItem.MapSize - 1) * 0.5f;
                     var newPoint = field.GetTileByCoordinates(worldPosition, true);
-                    var targetData = baseGameSceneMamager.TargetData;
+                    var targetData = baseGameSceneManager.TargetData;
                     PressedMapItem.X = newPoint.X;
                     PressedMapItem.Y = newPoint.Y;
 
