@@ -13,10 +13,8 @@ public class UITextureCustom : UITexture
 	{
 		set
 		{
-			var t = Locator.Resources.GetSync<Texture>(value);
-			mainTexture = t;
-			var tA = Locator.Resources.GetSync<Texture>(value + "_a");
-			alphaTextureToSet = tA;
+			mainTexture = Locator.Resources.GetSync<Texture>(value);
+			alphaTextureToSet = Locator.Resources.GetSync<Texture>(value + "_a");
 		}
 	}
 

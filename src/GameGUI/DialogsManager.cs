@@ -215,21 +215,21 @@ namespace GameGUI
 			}
 
 			//check for other dialogs with modal windows
-			var showBlocker = true;
+			var noModalDialog = true;
 			if (Current != null)
 			{
 				for (var d = Current; d != null; d = d.Next)
 				{
 					if (d.IsModal)
 					{
-						showBlocker = false;
+						noModalDialog = false;
 						break;
 					}
 				}
 			}
 
 			var hideBlocker = true;
-			if (Current == null || showBlocker)
+			if (Current == null || noModalDialog)
 			{
 				while (dialogQueue.Count > 0)
 				{

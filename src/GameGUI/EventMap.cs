@@ -13,45 +13,45 @@ namespace GameGUI
 
 		public void Map(List<EventDelegate> list, EventDelegate.Callback callback)
 		{
-			List<EventDelegate.Callback> l;
-			if (listeners.TryGetValue(list, out l))
+			List<EventDelegate.Callback> callbacks;
+			if (listeners.TryGetValue(list, out callbacks))
 			{
 				// A callback already mapped to this list is not added again.
-				if (l.Any(c => c == callback))
+				if (callbacks.Any(c => c == callback))
 				{
 					return;
 				}
 			}
 			else
 			{
-				l = new List<EventDelegate.Callback>();
+				callbacks = new List<EventDelegate.Callback>();
 			}
 
-			l.Add(callback);
-			listeners[list] = l;
+			callbacks.Add(callback);
+			listeners[list] = callbacks;
 
 			EventDelegate.Add(list, callback);
 		}
 
 		public bool HasListeners(List<EventDelegate> list)
 		{
-			List<EventDelegate.Callback> l;
-			if (listeners.TryGetValue(list, out l))
+			List<EventDelegate.Callback> callbacks;
+			if (listeners.TryGetValue(list, out callbacks))
 			{
-				return l != null && l.Count > 0;
+				return callbacks != null && callbacks.Count > 0;
 			}
 			return false;
 		}
 
 		public void Unmap(List<EventDelegate> list, EventDelegate.Callback callback)
 		{
-			List<EventDelegate.Callback> l;
-			if (listeners.TryGetValue(list, out l))
+			List<EventDelegate.Callback> callbacks;
+			if (listeners.TryGetValue(list, out callbacks))
 			{
-				if (l.Any(c => c == callback))
+				if (callbacks.Any(c => c == callback))
 				{
-					l.Remove(callback);
-					if (l.Count == 0)
+					callbacks.Remove(callback);
+					if (callbacks.Count == 0)
 					{
 						listeners.Remove(list);
 					}

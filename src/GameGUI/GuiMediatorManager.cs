@@ -29,7 +29,7 @@ namespace GameGUI
             // current dialog; blocker must already exist when this is true.
             if (withBlocker)
             {
-                blocker.GetComponent<UIPanel>().depth = 900;
+                blocker.GetComponent<UIPanel>().depth = GUIManager.BIG_DEPTH_VALUE;
             }
             Locator.GUI.ShowOnTop(Current.gameObject);
             Current.ShowScreensOnTop();

@@ -81,22 +81,22 @@ namespace GameGUI.HUD
 
             // Dropships with no units get no icon, so later lookups by dropship key must handle a
             // missing entry.
-            foreach (var dropshipIcon in mgr.Units.Dropships)
+            foreach (var dropship in mgr.Units.Dropships)
             {
-                if (dropshipIcon.Value.Units.Count == 0)
+                if (dropship.Value.Units.Count == 0)
                 {
                     continue;
                 }
                 UnityEngine.GameObject dropshipObj = NGUITools.AddChild(battleDropshipsGrid.gameObject, dropshipPrefab);
                 WidgetBattleUnitIcon widgetBattleUnitIcon = dropshipObj.GetComponent<WidgetBattleUnitIcon>();
-                widgetBattleUnitIcon.Init(this, dropshipIcon.Key, dropshipIcon.Value);
-                dropshipsIcons.Add(dropshipIcon.Key, widgetBattleUnitIcon);
-                dropshipIcon.Value.OnLandingStarted += DropshipLanded;
+                widgetBattleUnitIcon.Init(this, dropship.Key, dropship.Value);
+                dropshipsIcons.Add(dropship.Key, widgetBattleUnitIcon);
+                dropship.Value.OnLandingStarted += DropshipLanded;
                 // The first dropship that gets an icon becomes selected, so the player starts with
                 // a landing craft ready.
                 if (SelectedBattleItem == string.Empty)
                 {
-                    SelectDropship(dropshipIcon.Key);
+                    SelectDropship(dropship.Key);
                 }
             }
 

@@ -192,8 +192,8 @@ namespace GameGUI.Dialogs.Upgrade
 			foreach( var resName in resourceNames )
 			{
 				var currVal = currentStoredResource[resName];
-				var futuVal = futureStoredResource[resName];
-				var diff = futuVal - currVal;
+				var futureVal = futureStoredResource[resName];
+				var diff = futureVal - currVal;
 				ret[cnt] = new LabelData( Locator.I18n.GetLabel( "LABELS_UPGRADE_storage_capacity" ), currVal.ToString(), diff.ToString(), InfoWindowUtils.ResourceToIconName( resName ) );
 				cnt++;
 			}
